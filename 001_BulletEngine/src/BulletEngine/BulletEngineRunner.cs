@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using BulletEngine.TaskInstances;
+using UnityEngine;
+
+namespace BulletEngine {
+
+/// <summary>
+/// Single scene object that advances every playing task on each physics tick.
+/// </summary>
+public sealed class BulletEngineRunner : MonoBehaviour
+{
+    private static BulletEngineRunner activeRunner_ = null;
+
+    private readonly List<TaskInstance> playingInstances_ = new List<TaskInstance>(10);
+    private readonly List<TaskInstance> removalInstances_ = new List<TaskInstance>(10);
+
+    public static BulletEngineRunner GetActiveRunner()
+    {
+        // Unity's overloaded == also treats a destroyed runner as null, so a new one is created
+        // after scene unload.
+        if (activeRunner_ == null)
+        {
+            GameObject newGo = new GameObject("[BulletEngineRunner]");
+            activeRunner_ = newGo.AddComponent<BulletEngineRunner>();
+        }
+        return activeRunner_;
+    }
+
+    public void Play(TaskInstance taskInstance)
+    {
+        // Starts the task with a zero step; a task that ends immediately is never added to the
+        // list.
+        bool isEnded = taskInstance.Update(0);
+        if (isEnded == false)
+        {
+            playingInstances_.Add(taskInstance);
+        }
+    }
+
+    public void Stop(TaskInstance taskInstance)
+    {
+        taskInstance.Kill();
+        playingInstances_.Remove(taskInstance);
+    }
+
+    private void FixedUpdate()
+    {
+        float dt = Time.fixedDeltaTime;
+
+        // Removals are collected and applied after the loop so the list is not changed while it is
+        // being indexed.
+        removalInstances_.Clear();
+
+        /// update
+
+        for (int i = 0; i < playingInstances_.Count; i++)
+        {
+            TaskInstance instance = playingInstances_[i];
+            bool isEnd = instance.Update(dt);
+            if (isEnd == true)
+            {
+                removalInstances_.Add(instance);
+            }
+        }
+
+        /// remove
+
+        int numRemovals = removalInstances_.Count;
+        for (int i = 0; i < numRemovals; i++)
+        {
+            TaskInstance instance = removalInstances_[i];
+            // A task may already be gone if Stop removed it during this tick's updates.
+            if (playingInstances_.Contains(instance))
+            {
+                playingInstances_.Remove(instance);
+            }
+        }
+    }
+}
+
+}

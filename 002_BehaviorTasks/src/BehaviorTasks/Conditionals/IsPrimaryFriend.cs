@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.Scripting.APIUpdating;
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+
+
+namespace BehaviorTasks.Conditionals {
+
+[TaskCategory("Nightmare/Friend")]
+public sealed class IsPrimaryFriend: Conditional {
+    FriendManager friendManager_ = null;
+    Friend friend_ = null;
+
+
+    public IsPrimaryFriend() {}
+
+
+    public override void OnAwake() {
+        friendManager_ = Backpack.Locator.Resolve<FriendManager>();
+        friend_ = GetComponent<Friend>();
+    }
+
+    public override TaskStatus OnUpdate() {
+        bool result = friendManager_.IsPrimary(friend_);
+        return result ? TaskStatus.Success : TaskStatus.Failure;
+    }
+}
+
+}  // namespace BehaviorTasks.Conditionals

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public sealed class GunResource : ItemResource {
+
+	public GameObject gunPrefab;
+
+	public override string GetPrefix() {
+		return "gun";
+	}
+
+}
