@@ -91,10 +91,18 @@ namespace UnityEngine
                 return Array.CreateInstance(type.GetElementType(), 0);
             if (depth >= MaxDepth)
                 return null;
-            var value = Activator.CreateInstance(type, true);
+            var value = Create(type);
             if (!(value is IList))
                 ConstructFields(value, depth + 1);
             return value;
+        }
+
+        // The serializer runs a parameterless constructor when there is one and makes the object bare otherwise.
+        static object Create(Type type)
+        {
+            if (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                return Activator.CreateInstance(type, true);
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         }
 
         // Copies the serialized fields of source into target, as Unity does when it instantiates an object.
@@ -145,7 +153,7 @@ namespace UnityEngine
             if (type.IsValueType && type.Namespace == "UnityEngine")
                 return value;
             var actualType = value.GetType();
-            var clone = Activator.CreateInstance(actualType, true);
+            var clone = Create(actualType);
             CopyFields(value, clone, remap, depth + 1);
             return clone;
         }
