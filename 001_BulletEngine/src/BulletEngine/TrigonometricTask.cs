@@ -20,7 +20,8 @@ namespace BulletEngine
         public NumericValue Value { get; private set; }
 
         /// <summary>
-        /// Lists the reciprocal and inverse functions as well as sine, cosine and tangent.
+        /// Lists the reciprocal and inverse functions as well as sine, cosine and tangent. COS and
+        /// SIN are the short spellings of COSINE and SINE.
         /// </summary>
         public enum OperatorType {
             SINE,
@@ -32,6 +33,8 @@ namespace BulletEngine
             ARCSINE,
             ARCCOSINE,
             ARCTANGENT,
+            COS = COSINE,
+            SIN = SINE,
         }
 
         /// <summary>

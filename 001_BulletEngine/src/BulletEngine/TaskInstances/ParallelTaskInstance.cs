@@ -22,16 +22,20 @@ namespace BulletEngine.TaskInstances
 			Context.PushVariableMap();
 
 			List<Task> childTasks = task_.ChildTasks;
-			for(int i = 0; i < childTasks.Count; i++)
+			// Children are built only once. A later start reuses them and only resets the flags.
+			if(childs_.Count == 0)
 			{
-				// Stops building children once the context is no longer alive.
-				if(!Context.IsAlive)
+				for(int i = 0; i < childTasks.Count; i++)
 				{
-					return;
-				}
+					// Stops building children once the context is no longer alive.
+					if(!Context.IsAlive)
+					{
+						return;
+					}
 
-				TaskInstance childInstance = childTasks[i].CreateTaskInstance(Context);
-				childs_.Add(childInstance);
+					TaskInstance childInstance = childTasks[i].CreateTaskInstance(Context);
+					childs_.Add(childInstance);
+				}
 			}
 			doneFlags_ = new bool[childTasks.Count];
 		}
