@@ -21,6 +21,10 @@ namespace ActionEngine
         public void Kill() { action = null; }
     }
 
+    sealed class TargetDestroyed : Exception
+    {
+    }
+
     sealed class ScriptAction : ActionBase
     {
         readonly Action script_;
@@ -40,8 +44,8 @@ namespace ActionEngine
         internal override bool Step(ref float dt)
         {
             elapsed_ += dt;
-            bool done = elapsed_ >= duration_;
-            dt = done ? elapsed_ - duration_ : 0f;
+            bool done = elapsed_ + 1e-5f >= duration_;
+            dt = done ? Mathf.Max(0f, elapsed_ - duration_) : 0f;
             Apply(done ? 1f : elapsed_ / duration_);
             return done;
         }
@@ -50,7 +54,7 @@ namespace ActionEngine
     }
 
     // Moves a value from where it is when the tween starts to a target (or by an amount, when relative).
-    // A tween whose target object has been destroyed ends at once without touching it.
+    // When its target object has been destroyed, the instance playing it stops.
     public sealed class Tween<T> : TimedAction
     {
         readonly UnityEngine.Object target_;
@@ -77,18 +81,25 @@ namespace ActionEngine
         public Tween<T> SetEasing(EasingFunc easing) { easing_ = easing; return this; }
         public Tween<T> SetRelative(bool relative) { relative_ = relative; return this; }
 
-        bool TargetGone { get { return !ReferenceEquals(target_, null) && target_ == null; } }
+        void CheckTarget()
+        {
+            if (!ReferenceEquals(target_, null) && target_ == null)
+                throw new TargetDestroyed();
+        }
 
         internal override void Begin()
         {
             base.Begin();
-            if (TargetGone)
-                return;
+            CheckTarget();
             from_ = getter_();
             end_ = relative_ ? add_(from_, to_) : to_;
         }
 
-        internal override bool Step(ref float dt) { return TargetGone || base.Step(ref dt); }
+        internal override bool Step(ref float dt)
+        {
+            CheckTarget();
+            return base.Step(ref dt);
+        }
         internal override void Apply(float t) { setter_(lerp_(from_, end_, easing_(t))); }
     }
 
@@ -245,8 +256,7 @@ namespace ActionEngine
         public static ActionInstance Play(ActionBase action, ActionInstance instance)
         {
             instance.action = action;
-            action.Begin();
-            ActionRunner.Advance(instance, 0f);
+            ActionRunner.Advance(instance, 0f, true);
             if (instance.action != null)
                 Hidden<ActionRunner>.Instance.Add(instance);
             return instance;
@@ -295,14 +305,20 @@ namespace ActionEngine
                 playing_.Add(instance);
         }
 
-        // An action that throws is logged and stopped, as Unity logs a failing callback.
-        internal static void Advance(ActionInstance instance, float dt)
+        // An action that throws is logged and stopped, as Unity logs a failing callback; one whose target
+        // was destroyed stops quietly.
+        internal static void Advance(ActionInstance instance, float dt, bool begin = false)
         {
             var action = instance.action;
             try
             {
+                if (begin)
+                    action.Begin();
                 if (!action.Step(ref dt))
                     return;
+            }
+            catch (TargetDestroyed)
+            {
             }
             catch (Exception e)
             {
