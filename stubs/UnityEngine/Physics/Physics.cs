@@ -85,14 +85,10 @@ namespace UnityEngine
             return Overlap(new Shape((point0 + point1) * 0.5f, half, false), results, layerMask, queryTriggerInteraction);
         }
 
-        static IEnumerable<Collider> Query(int layerMask, QueryTriggerInteraction query)
+        // Whether a query may find c; whether c is live is asked last, of those it would find, as it costs most.
+        static bool Candidate(Collider c, int layerMask, QueryTriggerInteraction query)
         {
-            for (int i = 0; i < colliders.Count; ++i)
-            {
-                var c = colliders[i];
-                if (!c.isDestroyed && (layerMask & 1 << c.gameObject_.layer) != 0 && !(c.isTrigger && query == QueryTriggerInteraction.Ignore) && c.IsLive)
-                    yield return c;
-            }
+            return (layerMask & 1 << c.gameObject_.layer) != 0 && !(c.isTrigger && query == QueryTriggerInteraction.Ignore) && !c.isDestroyed;
         }
 
         static List<RaycastHit> Cast(Shape shape, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction query)
@@ -101,13 +97,16 @@ namespace UnityEngine
             var d = direction.normalized;
             if (d.sqrMagnitude == 0f)
                 return hits;
-            foreach (var c in Query(layerMask, query))
+            // An endless cast is looked at as a long one.
+            var reach = Swept(shape, d * Mathf.Min(maxDistance, 1e6f));
+            foreach (var c in colliders)
             {
+                if (!Candidate(c, layerMask, query) || Apart(c.WorldShape(), reach))
+                    continue;
                 var m = c.WorldShape().Grow(shape);
                 float t;
                 Vector3 normal;
-                int axis;
-                if (Depth(m, shape.center, out axis) <= Skin && Enter(m, shape.center, d, out t, out normal) && t <= maxDistance)
+                if (Depth(m, shape.center) <= Skin && Enter(m, shape.center, d, out t, out normal) && t <= maxDistance && c.IsLive)
                     hits.Add(new RaycastHit { point = shape.center + d * t - Vector3.Scale(normal, shape.half), normal = normal, distance = t, collider = c });
             }
             return hits;
@@ -125,15 +124,31 @@ namespace UnityEngine
         static int Overlap(Shape shape, Collider[] results, int layerMask, QueryTriggerInteraction query)
         {
             int count = 0;
-            foreach (var c in Query(layerMask, query))
+            foreach (var c in colliders)
             {
                 if (count == results.Length)
                     break;
+                if (!Candidate(c, layerMask, query) || Apart(c.WorldShape(), shape))
+                    continue;
                 var other = c.WorldShape();
-                if (shape.sphere == other.sphere ? Depth(other.Grow(shape), shape.center) >= 0f : SphereTouchesBox(shape.sphere ? shape : other, shape.sphere ? other : shape))
+                if ((shape.sphere == other.sphere ? Depth(other.Grow(shape), shape.center) >= 0f : SphereTouchesBox(shape.sphere ? shape : other, shape.sphere ? other : shape)) && c.IsLive)
                     results[count++] = c;
             }
             return count;
+        }
+
+        // The box that shape sweeps through when it moves by delta, with room for contacts.
+        static Shape Swept(Shape shape, Vector3 delta)
+        {
+            var half = shape.half + new Vector3(Mathf.Abs(delta.x), Mathf.Abs(delta.y), Mathf.Abs(delta.z)) * 0.5f;
+            return new Shape(shape.center + delta * 0.5f, half + Vector3.one * Skin, false);
+        }
+
+        // Whether the boxes around a and b lie apart: a cheap test before the exact ones.
+        static bool Apart(Shape a, Shape b)
+        {
+            return Mathf.Abs(a.center.x - b.center.x) > a.half.x + b.half.x || Mathf.Abs(a.center.y - b.center.y) > a.half.y + b.half.y
+                || Mathf.Abs(a.center.z - b.center.z) > a.half.z + b.half.z;
         }
 
         static bool SphereTouchesBox(Shape sphere, Shape box)
@@ -247,15 +262,14 @@ namespace UnityEngine
         // along an axis where it is blocked; returns the pairs of its colliders and others that then touch.
         static List<KeyValuePair<Collider, Collider>> Move(Rigidbody body, List<Collider> solids)
         {
-            var own = solids.FindAll(c => c.Body() == body);
+            var own = Array.FindAll(body.GetComponentsInChildren<Collider>(), c => !c.isTrigger && c.IsLive && c.Body() == body);
             var delta = body.velocity * Time.fixedDeltaTime;
-            var reach = new Vector3(Mathf.Abs(delta.x), Mathf.Abs(delta.y), Mathf.Abs(delta.z)) * 0.5f + Vector3.one * Skin;
             var pairs = new List<KeyValuePair<Collider, Collider>>();
             foreach (var self in own)
             {
-                var swept = new Shape(self.WorldShape().center + delta * 0.5f, self.WorldShape().half + reach, false);
+                var swept = Swept(self.WorldShape(), delta);
                 foreach (var other in solids)
-                    if (other.Body() != body && !ignored_[self.gameObject_.layer, other.gameObject_.layer] && Depth(other.WorldShape().Grow(swept), swept.center) > 0f)
+                    if (!Apart(other.WorldShape(), swept) && other.Body() != body && !ignored_[self.gameObject_.layer, other.gameObject_.layer])
                         pairs.Add(new KeyValuePair<Collider, Collider>(self, other));
             }
             for (int i = 0; i < 3; ++i)
