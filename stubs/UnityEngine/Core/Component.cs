@@ -63,6 +63,11 @@ namespace UnityEngine
         {
             get { return enabled_ && !isDestroyed && gameObject_ != null && gameObject_.activeInHierarchy; }
         }
+
+        // The engine's own behaviours (AudioSource...) hear here what a script hears as OnEnable/OnDisable.
+        internal virtual void OnEngineEnabled(bool enabled)
+        {
+        }
     }
 
     public class MonoBehaviour : Behaviour

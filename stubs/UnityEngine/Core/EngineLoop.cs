@@ -145,6 +145,8 @@ namespace UnityEngine
                 behaviour.enabledCalled = true;
                 if (behaviour is MonoBehaviour)
                     InvokeMessage(behaviour, "OnEnable", null);
+                else
+                    behaviour.OnEngineEnabled(true);
             }
         }
 
@@ -156,6 +158,8 @@ namespace UnityEngine
                 behaviour.enabledCalled = false;
                 if (behaviour is MonoBehaviour)
                     InvokeMessage(behaviour, "OnDisable", null);
+                else
+                    behaviour.OnEngineEnabled(false);
             }
         }
 
