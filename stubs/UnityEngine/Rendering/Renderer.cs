@@ -99,24 +99,19 @@ namespace UnityEngine
             values_ = new Dictionary<int, object>(source.values_);
         }
 
-        internal static T Get<T>(Dictionary<int, object> values, int id)
+        static T Get<T>(Dictionary<int, object> values, int id)
         {
             object value;
             return values.TryGetValue(id, out value) ? (T)value : default(T);
         }
 
         public void SetFloat(int nameID, float value) { values_[nameID] = value; }
-        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
         public float GetFloat(int nameID) { return Get<float>(values_, nameID); }
-        public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
         public void SetVector(int nameID, Vector4 value) { values_[nameID] = value; }
         public void SetVector(string name, Vector4 value) { SetVector(Shader.PropertyToID(name), value); }
-        public Vector4 GetVector(int nameID) { return Get<Vector4>(values_, nameID); }
-        public Vector4 GetVector(string name) { return GetVector(Shader.PropertyToID(name)); }
+        public Vector4 GetVector(string name) { return Get<Vector4>(values_, Shader.PropertyToID(name)); }
         public void SetTexture(int nameID, Texture value) { values_[nameID] = value; }
-        public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
-        public Texture GetTexture(int nameID) { return Get<Texture>(values_, nameID); }
-        public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
+        public Texture GetTexture(string name) { return Get<Texture>(values_, Shader.PropertyToID(name)); }
     }
 
     public sealed class MaterialPropertyBlock
