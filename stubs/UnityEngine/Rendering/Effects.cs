@@ -56,12 +56,23 @@ namespace UnityEngine
         public float windMain = 1f;
     }
 
+    // A system that does not loop stops by itself when its duration has passed (Unity's defaults: 5 s, looping).
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
+        bool playing_;
+        float end_;
 
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        [field: SerializeField] public float duration { get; set; } = 5f;
+        [field: SerializeField] public bool loop { get; set; } = true;
+        public bool isPlaying { get { return playing_ && (loop || Time.time < end_); } }
+
+        public void Play()
+        {
+            playing_ = true;
+            end_ = Time.time + duration;
+        }
+
+        public void Stop() { playing_ = false; }
     }
 }
 
