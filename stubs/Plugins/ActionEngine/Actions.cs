@@ -248,7 +248,7 @@ namespace ActionEngine
         }
     }
 
-    public static partial class AE
+    public static class AE
     {
         public static ActionInstance Play(ActionBase action) { return Play(action, new ActionInstance()); }
 
@@ -268,6 +268,11 @@ namespace ActionEngine
         public static ActionBase Delay(float seconds) { return new TimedAction(seconds); }
         public static ActionBase Script(Action script) { return new ScriptAction(script); }
         public static ActionBase Debug(string message) { return Script(() => UnityEngine.Debug.Log(message)); }
+
+        public static ActionBase Particle(ParticleSystem particle)
+        {
+            return Script(() => { if (particle != null) particle.Play(); });
+        }
 
         public static Tween<float> Tween(Func<float> getter, Action<float> setter, float to, float duration)
         {

@@ -1,10 +1,9 @@
 // Replacement for the missing ActionEngine tween library: the tweens of transforms and materials, as extension
 // methods in the global namespace (Room.cs and RoomEffect.cs call them without importing ActionEngine).
-// The material tween is in MaterialTween.cs.
 using ActionEngine;
 using UnityEngine;
 
-public static partial class ActionEngineExtensions
+public static class ActionEngineExtensions
 {
     public static Tween<Vector3> AEMove(this Transform tr, Vector3 to, float duration)
     {
@@ -34,5 +33,10 @@ public static partial class ActionEngineExtensions
     public static Tween<Vector2> AEAnchorPos(this RectTransform tr, Vector2 to, float duration)
     {
         return AE.Tween(tr, () => tr.anchoredPosition, v => tr.anchoredPosition = v, to, duration);
+    }
+
+    public static Tween<float> AEFloat(this Material material, int propertyId, float to, float duration)
+    {
+        return AE.Tween(material, () => material.GetFloat(propertyId), x => material.SetFloat(propertyId, x), to, duration);
     }
 }

@@ -1,18 +1,10 @@
 // Replacement for the missing ActionEngine tween library: the context that action scripts (the *AEX classes)
-// read their objects and values from, by key, and the action that plays a particle system.
+// read their objects and values from, by key.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace ActionEngine
 {
-    public static partial class AE
-    {
-        public static ActionBase Particle(ParticleSystem particle)
-        {
-            return Script(() => { if (particle != null) particle.Play(); });
-        }
-    }
-
     public interface IAEScriptContext
     {
         Transform GetTransform(string name);
