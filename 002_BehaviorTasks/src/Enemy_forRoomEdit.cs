@@ -42,3 +42,8 @@ public class EnemyInfo_forRoomEdit : IPlacableInfo
   }
 
 }
+
+public class EnemyPosInfo_forRoomEdit
+{
+  public Enemy_forRoomEdit enemy;
+}

@@ -33,3 +33,22 @@ public class FloorObjectPosInfo
   public int dy;
   public int rotation = 0;
 }
+
+public class FloorObject : MonoBehaviour
+{
+  public FloorObjectInfo objectInfo;
+}
+
+[System.Serializable]
+public class FloorObjectInfo : IPlacableInfo
+{
+  public GameObject template;
+  // The footprint in tiles.
+  public int xSize = 1;
+  public int ySize = 1;
+
+  public override string GetName()
+  {
+    return template.name;
+  }
+}

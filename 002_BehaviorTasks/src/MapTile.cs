@@ -56,3 +56,8 @@ public class MapTileInfo
   public TilePatternSet patternSet;
   public TilePatternInfo pattern;
 }
+
+public class MapTile : MonoBehaviour
+{
+  public MapTileInfo tileInfo;
+}

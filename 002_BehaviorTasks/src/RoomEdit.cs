@@ -244,3 +244,383 @@ public class RoomData : ScriptableObject {
         return rect;
     }
 }
+
+public enum RoomType {
+    START,
+    BATTLE,
+    CHEST,
+    SHOP,
+    BOSS,
+    BOSS_LOBBY,
+    CORRIDOR,
+}
+
+/// <summary>
+/// A room built from its RoomData. Tile (x, y) sits at local (x, 0, y), one unit per tile. A placed
+/// tile, door or floor object is a root at its tile with one child turned by its rotation and scaled to
+/// model units (16 per tile), holding the template's copy. Rotation r turns (x, y) by r quarter turns:
+/// a door of rotation 0 faces down (-z), 1 right (+x), 2 up (+z), 3 left (-x), and its cells run from
+/// its anchor along GetRotatedTilePos(1, 0, r).
+/// </summary>
+public class RoomEdit : MonoBehaviour {
+    public RoomType type;
+    public RoomData data;
+
+    const float MODEL_SCALE = 1f / 16f;
+    const int FLOOR_TILES_PER_ENEMY = 30;
+    // Tiles inside a door kept free of floor objects, and of enemies placed by CreateEnemiesByAuto.
+    const int FRONT_OF_DOOR = 2;
+    const int ENEMY_DOOR_DISTANCE = 5;
+    const string TILES = "Tiles", DOORS = "Doors", FLOOR_OBJECTS = "FloorObjects", FREE_PLACABLES = "FreePlacables", ENEMIES = "Enemies";
+
+    /// <summary>
+    /// The placed objects by tile; a door or floor object is entered on every tile it covers.
+    /// </summary>
+    public class PlacableMapSet {
+        public PosValueDict<MapTile> tileMap = new PosValueDict<MapTile>();
+        public PosValueDict<DoorPosInfo> doorMap = new PosValueDict<DoorPosInfo>();
+        public List<PosValueDict<FloorObjectPosInfo>> floorObjMapList = new List<PosValueDict<FloorObjectPosInfo>> { new PosValueDict<FloorObjectPosInfo>() };
+    }
+
+    [System.Serializable]
+    public class SerializablePlacableMapSet {
+        [System.Serializable]
+        public class PosMap<T> : PosValueDict<T> {
+            public IEnumerator<Iter> GetEnumerator() {
+                foreach (Iter iter in (IEnumerable)this) yield return iter;
+            }
+        }
+        [System.Serializable] public class TileMap : PosMap<MapTile_serializable> { }
+        [System.Serializable] public class DoorMap : PosMap<Door_serializable> { }
+        [System.Serializable] public class FloorObjectMap : PosMap<FloorObject_serializable> { }
+        [System.Serializable] public class EnemyMap : PosMap<Enemy_forRoomEdit_serializable> { }
+
+        public TileMap tileMap;
+        /// <summary>
+        /// Door slots by anchor tile; their tiles are walls until a real door opens them.
+        /// </summary>
+        public DoorMap doorMap;
+        public FloorObjectMap floorObjectMap;
+        /// <summary>
+        /// The enemies of each phase.
+        /// </summary>
+        public List<EnemyMap> enemyMaps;
+        public List<FreePlacable_serializable> freePlacables;
+
+        public Rect ComputeRange() {
+            return tileMap.ComputeRange();
+        }
+    }
+
+    /// <summary>
+    /// Builds tiles, doors (as dummies), floor objects, free placables and one enemy parent per phase.
+    /// </summary>
+    public void Load(RoomType type, RoomData data) {
+        this.type = type;
+        this.data = data;
+        RoomConfig config = data.config;
+        config.Init();
+        SerializablePlacableMapSet mapSet = data.placableMapSet;
+        var set = new PlacableMapSet();
+        foreach (var t in mapSet.tileMap) {
+            // A wall with a floor beside it shows; one buried in the wall mass does not.
+            int no = 0;
+            for (int dx = -1; dx <= 1; ++dx)
+                for (int dy = -1; dy <= 1; ++dy) {
+                    MapTile_serializable n = mapSet.tileMap.Get(t.x + dx, t.y + dy);
+                    if (t.v.type == MapTileInfo.Type.WALL && n != null && n.type == MapTileInfo.Type.FLOOR) no = 1;
+                }
+            _PlaceTile(set, t.x, t.y, t.v.type, no, t.v.variationIdx);
+        }
+        foreach (var d in mapSet.doorMap) {
+            _PlaceDoor(set, d.x, d.y, d.v.rotation, config.doorSet.FindPlacableInfo(d.v.name), true);
+        }
+        foreach (var o in mapSet.floorObjectMap) {
+            FloorObjectInfo info = config.floorObjectSet.FindPlacableInfo(o.v.name);
+            Transform root = _CreatePlacable(FLOOR_OBJECTS, info.template, o.x, o.y, o.v.rotation);
+            root.localPosition += Vector3.up * o.v.localY;
+            root.gameObject.AddComponent<FloorObject>().objectInfo = info;
+        }
+        foreach (var fp in mapSet.freePlacables) {
+            FreePlacableBase placable = Instantiate(config.freePlacableSet.FindPlacableInfo(fp.name).template, GetFreePlacableParent(), false);
+            placable.name = fp.name;
+            placable.transform.localPosition = fp.localPos;
+            placable.transform.localRotation = fp.localRot;
+            placable.transform.localScale = fp.localScale;
+            placable.Load(fp.data);
+            placable.gameObject.SetActive(true);
+        }
+        foreach (var enemyMap in mapSet.enemyMaps) {
+            Transform parent = _AddEnemyParent();
+            foreach (var e in enemyMap) {
+                _PlaceEnemy(parent, config.enemySet.FindPlacableInfo(e.v.name).template, e.x, e.y);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Rebuilt from the children each call, so it also works on a corridor, whose data is empty.
+    /// </summary>
+    public PlacableMapSet MakePlacableMapSet() {
+        var set = new PlacableMapSet();
+        foreach (var tile in GetComponentsInChildren<MapTile>(true)) {
+            IntVector2 p = _GetTilePos(tile.transform);
+            set.tileMap.Set(p.x, p.y, tile);
+        }
+        foreach (var door in GetComponentsInChildren<Door>(true)) {
+            IntVector2 p = _GetTilePos(door.transform);
+            _MapDoor(set, door, p.x, p.y, GetPlacableRotation(door.transform));
+        }
+        foreach (var obj in GetComponentsInChildren<FloorObject>(true)) {
+            IntVector2 p = _GetTilePos(obj.transform);
+            int rotation = GetPlacableRotation(obj.transform);
+            for (int dx = 0; dx < obj.objectInfo.xSize; ++dx)
+                for (int dy = 0; dy < obj.objectInfo.ySize; ++dy) {
+                    IntVector2 c = p + GetRotatedTilePos(dx, dy, rotation);
+                    set.floorObjMapList[0].Set(c.x, c.y, new FloorObjectPosInfo(obj, dx, dy, rotation));
+                }
+        }
+        return set;
+    }
+
+    /// <summary>
+    /// The tile range, max inclusive.
+    /// </summary>
+    public Rect ComputeBounds() {
+        return ComputeBounds(MakePlacableMapSet());
+    }
+    public Rect ComputeBounds(PlacableMapSet set) {
+        return set.tileMap.ComputeRange();
+    }
+
+    /// <summary>
+    /// A tile position to world space.
+    /// </summary>
+    public Vector3 TilePosToPos(Vector3 tilePos) {
+        return transform.TransformPoint(tilePos);
+    }
+
+    public static IntVector2 GetRotatedTilePos(int x, int y, int rotation) {
+        for (int r = (rotation % 4 + 4) % 4; r > 0; --r) {
+            int t = x;
+            x = -y;
+            y = t;
+        }
+        return new IntVector2(x, y);
+    }
+
+    /// <summary>
+    /// 0..3, read from the way the placable's rotation child turns its x axis.
+    /// </summary>
+    public static int GetPlacableRotation(Transform placable) {
+        Vector3 axis = placable.GetChild(0).localRotation * Vector3.right;
+        int r = Mathf.RoundToInt(Mathf.Atan2(axis.z, axis.x) * Mathf.Rad2Deg / 90f);
+        return (r % 4 + 4) % 4;
+    }
+
+    public Transform GetPlacableRotationParent(Transform placable) {
+        return placable.GetChild(0);
+    }
+
+    public Transform GetFreePlacableParent() {
+        return _GetChild(FREE_PLACABLES);
+    }
+
+    /// <summary>
+    /// One parent per phase, in order. They stay active so that Room finds the enemies under them.
+    /// </summary>
+    public List<Transform> FindAllEnemyParents() {
+        var parents = new List<Transform>();
+        foreach (Transform parent in _GetChild(ENEMIES)) {
+            parents.Add(parent);
+        }
+        return parents;
+    }
+
+    /// <summary>
+    /// One enemy per FLOOR_TILES_PER_ENEMY floor tiles.
+    /// </summary>
+    public float ComputeNeededEnemyScore() {
+        int floorCount = 0;
+        foreach (var t in data.placableMapSet.tileMap) {
+            if (t.v.type == MapTileInfo.Type.FLOOR) ++floorCount;
+        }
+        return floorCount / (float)FLOOR_TILES_PER_ENEMY;
+    }
+
+    /// <summary>
+    /// Spreads enough enemies for the score (one point each) over phaseCount new phases, on random free
+    /// floor tiles away from the doors. Nothing is made when the enemy set is empty.
+    /// </summary>
+    public void CreateEnemiesByAuto(float neededScore, int phaseCount) {
+        List<EnemyInfo_forRoomEdit> infos = data.config.enemySet.allPlacableInfos;
+        if (infos.Count == 0) return;
+        PlacableMapSet set = MakePlacableMapSet();
+        var freeTiles = new List<IntVector2>();
+        foreach (PosValueDict<MapTile>.Iter t in set.tileMap) {
+            if (t.v.tileInfo.type == MapTileInfo.Type.FLOOR && set.floorObjMapList[0].Get(t.x, t.y) == null && !_IsNearDoor(set, t.x, t.y))
+                freeTiles.Add(new IntVector2(t.x, t.y));
+        }
+        int enemyCountPerPhase = Mathf.Max(1, Mathf.CeilToInt(neededScore / phaseCount));
+        for (int phase = 0; phase < phaseCount; ++phase) {
+            Transform parent = _AddEnemyParent();
+            for (int i = 0; i < enemyCountPerPhase && freeTiles.Count > 0; ++i) {
+                IntVector2 p = RandomUtil.PickAndRemove(ref freeTiles);
+                _PlaceEnemy(parent, RandomUtil.Pick(infos).template, p.x, p.y);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Swaps the dummy door covering (x, y) for its real door and opens its tiles to floor. A null set
+    /// is made from the children.
+    /// </summary>
+    public void ReplaceDummyDoorToRealDoor(PlacableMapSet set, int x, int y) {
+        if (set == null) set = MakePlacableMapSet();
+        DoorPosInfo posInfo = set.doorMap.Get(x, y);
+        if (posInfo == null || !posInfo.door.isDummy) return;
+        DoorInfo info = posInfo.door.doorInfo;
+        IntVector2 anchor = new IntVector2(x, y) - GetRotatedTilePos(posInfo.dx, 0, posInfo.rotation);
+        DestroyImmediate(posInfo.door.gameObject);
+        _PlaceDoor(set, anchor.x, anchor.y, posInfo.rotation, info, false);
+        for (int i = 0; i < info.size; ++i) {
+            IntVector2 c = anchor + GetRotatedTilePos(i, 0, posInfo.rotation);
+            PlaceFloor_single(set, c.x, c.y, true, -1);
+        }
+    }
+
+    /// <summary>
+    /// Door slots that stayed dummies are gone at once; their tiles remain closed walls.
+    /// </summary>
+    public void RemoveAllDummyDoors(PlacableMapSet set) {
+        foreach (PosValueDict<DoorPosInfo>.Iter d in set.doorMap) {
+            if (d.v == null || !d.v.door.isDummy) continue;
+            set.doorMap.Set(d.x, d.y, null);
+            if (d.v.door != null) DestroyImmediate(d.v.door.gameObject);
+        }
+    }
+
+    public void RemoveFloorObjectsInFrontOfDoors(PlacableMapSet set) {
+        foreach (PosValueDict<DoorPosInfo>.Iter d in set.doorMap) {
+            if (d.v == null) continue;
+            IntVector2 inward = GetRotatedTilePos(0, 1, d.v.rotation);
+            for (int step = 1; step <= FRONT_OF_DOOR; ++step) {
+                int x = d.x + inward.x * step, y = d.y + inward.y * step;
+                foreach (var map in set.floorObjMapList) {
+                    FloorObjectPosInfo o = map.Get(x, y);
+                    if (o == null) continue;
+                    map.Set(x, y, null);
+                    if (o.obj != null) DestroyImmediate(o.obj.gameObject);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Lays a floor tile (variation variationIdx) over whatever tile is there; unless floorOnly, walls
+    /// close the empty tiles around it.
+    /// </summary>
+    public void PlaceFloor_single(PlacableMapSet set, int x, int y, bool floorOnly, int variationIdx) {
+        MapTile tile = set.tileMap.Get(x, y);
+        if (tile == null || tile.tileInfo.type != MapTileInfo.Type.FLOOR)
+            _PlaceTile(set, x, y, MapTileInfo.Type.FLOOR, 0, variationIdx);
+        if (floorOnly) return;
+        for (int dx = -1; dx <= 1; ++dx)
+            for (int dy = -1; dy <= 1; ++dy) {
+                if (set.tileMap.Get(x + dx, y + dy) == null)
+                    _PlaceTile(set, x + dx, y + dy, MapTileInfo.Type.WALL, 1, -1);
+            }
+    }
+
+    /// <summary>
+    /// A corridor's end at a room's door: the corridor's walls over the door's tiles are taken away, so
+    /// the room's door is the way in.
+    /// </summary>
+    public void PlaceFakeDoorForCorridor(PlacableMapSet set, int x, int y, int rotation) {
+        for (int i = 0; i < DoorInfo.DOOR_WIDTH; ++i) {
+            IntVector2 c = new IntVector2(x, y) + GetRotatedTilePos(i, 0, rotation);
+            MapTile tile = set.tileMap.Get(c.x, c.y);
+            if (tile != null && tile.tileInfo.type == MapTileInfo.Type.WALL) _RemoveTile(set, c.x, c.y);
+        }
+    }
+
+    void _PlaceTile(PlacableMapSet set, int x, int y, MapTileInfo.Type type, int no, int variationIdx) {
+        _RemoveTile(set, x, y);
+        RoomConfig config = data.config;
+        TilePatternSet patternSet = config.floorPatternSet.IsSuitableType(type) ? (TilePatternSet)config.floorPatternSet : config.wallPatternSet;
+        var pattern = new TilePatternInfo(0, no, -1, 0, 0, variationIdx);
+        MapTile tile = _CreatePlacable(TILES, patternSet.GetTemplate(pattern), x, y, 0).gameObject.AddComponent<MapTile>();
+        tile.tileInfo = new MapTileInfo(type, patternSet, pattern);
+        set.tileMap.Set(x, y, tile);
+    }
+
+    void _RemoveTile(PlacableMapSet set, int x, int y) {
+        MapTile tile = set.tileMap.Get(x, y);
+        if (tile != null) DestroyImmediate(tile.gameObject);
+        set.tileMap.Set(x, y, null);
+    }
+
+    Door _PlaceDoor(PlacableMapSet set, int x, int y, int rotation, DoorInfo info, bool isDummy) {
+        Door door = _CreatePlacable(DOORS, isDummy ? data.config.dummyDoor : info.template, x, y, rotation).gameObject.AddComponent<Door>();
+        door.doorInfo = info;
+        door.isDummy = isDummy;
+        _MapDoor(set, door, x, y, rotation);
+        return door;
+    }
+
+    static void _MapDoor(PlacableMapSet set, Door door, int x, int y, int rotation) {
+        for (int i = 0; i < door.doorInfo.size; ++i) {
+            IntVector2 c = new IntVector2(x, y) + GetRotatedTilePos(i, 0, rotation);
+            set.doorMap.Set(c.x, c.y, new DoorPosInfo(door, i, rotation));
+        }
+    }
+
+    static bool _IsNearDoor(PlacableMapSet set, int x, int y) {
+        foreach (PosValueDict<DoorPosInfo>.Iter d in set.doorMap) {
+            if (d.v != null && Mathf.Abs(d.x - x) + Mathf.Abs(d.y - y) < ENEMY_DOOR_DISTANCE) return true;
+        }
+        return false;
+    }
+
+    Transform _CreatePlacable(string parentName, GameObject template, int x, int y, int rotation) {
+        Transform root = new GameObject(template.name).transform;
+        root.SetParent(_GetChild(parentName), false);
+        root.localPosition = new Vector3(x, 0f, y);
+        Transform rotationParent = new GameObject("Rotation").transform;
+        rotationParent.SetParent(root, false);
+        rotationParent.localRotation = Quaternion.Euler(0f, -90f * rotation, 0f);
+        rotationParent.localScale = Vector3.one * MODEL_SCALE;
+        // Templates are kept inactive, as prefabs are.
+        GameObject model = Instantiate(template, rotationParent, false);
+        model.name = template.name;
+        model.SetActive(true);
+        return root;
+    }
+
+    void _PlaceEnemy(Transform parent, GameObject template, int x, int y) {
+        GameObject enemy = Instantiate(template, parent, false);
+        enemy.name = template.name;
+        enemy.transform.localPosition = new Vector3(x, 0f, y);
+        enemy.SetActive(true);
+    }
+
+    Transform _AddEnemyParent() {
+        Transform enemies = _GetChild(ENEMIES);
+        Transform parent = new GameObject("Phase " + enemies.childCount).transform;
+        parent.SetParent(enemies, false);
+        return parent;
+    }
+
+    IntVector2 _GetTilePos(Transform placable) {
+        return IntVector2.FromVector3XZ(transform.InverseTransformPoint(placable.position));
+    }
+
+    Transform _GetChild(string name) {
+        Transform child = transform.Find(name);
+        if (child == null) {
+            child = new GameObject(name).transform;
+            child.SetParent(transform, false);
+        }
+        return child;
+    }
+}
