@@ -1,0 +1,4 @@
+public interface IItemAction {
+	bool IsObtainable(ItemContext context);
+	void Obtain(ItemContext context);
+}

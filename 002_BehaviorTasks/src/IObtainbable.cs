@@ -1,0 +1,6 @@
+/// <summary>
+/// Obtained as soon as the hero touches it (HeroPicker).
+/// </summary>
+public interface IObtainbable {
+	bool Obtain();
+}
