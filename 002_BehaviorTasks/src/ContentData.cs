@@ -7,4 +7,5 @@ using System;
 public sealed class ContentData
 {
   public EnemyGroupData enemyGroupData;
+  public ItemGroupData itemGroupData;
 }
