@@ -51,7 +51,7 @@ public sealed class OldRevolver : GunBase
         // A single default shot, unlike the shotguns' pellet sets.
         Shoot(
             emitterName,
-            CreateDefaultShootTask()
+            CreateDefaultShootTask("DefaultBullet")
         );
 
         ConsumeLoadedBullets(1f);

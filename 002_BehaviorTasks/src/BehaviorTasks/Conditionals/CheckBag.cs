@@ -38,15 +38,14 @@ public sealed class CheckBag: Conditional {
 
 
     /// <summary>
-    /// Every enum case currently reads bag_.bombs. A value outside the enum throws instead of
-    /// returning a count.
+    /// A value outside the enum throws instead of returning a count.
     /// </summary>
     private int _GetValue() {
         switch (variable) {
         case VariableType.BOMB:       return bag_.bombs.Value;
-        case VariableType.KEY:        return bag_.bombs.Value;
-        case VariableType.BEAT_COIN:  return bag_.bombs.Value;
-        case VariableType.GOLD:       return bag_.bombs.Value;
+        case VariableType.KEY:        return bag_.keys.Value;
+        case VariableType.BEAT_COIN:  return bag_.beatCoins.Value;
+        case VariableType.GOLD:       return bag_.golds.Value;
         }
         throw new Exception("unknown type");
     }

@@ -1,0 +1,8 @@
+/// <summary>
+/// How the hero holds a gun: one hand or two.
+/// </summary>
+public enum GunSizeType
+{
+    PISTOL,
+    RIFLE,
+}
