@@ -60,7 +60,22 @@ public sealed class ItemManager : MonoBehaviour {
 	}
 
 	public GameObject SpawnShopItemObject(string itemName) {
-		return SpawnItemObject(itemName);
+		var resource = GetItemResource(itemName);
+		if (resource == null)
+			return null;
+
+		var shopItem = _Spawn("ShopItem", itemName).GetComponent<ShopItem>();
+		shopItem.price = _GetPrice(resource);
+		return shopItem.gameObject;
+	}
+
+	/// <summary>
+	/// A price set for the item's name wins over its class's; consumables cost the default price.
+	/// </summary>
+	private int _GetPrice(ItemResource resource) {
+		var itemGroupData = Backpack.Locator.Resolve<ContentDataManager>().GetContentData().itemGroupData;
+		var itemData = itemGroupData.GetItemData(resource.name);
+		return (itemData != null) ? itemData.price : itemGroupData.GetPriceByClass(resource.itemClass);
 	}
 
 	private GameObject _Spawn(string prefabName, string itemName) {
