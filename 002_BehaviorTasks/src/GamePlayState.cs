@@ -145,8 +145,8 @@ public sealed class GamePlayState : GameStateBase {
 
         bool hasNextPhase = oldActiveRoom_.HasNextPhase();
         if (hasNextPhase) {
-            // Later phases are woken with a boss health bar; doors stay shut until the last phase.
-            oldActiveRoom_.AwakeNextPhaseEnemies(createBossHealthBar: true);
+            // Later phases are woken with their awake effect; doors stay shut until the last phase.
+            oldActiveRoom_.AwakeNextPhaseEnemies(withEffect: true);
         } else {
             oldActiveRoom_.OpenDoors();
             clearedRooms_.Add(oldActiveRoom_);
