@@ -109,6 +109,55 @@ public class LevelTests
         Assert.True(Vector3.Distance(motor.transform.position, target.position) < 0.5f);
     }
 
+    [Fact]
+    public void GeneratedLevelJoinsEveryRoomByCorridorsWithTheBossBehindItsLobby()
+    {
+        // Inactive, so LevelEdit's Awake (which also places the hero) does not run.
+        var levelObject = new GameObject("Level");
+        levelObject.SetActive(false);
+        var level = levelObject.AddComponent<LevelEdit>();
+        Random.InitState(7);
+
+        level.GenerateLevel(LevelContent.Level);
+
+        var types = level.Rooms.Select(r => r.RoomEdit.type).OrderBy(t => t);
+        Assert.Equal(new[] { RoomType.START, RoomType.BATTLE, RoomType.BATTLE, RoomType.BATTLE, RoomType.CHEST, RoomType.SHOP, RoomType.BOSS, RoomType.BOSS_LOBBY }, types);
+        var boss = level.FindRoom(r => r.RoomEdit.type == RoomType.BOSS);
+        var bossCorridor = Assert.Single(level.GetCorridorListByRoom(boss));
+        Assert.Contains(level.Corridors, c => c == bossCorridor);
+        Assert.Equal(RoomType.BOSS_LOBBY, level.Rooms.Single(r => r != boss && level.GetCorridorListByRoom(r).Contains(bossCorridor)).RoomEdit.type);
+
+        // Tiles in level space: no two rooms share one, and walking the floors that no wall stands on
+        // leads from the start room to every room.
+        var owner = new Dictionary<(int, int), Room>();
+        var floors = new HashSet<(int, int)>();
+        var walls = new HashSet<(int, int)>();
+        foreach (var room in level.Rooms.Concat(level.Corridors))
+            foreach (PosValueDict<MapTile>.Iter t in room.RoomEdit.MakePlacableMapSet().tileMap)
+            {
+                var p = Tile(t.v.transform.position);
+                var cell = (p.x, p.y);
+                (t.v.tileInfo.type == MapTileInfo.Type.FLOOR ? floors : walls).Add(cell);
+                if (room.RoomEdit.type == RoomType.CORRIDOR && t.v.tileInfo.type == MapTileInfo.Type.WALL)
+                    continue;
+                Room other;
+                Assert.False(owner.TryGetValue(cell, out other) && other != room, room.name + " overlaps " + (other != null ? other.name : ""));
+                owner[cell] = room;
+            }
+        var start = Tile(level.FindRoom(r => r.RoomEdit.type == RoomType.START).FindCenterFloorWorldPos());
+        var reached = new HashSet<(int, int)> { (start.x, start.y) };
+        var queue = new Queue<(int, int)>(reached);
+        while (queue.Count > 0)
+        {
+            var (x, y) = queue.Dequeue();
+            foreach (var next in new[] { (x + 1, y), (x - 1, y), (x, y + 1), (x, y - 1) })
+                if (floors.Contains(next) && !walls.Contains(next) && reached.Add(next))
+                    queue.Enqueue(next);
+        }
+        foreach (var room in level.Rooms.Concat(level.Corridors))
+            Assert.Contains(reached, c => owner.ContainsKey(c) && owner[c] == room);
+    }
+
     sealed class Vector3Comparer : IEqualityComparer<Vector3>
     {
         public bool Equals(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) < 1e-4f; }
