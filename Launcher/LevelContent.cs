@@ -53,7 +53,9 @@ public static class LevelContent
     {
         var config = ScriptableObject.CreateInstance<RoomConfig>();
         config.dummyDoor = Prefab("DummyDoor");
+        // Swapped for a reward by the room's RoomItemPlacer, which looks for the Chest.
         config.dummyChest = Prefab("DummyChest");
+        config.dummyChest.AddComponent<Chest>();
         config.floorPatternSet = ScriptableObject.CreateInstance<FloorPatternSet>();
         config.floorPatternSet.floor_0 = Prefab("Floor");
         // A wall tile in model units (16 a tile): one tile square, two high, so Room's stretch of the
