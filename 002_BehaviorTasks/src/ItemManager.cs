@@ -8,8 +8,7 @@ using UnityEngine;
 public sealed class ItemManager : MonoBehaviour {
 
 	/** 씬이 채우는 아이템 에셋 목록. */
-	[SerializeField]
-	private List<ItemResource> itemResources = new List<ItemResource>();
+	public List<ItemResource> itemResources = new List<ItemResource>();
 
 	private readonly Dictionary<string, ItemResource> resources_ = new Dictionary<string, ItemResource>(50);
 	private readonly List<ItemResource> candidates_ = new List<ItemResource>(50);

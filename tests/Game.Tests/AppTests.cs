@@ -9,6 +9,7 @@ using Rewired;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 public class AppTests
 {
@@ -35,19 +36,6 @@ public class AppTests
             log.Add(player.GetButtonDown(5) ? "down" : "-");
             return true;
         }
-    }
-
-    static TextAsset Data(string file)
-    {
-        return new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", file)));
-    }
-
-    // Services as the scene's MonoServiceRegistry injects them; the registry takes them out when it is destroyed.
-    static void Register(params MonoBehaviour[] services)
-    {
-        var registry = new GameObject("Services").AddComponent<MonoServiceRegistry>();
-        typeof(MonoServiceRegistry).GetField("services", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(registry, services);
-        registry.TryRegisterServices();
     }
 
     (GameInput, MessageCenter) InputAndMessages()

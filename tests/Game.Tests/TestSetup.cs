@@ -2,3 +2,20 @@ using Xunit;
 
 // The engine stand-in is one static player, as Unity's is: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// What a scene would hold, for tests that build one by hand.
+static class TestScene
+{
+    public static UnityEngine.TextAsset Data(string file)
+    {
+        return new UnityEngine.TextAsset(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", file)));
+    }
+
+    // Services as the scene's MonoServiceRegistry injects them; the registry takes them out when it is destroyed.
+    public static void Register(params UnityEngine.MonoBehaviour[] services)
+    {
+        var registry = new UnityEngine.GameObject("Services").AddComponent<Backpack.MonoServiceRegistry>();
+        typeof(Backpack.MonoServiceRegistry).GetField("services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(registry, services);
+        registry.TryRegisterServices();
+    }
+}

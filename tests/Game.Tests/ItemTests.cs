@@ -1,0 +1,221 @@
+using System.Collections.Generic;
+using System.Reflection;
+using BehaviorTasks.Actions;
+using ObjectPool;
+using Outliner;
+using TMPro;
+using UnityEngine;
+using Xunit;
+using static TestScene;
+
+public class ItemTests
+{
+    readonly ItemManager items_;
+    readonly Hero hero_;
+    readonly HeroBag bag_;
+
+    // A hero as Hero.Initialize expects it (bag, picker, powerups, HP 4 of 5, move speed; a shooter with its
+    // timers and bullet sequencer), the services the item code resolves, and the pooled prefabs.
+    public ItemTests()
+    {
+        EngineLoop.Reset();
+        items_ = new GameObject("Items").AddComponent<ItemManager>();
+        var gun = Resource<GunResource>("Pistol", ItemClass.A, "GunItemAction");
+        gun.gunPrefab = new GameObject("Pistol", typeof(DefaultGun));
+        gun.gunPrefab.SetActive(false);
+        items_.itemResources.AddRange(new ItemResource[] {
+            Resource<ItemResource>("Heart", ItemClass.CONSUMABLE, "HeartItemAction"),
+            Resource<ItemResource>("Key", ItemClass.CONSUMABLE, "KeyItemAction"),
+            Resource<ItemResource>("RollerSkatePowerup", ItemClass.B, "PowerupItemAction"),
+            gun,
+        });
+        hero_ = new GameObject("Hero").AddComponent<Hero>();
+        var content = new GameObject("Content").AddComponent<ContentDataManager>();
+        content.defaultData = Data("ContentData.json");
+        content.Initialize();
+        Register(hero_, items_, content, new GameObject("Camera").AddComponent<ActionCamera>(),
+            new GameObject("Spawner").AddComponent<ObjectSpawner>(), new GameObject("Sounds").AddComponent<SoundResourceManager>(),
+            new GameObject("Bullets").AddComponent<BulletSpawnerManager>(), new GameObject("Bubbles").AddComponent<SpeechBubbleSystem>());
+
+        hero_.gameObject.AddComponent<HealthPoint>().Point = 4f;
+        hero_.gameObject.AddComponent<StatPoint>().name = "MoveSpeed";
+        bag_ = hero_.gameObject.AddComponent<HeroBag>();
+        hero_.gameObject.AddComponent<HeroPicker>();
+        hero_.gameObject.AddComponent<HeroPowerup>();
+        var shooter = new GameObject("Shooter", typeof(BulletSequencer));
+        shooter.transform.SetParent(hero_.transform, false);
+        shooter.AddComponent<CoolTimer>().name = "Shoot";
+        shooter.AddComponent<CoolTimer>().name = "Reload";
+        shooter.AddComponent<HeroShooter>();
+
+        Prefab<AutoItem>();
+        Prefab<InteractableItem>();
+        var effect = Prefab<AutoItemEffect>();
+        effect.effectPivotTr = effect.transform;
+        var gold = Prefab<GoldItem>();
+        gold.gameObject.AddComponent<Rigidbody>();
+        gold.meshRenderer = gold.GetComponentInChildren<MeshRenderer>();
+        var shopItem = Prefab<ShopItem>();
+        shopItem.item = Prefab<InteractableItem>(false);
+        shopItem.item.transform.SetParent(shopItem.transform, false);
+        shopItem.item.GetComponent<Collider>().enabled = false;
+        Pool.Register("SoundPlayer", new GameObject("SoundPlayer", typeof(SoundPlayer)));
+        var bubble = new GameObject("SpeechBubble", typeof(RectTransform));
+        var text = new GameObject("Text", typeof(RectTransform), typeof(TextMeshProUGUI));
+        text.transform.SetParent(bubble.transform, false);
+        typeof(SpeechBubble).GetField("speechText", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bubble.AddComponent<SpeechBubble>(), text.GetComponent<TextMeshProUGUI>());
+        Pool.Register("SpeechBubble", bubble);
+
+        items_.Initialize();
+        hero_.Initialize();
+    }
+
+    static T Resource<T>(string name, ItemClass itemClass, string actionName) where T : ItemResource
+    {
+        var resource = ScriptableObject.CreateInstance<T>();
+        resource.name = name;
+        resource.itemClass = itemClass;
+        resource.actionName = actionName;
+        resource.itemModel = new Mesh { name = name };
+        return resource;
+    }
+
+    // An item object as its prefab would be: a display whose model sits on a child, an outline, a trigger on the
+    // object layer.
+    static T Prefab<T>(bool pooled = true) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name, typeof(ItemDisplay), typeof(OutlineObject));
+        go.layer = Layers.ObjectLayer;
+        go.AddComponent<SphereCollider>().isTrigger = true;
+        var model = new GameObject("Model", typeof(MeshFilter), typeof(MeshRenderer));
+        model.transform.SetParent(go.transform, false);
+        var display = go.GetComponent<ItemDisplay>();
+        display.pivotTr = model.transform;
+        display.meshFilter = model.GetComponent<MeshFilter>();
+        display.meshRenderer = model.GetComponent<MeshRenderer>();
+        var component = go.AddComponent<T>();
+        if (component is InteractableItem)
+            (component as InteractableItem).outlineObject = go.GetComponent<OutlineObject>();
+        if (pooled)
+            Pool.Register(typeof(T).Name, go);
+        return component;
+    }
+
+    // The hero's interact input, through its tree's task.
+    void Interact()
+    {
+        EngineLoop.Step();
+        var task = new InteractWithPicker { GameObject = hero_.gameObject };
+        task.OnAwake();
+        task.OnUpdate();
+    }
+
+    [Fact]
+    public void TouchingAHeartHealsOnlyBelowMaxHealth()
+    {
+        var heart = items_.SpawnItemObject("Heart");
+        Assert.NotNull(heart.GetComponent<AutoItem>());
+        EngineLoop.Step();
+        Assert.Equal(5f, hero_.Health);
+        Assert.False(heart.activeSelf);
+
+        heart = items_.SpawnItemObject("Heart");
+        EngineLoop.Step(10);
+        Assert.Equal(5f, hero_.Health);
+        Assert.True(heart.activeSelf);
+    }
+
+    [Fact]
+    public void TouchingAKeyPutsItInTheBagAndPopsItsModelAboveTheHero()
+    {
+        items_.SpawnItemObject("Key");
+        EngineLoop.Step();
+        Assert.Equal(1, bag_.keys.Value);
+        var effect = hero_.GetComponentInChildren<AutoItemEffect>();
+        Assert.Equal("Key", effect.GetComponentInChildren<MeshFilter>().sharedMesh.name);
+        EngineLoop.Step(70);
+        Assert.False(effect.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void APowerupIsHighlightedAndRaisesItsStatWhenTheHeroInteracts()
+    {
+        var item = items_.SpawnItemObject("RollerSkatePowerup");
+        Assert.NotNull(item.GetComponent<InteractableItem>());
+        EngineLoop.Step();
+        Assert.True(item.GetComponent<OutlineObject>().enabled);
+        Assert.Equal(1f, hero_.MoveSpeed.Scale);
+
+        Interact();
+        Assert.Equal(1.2f, hero_.MoveSpeed.Scale, 4);
+        Assert.Single(hero_.GetHeroComponent<HeroPowerup>().ActivePowerups);
+        Assert.False(item.activeSelf);
+    }
+
+    [Fact]
+    public void APickedUpGunIsEquippedLoaded()
+    {
+        var shooter = hero_.GetHeroComponent<HeroShooter>();
+        Assert.Null(shooter.CurrentGun);
+        items_.SpawnItemObject("Pistol");
+        Interact();
+        Assert.Equal("Pistol", shooter.CurrentGun.name);
+        Assert.Equal(1, shooter.AcquiredGunCount);
+        Assert.Equal(10f, shooter.LoadedBullets);
+    }
+
+    [Fact]
+    public void SprinkledGoldFliesToTheHeroAndFillsTheBag()
+    {
+        GoldSprinkler.SprinkleGold(hero_.transform.position + new Vector3(2f, 0f, 2f), 3, 5f);
+        EngineLoop.Step(40);
+        Assert.Equal(3, bag_.golds.Value);
+    }
+
+    [Fact]
+    public void AShopItemIsBoughtOnlyWithItsPriceInGold()
+    {
+        var item = items_.SpawnShopItemObject("RollerSkatePowerup");
+        bag_.IncreaseGold(15);
+        Interact();
+        Assert.Equal(15, bag_.golds.Value);
+        Assert.Empty(hero_.GetHeroComponent<HeroPowerup>().ActivePowerups);
+
+        // Class B costs 20 (ContentData.json).
+        bag_.IncreaseGold(10);
+        Interact();
+        Assert.Equal(5, bag_.golds.Value);
+        Assert.Single(hero_.GetHeroComponent<HeroPowerup>().ActivePowerups);
+        Assert.False(item.activeSelf);
+    }
+
+    [Fact]
+    public void ARandomItemIsOfTheClassAskedForWithConsumablesOnlyWhenAsked()
+    {
+        for (int i = 0; i < 20; ++i)
+            Assert.Equal("RollerSkatePowerup", items_.SelectRandomItemName(ItemClass.B, false));
+        Assert.Null(items_.SelectRandomItemName(ItemClass.S, false));
+        var names = new HashSet<string>();
+        for (int i = 0; i < 50; ++i)
+            names.Add(items_.SelectRandomItemName(ItemClass.B, true));
+        Assert.Equal(new[] { "Heart", "Key", "RollerSkatePowerup" }, new SortedSet<string>(names));
+    }
+
+    [Fact]
+    public void AnNPCSaysALocalizedLineInItsBubbleForTheGivenTime()
+    {
+        var strings = new GameObject("Strings").AddComponent<LocalizedStrings>();
+        typeof(LocalizedStrings).GetField("jsonAsset", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(strings, Data("LocalizedStrings.json"));
+        strings.Initialize();
+        var npc = new GameObject("Shopkeeper", typeof(NPC));
+        var speak = new NPCSpeak { GameObject = npc, textId = "npc.shop.thanks", duration_sec = 1f };
+        speak.OnAwake();
+        speak.OnStart();
+        var bubble = UnityEngine.Object.FindObjectOfType<SpeechBubble>();
+        Assert.Equal("Thank you!", bubble.GetComponentInChildren<TextMeshProUGUI>().text);
+        EngineLoop.Step(45);
+        Assert.True(bubble.gameObject.activeSelf);
+        EngineLoop.Step(20);
+        Assert.False(bubble.gameObject.activeSelf);
+    }
+}
