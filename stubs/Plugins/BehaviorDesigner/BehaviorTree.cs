@@ -60,10 +60,11 @@ namespace BehaviorDesigner.Runtime
                 task.OnAwake();
         }
 
+        // A completed root starts again at the next tick; the tree ends only when it is disabled.
         void Update()
         {
-            if (root_ != null && root_.Run() != TaskStatus.Running)
-                Complete();
+            if (root_ != null)
+                root_.Run();
         }
 
         void OnDisable()
@@ -71,11 +72,6 @@ namespace BehaviorDesigner.Runtime
             if (root_ == null)
                 return;
             root_.Abort();
-            Complete();
-        }
-
-        void Complete()
-        {
             foreach (var task in tasks_)
                 task.OnBehaviorComplete();
         }
