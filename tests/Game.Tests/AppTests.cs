@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
-using Backpack;
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorTasks.Conditionals;
 using Rewired;
@@ -137,7 +135,7 @@ public class AppTests
     public void LocalizedStringsGiveTheShippedTextOrOneOfItsVariants()
     {
         var strings = new GameObject("LocalizedStrings").AddComponent<LocalizedStrings>();
-        typeof(LocalizedStrings).GetField("jsonAsset", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(strings, Data("LocalizedStrings.json"));
+        typeof(LocalizedStrings).GetField("jsonAsset", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(strings, DataFiles.Load("LocalizedStrings.json"));
         strings.Initialize();
 
         Assert.Equal("Roller Skate", LocalizedStrings.Get("powerup.RollerSkatePowerup.name"));
@@ -146,13 +144,18 @@ public class AppTests
         for (int i = 0; i < 50; ++i)
             picked.Add(LocalizedStrings.Get("npc.shop.greeting"));
         Assert.Equal(new HashSet<string> { "Welcome!", "Take a look around.", "Gold first, goods later." }, picked);
+        // Every powerup the hero can get has its name and description.
+        foreach (var type in typeof(PowerupBase).Assembly.GetTypes())
+            if (type.IsSubclassOf(typeof(PowerupBase)))
+                foreach (var part in new[] { "name", "desc" })
+                    Assert.NotEqual("not-found", LocalizedStrings.Get("powerup." + type.Name + "." + part));
     }
 
     [Fact]
     public void ContentDataGivesEnemyGoldAndItemPrices()
     {
         var manager = new GameObject("ContentDataManager").AddComponent<ContentDataManager>();
-        manager.defaultData = Data("ContentData.json");
+        manager.defaultData = DataFiles.Load("ContentData.json");
         manager.Initialize();
 
         var data = manager.GetContentData();

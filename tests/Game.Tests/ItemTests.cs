@@ -31,7 +31,7 @@ public class ItemTests
         });
         hero_ = new GameObject("Hero").AddComponent<Hero>();
         var content = new GameObject("Content").AddComponent<ContentDataManager>();
-        content.defaultData = Data("ContentData.json");
+        content.defaultData = DataFiles.Load("ContentData.json");
         content.Initialize();
         Register(hero_, items_, content, new GameObject("Camera").AddComponent<ActionCamera>(),
             new GameObject("Spawner").AddComponent<ObjectSpawner>(), new GameObject("Sounds").AddComponent<SoundResourceManager>(),
@@ -205,7 +205,7 @@ public class ItemTests
     public void AnNPCSaysALocalizedLineInItsBubbleForTheGivenTime()
     {
         var strings = new GameObject("Strings").AddComponent<LocalizedStrings>();
-        typeof(LocalizedStrings).GetField("jsonAsset", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(strings, Data("LocalizedStrings.json"));
+        typeof(LocalizedStrings).GetField("jsonAsset", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(strings, DataFiles.Load("LocalizedStrings.json"));
         strings.Initialize();
         var npc = new GameObject("Shopkeeper", typeof(NPC));
         var speak = new NPCSpeak { GameObject = npc, textId = "npc.shop.thanks", duration_sec = 1f };

@@ -6,11 +6,6 @@ using Xunit;
 // What a scene would hold, for tests that build one by hand.
 static class TestScene
 {
-    public static UnityEngine.TextAsset Data(string file)
-    {
-        return new UnityEngine.TextAsset(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", file)));
-    }
-
     // Services as the scene's MonoServiceRegistry injects them; the registry takes them out when it is destroyed.
     public static void Register(params UnityEngine.MonoBehaviour[] services)
     {
