@@ -165,6 +165,48 @@ public class ItemTests
     }
 
     [Fact]
+    public void AChestOpensOnlyWithItsKeyAndDropsAnItemOfItsClassInTheHerosRoom()
+    {
+        var room = new GameObject("ChestRoom").AddComponent<Room>();
+        new GameObject("Objects").transform.SetParent(room.transform, false);
+        var rooms = new GameObject("Rooms").AddComponent<RoomManager>();
+        Register(rooms);
+        // The hero stands in that room.
+        typeof(RoomManager).GetField("activeRoom_", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(rooms, room);
+        var chest = new GameObject("Chest", typeof(DestructiveObject));
+        chest.layer = Layers.ObjectLayer;
+        var controller = new RuntimeAnimatorController();
+        controller.states.Add(new AnimatorState { name = "Closed", loop = true });
+        controller.states.Add(new AnimatorState { name = "Open" });
+        controller.states[1].events.Add(new AnimatorStateEvent { normalizedTime = 0.3f, functionName = "OnEvent", stringParameter = "ShowKey" });
+        controller.states[1].events.Add(new AnimatorStateEvent { normalizedTime = 0.9f, functionName = "OnEvent", stringParameter = "OnOpen" });
+        var animator = chest.AddComponent<Animator>();
+        animator.runtimeAnimatorController = controller;
+        var key = new GameObject("KeyModel");
+        key.transform.SetParent(chest.transform, false);
+        var serialized = new object[] { chest.AddComponent<BoxCollider>(), animator, key, chest.GetComponent<DestructiveObject>() };
+        var fields = new[] { "viewCollider", "animator", "keyModel", "destructiveObject" };
+        var component = chest.AddComponent<Chest>();
+        for (int i = 0; i < fields.Length; ++i)
+            typeof(Chest).GetField(fields[i], BindingFlags.NonPublic | BindingFlags.Instance).SetValue(component, serialized[i]);
+        component.requiredKeys = 1;
+
+        Interact();
+        EngineLoop.Step(60);
+        Assert.False(key.activeSelf);
+        Assert.Null(room.GetObjectParent().GetComponentInChildren<InteractableItem>());
+
+        bag_.IncreaseKey(1);
+        Interact();
+        Assert.Equal(0, bag_.keys.Value);
+        EngineLoop.Step(60);
+        Assert.True(key.activeSelf);
+        var item = room.GetObjectParent().GetComponentInChildren<InteractableItem>();
+        Assert.Equal("RollerSkatePowerup", item.itemName);
+        Assert.Equal(4f, Vector3.Distance(item.transform.position, chest.GetComponent<Collider>().bounds.center), 3);
+    }
+
+    [Fact]
     public void SprinkledGoldFliesToTheHeroAndFillsTheBag()
     {
         GoldSprinkler.SprinkleGold(hero_.transform.position + new Vector3(2f, 0f, 2f), 3, 5f);
