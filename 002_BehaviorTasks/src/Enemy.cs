@@ -20,12 +20,14 @@ public sealed class Enemy : MonoBehaviour, IProjectileTarget, ISwordTarget
     /// </summary>
     public Slate.Cutscene dieCutscene;
     /// <summary>
-    /// 無敵フラグ。Hits still land but do no damage.
+    /// Invincibility: hits still land but do no damage.
     /// </summary>
     public bool invincible = false;
 
     EnemyManager enemyManager_ = null;
+    ContentDataManager contentDataManager_ = null;
     HealthPoint hp_ = null;
+    Pathfinding.Vehicle vehicle_ = null;
     IColliderOwner lastAttacker_ = null;
 
     public CharacterEffects CharacterEffects { get; private set; }
@@ -40,7 +42,9 @@ public sealed class Enemy : MonoBehaviour, IProjectileTarget, ISwordTarget
     void Awake()
     {
         enemyManager_ = Backpack.Locator.Resolve<EnemyManager>();
+        contentDataManager_ = Backpack.Locator.Resolve<ContentDataManager>();
         hp_ = GetComponent<HealthPoint>();
+        vehicle_ = GetComponent<Pathfinding.Vehicle>();
         CharacterEffects = GetComponent<CharacterEffects>();
         Motor = GetComponent<CharacterMotor>();
         BTree = GetComponent<BehaviorTree>();
@@ -82,8 +86,13 @@ public sealed class Enemy : MonoBehaviour, IProjectileTarget, ISwordTarget
         Motor.SetAllVelocityByZero();
     }
 
+    /// <summary>
+    /// A disabled vehicle leaves the motor still. Enemies that never move have none.
+    /// </summary>
     public void SetVehicleEnable(bool enable)
     {
+        if (vehicle_ != null)
+            vehicle_.enabled = enable;
     }
 
     public void Knockback(Vector3 distance)
@@ -111,8 +120,21 @@ public sealed class Enemy : MonoBehaviour, IProjectileTarget, ISwordTarget
     void _Die()
     {
         enemyManager_.Remove(this);
+        _SprinkleGold();
         if (dieCutscene == null)
             gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// The gold listed for this enemy's name, times the gold find of whoever hit it last (1 when no
+    /// owner is known, as after an explosion alone).
+    /// </summary>
+    void _SprinkleGold()
+    {
+        var contentData = contentDataManager_.GetContentData();
+        var goldFind = (lastAttacker_ != null) ? lastAttacker_.GetGoldFind() : 1f;
+        var count = Mathf.RoundToInt(contentData.enemyGroupData.GetRandomGold(name) * goldFind);
+        GoldSprinkler.SprinkleGold(transform.position, count, contentData.itemGroupData.goldLife_sec);
     }
 
     bool IProjectileTarget.CanBeAttacked(ProjectileBase projectile)
