@@ -43,10 +43,19 @@ public static class LevelContent
         // A row of shop items, eight tiles long.
         level.shopRooms[0].placableMapSet.freePlacables.Add(FreePlacable(config, "ShopItemArea", new Vector3(7.5f, 0f, 7f), new Vector3(8f, 1f, 1f)));
 
-        level.chestSet = ScriptableObject.CreateInstance<RewardSet>();
-        level.shopItemSet = ScriptableObject.CreateInstance<RewardSet>();
-        level.battleRoomClearRewardSet = ScriptableObject.CreateInstance<RewardSet>();
+        // The plainest rewards, each as likely: the consumables the scene's ItemManager lists.
+        level.chestSet = Rewards("Heart", "Key", "Bomb", "BeatCoin");
+        level.shopItemSet = Rewards("Heart", "Key", "Bomb", "BeatCoin");
+        level.battleRoomClearRewardSet = Rewards("Heart", "Key", "Bomb", "BeatCoin");
         return level;
+    }
+
+    static RewardSet Rewards(params string[] itemNames)
+    {
+        var set = ScriptableObject.CreateInstance<RewardSet>();
+        foreach (var itemName in itemNames)
+            set.Add(new RewardSet.RewardInfo(itemName, null, null, 0f));
+        return set;
     }
 
     static RoomConfig BuildConfig()
@@ -57,14 +66,11 @@ public static class LevelContent
         config.dummyChest = Prefab("DummyChest");
         config.dummyChest.AddComponent<Chest>();
         config.floorPatternSet = ScriptableObject.CreateInstance<FloorPatternSet>();
-        config.floorPatternSet.floor_0 = Prefab("Floor");
+        // A floor tile: one tile square, its top at the room's floor level.
+        config.floorPatternSet.floor_0 = Block("Floor", "Ground", new Vector3(16f, 16f, 16f), new Vector3(0f, -8f, 0f));
         // A wall tile in model units (16 a tile): one tile square, two high, so Room's stretch of the
         // collider toward the door side (its height less one tile) keeps it on its tile.
-        var wall = Prefab("Wall");
-        wall.layer = LayerMask.NameToLayer("Wall");
-        var box = wall.AddComponent<BoxCollider>();
-        box.size = new Vector3(16f, 32f, 16f);
-        box.center = new Vector3(0f, 16f, 0f);
+        var wall = Block("Wall", "Wall", new Vector3(16f, 32f, 16f), new Vector3(0f, 16f, 0f));
         config.wallPatternSet = ScriptableObject.CreateInstance<WallPatternSet>();
         config.wallPatternSet.wall_0 = config.wallPatternSet.wall_1 = wall;
         config.bigTileSet = ScriptableObject.CreateInstance<BigTileSet>();
@@ -119,6 +125,16 @@ public static class LevelContent
         placable.localScale = localScale;
         placable.data = config.freePlacableSet.FindPlacableInfo(name).template.Save();
         return placable;
+    }
+
+    static GameObject Block(string name, string layer, Vector3 size, Vector3 center)
+    {
+        var go = Prefab(name);
+        go.layer = LayerMask.NameToLayer(layer);
+        var box = go.AddComponent<BoxCollider>();
+        box.size = size;
+        box.center = center;
+        return go;
     }
 
     // A serialized object as an asset's loading makes it: bare, its fields then filled.

@@ -18,10 +18,7 @@ public class CombatTests
 
     static CombatTests()
     {
-        new[] { "Hero", "Enemy", "EnemyCorrection", "Projectile", "Object", "Wall", "Ground", "Invisible" }.CopyTo(ProjectSettings.layerNames, HeroLayer);
-        // Each side's bullets fly on its own layer, which does not collide with itself.
-        Physics.IgnoreLayerCollision(HeroLayer, HeroLayer);
-        Physics.IgnoreLayerCollision(EnemyLayer, EnemyLayer);
+        ProjectSetup.Apply();
     }
 
     // A hero as Hero.Initialize expects it (HP 5, gold find 1, body, hit effects, powerups, a sword at chest

@@ -16,9 +16,15 @@ public class ItemTests
 
     // A hero as Hero.Initialize expects it (bag, picker, powerups, HP 4 of 5, move speed; a shooter with its
     // timers and bullet sequencer), the services the item code resolves, and the pooled prefabs.
+    static ItemTests()
+    {
+        ProjectSetup.Apply();
+    }
+
     public ItemTests()
     {
         EngineLoop.Reset();
+        new GameObject("Layers").AddComponent<Layers>().Initialize();
         items_ = new GameObject("Items").AddComponent<ItemManager>();
         var gun = Resource<GunResource>("Pistol", ItemClass.A, "GunItemAction");
         gun.gunPrefab = new GameObject("Pistol", typeof(DefaultGun));
@@ -48,23 +54,7 @@ public class ItemTests
         shooter.AddComponent<CoolTimer>().name = "Reload";
         shooter.AddComponent<HeroShooter>();
 
-        Prefab<AutoItem>();
-        Prefab<InteractableItem>();
-        var effect = Prefab<AutoItemEffect>();
-        effect.effectPivotTr = effect.transform;
-        var gold = Prefab<GoldItem>();
-        gold.gameObject.AddComponent<Rigidbody>();
-        gold.meshRenderer = gold.GetComponentInChildren<MeshRenderer>();
-        var shopItem = Prefab<ShopItem>();
-        shopItem.item = Prefab<InteractableItem>(false);
-        shopItem.item.transform.SetParent(shopItem.transform, false);
-        shopItem.item.GetComponent<Collider>().enabled = false;
-        Pool.Register("SoundPlayer", new GameObject("SoundPlayer", typeof(SoundPlayer)));
-        var bubble = new GameObject("SpeechBubble", typeof(RectTransform));
-        var text = new GameObject("Text", typeof(RectTransform), typeof(TextMeshProUGUI));
-        text.transform.SetParent(bubble.transform, false);
-        typeof(SpeechBubble).GetField("speechText", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bubble.AddComponent<SpeechBubble>(), text.GetComponent<TextMeshProUGUI>());
-        Pool.Register("SpeechBubble", bubble);
+        GameScene.Pools();
 
         items_.Initialize();
         hero_.Initialize();
@@ -78,27 +68,6 @@ public class ItemTests
         resource.actionName = actionName;
         resource.itemModel = new Mesh { name = name };
         return resource;
-    }
-
-    // An item object as its prefab would be: a display whose model sits on a child, an outline, a trigger on the
-    // object layer.
-    static T Prefab<T>(bool pooled = true) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name, typeof(ItemDisplay), typeof(OutlineObject));
-        go.layer = Layers.ObjectLayer;
-        go.AddComponent<SphereCollider>().isTrigger = true;
-        var model = new GameObject("Model", typeof(MeshFilter), typeof(MeshRenderer));
-        model.transform.SetParent(go.transform, false);
-        var display = go.GetComponent<ItemDisplay>();
-        display.pivotTr = model.transform;
-        display.meshFilter = model.GetComponent<MeshFilter>();
-        display.meshRenderer = model.GetComponent<MeshRenderer>();
-        var component = go.AddComponent<T>();
-        if (component is InteractableItem)
-            (component as InteractableItem).outlineObject = go.GetComponent<OutlineObject>();
-        if (pooled)
-            Pool.Register(typeof(T).Name, go);
-        return component;
     }
 
     // The hero's interact input, through its tree's task.

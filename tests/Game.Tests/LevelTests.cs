@@ -8,7 +8,7 @@ public class LevelTests
 {
     static LevelTests()
     {
-        ProjectSettings.layerNames[13] = "Wall";
+        ProjectSetup.Apply();
     }
 
     public LevelTests()

@@ -8,10 +8,7 @@ public class PhysicsTests
 
     static PhysicsTests()
     {
-        var names = new[] { "Hero", "Enemy", "EnemyCorrection", "Projectile", "Object", "Wall", "Ground", "Invisible" };
-        names.CopyTo(ProjectSettings.layerNames, Hero);
-        // The hero's own bullets fly on its layer, so the layer does not collide with itself.
-        Physics.IgnoreLayerCollision(Hero, Hero);
+        ProjectSetup.Apply();
     }
 
     public PhysicsTests()

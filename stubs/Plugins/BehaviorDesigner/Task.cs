@@ -1,5 +1,5 @@
 // Stand-in for the Behavior Designer asset: tasks (Task, Action, Conditional), their status and category,
-// and the composites a tree assembled in code is made of (Sequence, Selector, Parallel).
+// and the composites and decorator a tree assembled in code is made of (Sequence, Selector, Parallel, ReturnSuccess).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -101,6 +101,12 @@ namespace BehaviorDesigner.Runtime.Tasks
     public class Selector : ParentTask
     {
         public override TaskStatus OnUpdate() { return RunChildren(TaskStatus.Success); }
+    }
+
+    // A decorator: runs its one child and succeeds once the child has finished, whatever it returned.
+    public class ReturnSuccess : ParentTask
+    {
+        public override TaskStatus OnUpdate() { return children[0].Run() == TaskStatus.Running ? TaskStatus.Running : TaskStatus.Success; }
     }
 
     // Ticks every unfinished child each tick: fails as soon as one fails, succeeds when all have succeeded.

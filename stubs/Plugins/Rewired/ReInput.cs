@@ -23,6 +23,16 @@ namespace Rewired
         public static readonly PlayerHelper players = new PlayerHelper();
         public static readonly ControllerHelper controllers = new ControllerHelper();
 
+        // A new player starts with nothing pressed.
+        static ReInput()
+        {
+            EngineLoop.reset += () =>
+            {
+                foreach (var player in players.all.Values)
+                    player.Reset();
+            };
+        }
+
         public sealed class PlayerHelper
         {
             internal readonly Dictionary<int, Player> all = new Dictionary<int, Player>();
@@ -79,6 +89,13 @@ namespace Rewired
         }
 
         public void SetAxis(int actionId, float value) { axes_[actionId] = value; }
+
+        internal void Reset()
+        {
+            buttons_.Clear();
+            axes_.Clear();
+            controllers.lastActiveController = null;
+        }
 
         public float GetAxis(int actionId)
         {

@@ -20,6 +20,8 @@ namespace UnityEngine
         internal static event Action animationStep;
         internal static event Action renderStep;
         internal static event Action frameStart;
+        // Stand-ins outside this assembly (the asset stand-ins) clear their own per-player state here.
+        public static event Action reset;
 
         static readonly List<List<Component>> deferredAwakes_ = new List<List<Component>>();
         static readonly List<Behaviour> behaviours_ = new List<Behaviour>();
@@ -379,6 +381,8 @@ namespace UnityEngine
             CoroutineScheduler.Clear();
             SceneManagement.SceneManager.Reset();
             Time.Reset();
+            if (reset != null)
+                reset();
         }
     }
 }

@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// What the screen would show, as a few lines of text; `look` draws the tiles around the hero.
+public static class TextScreen
+{
+    public static void Show(TextWriter output)
+    {
+        var scene = SceneManager.GetActiveScene().name;
+        var loader = Object.FindObjectOfType<GameLoader>();
+        var context = Object.FindObjectOfType<GameContext>();
+        if (loader != null)
+            output.WriteLine(scene + ": " + (loader.loadDoneObj.activeSelf ? loader.loadDoneText.text : "loading..."));
+        if (context == null || context.CurrentState == null)
+            return;
+        var hero = Backpack.Locator.Resolve<Hero>();
+        var room = Backpack.Locator.Resolve<RoomManager>().GetActiveRoom();
+        var p = hero.transform.position;
+        output.WriteLine("{0}: {1}, room {2}, hero ({3:0.0}, {4:0.0}, {5:0.0}) HP {6}/{7}", scene, context.CurrentState.GetType().Name,
+            room != null ? room.name + " " + room.RoomEdit.type : "-", p.x, p.y, p.z, hero.Health, hero.MaxHealth);
+        var shooter = hero.HeroShooter;
+        var bag = hero.GetHeroComponent<HeroBag>();
+        var powerups = hero.GetHeroComponent<HeroPowerup>().ActivePowerups.Select(u => u.GetType().Name);
+        output.WriteLine("gun {0} {1}/{2} (+{3}), bombs {4}, keys {5}, beat coins {6}, gold {7}, powerups {8}", shooter.CurrentGun != null ? shooter.CurrentGun.name : "-",
+            shooter.LoadedBullets, shooter.ScaledMagazine, shooter.ReservedBullets < 0 ? "inf" : shooter.ReservedBullets.ToString(), bag.bombs.Value, bag.keys.Value, bag.beatCoins.Value, bag.golds.Value,
+            powerups.Any() ? string.Join(" ", powerups) : "-");
+        var dialogue = Backpack.Locator.Resolve<DialogueSystem>().choicesText;
+        var bubble = Object.FindObjectOfType<SpeechBubble>();
+        output.WriteLine("enemies {0}, bullets {1}{2}{3}", Backpack.Locator.Resolve<EnemyManager>().enemies.Count, Object.FindObjectsOfType<ProjectileBase>().Length,
+            dialogue.gameObject.activeSelf ? ", dialogue: " + dialogue.text.Trim().Replace("\n", " /") : "",
+            bubble != null ? ", bubble: " + bubble.GetComponentInChildren<TMP_Text>().text : "");
+    }
+
+    // The tiles within 7 of the hero, north up: # wall, . floor, + open door, = closed door, @ hero, e enemy,
+    // * bullet, i item.
+    public static void Look(TextWriter output)
+    {
+        var cells = new Dictionary<(int, int), char>();
+        foreach (var tile in Object.FindObjectsOfType<MapTile>())
+            cells[Cell(tile.transform.position)] = tile.tileInfo.type == MapTileInfo.Type.WALL ? '#' : '.';
+        var blocks = new Collider[1];
+        foreach (var door in Object.FindObjectsOfType<Door>())
+        {
+            int rotation = RoomEdit.GetPlacableRotation(door.transform);
+            for (int i = 0; i < door.doorInfo.size; ++i)
+            {
+                var tile = IntVector2.FromVector3XZ(door.transform.position) + RoomEdit.GetRotatedTilePos(i, 0, rotation);
+                bool closed = Physics.OverlapSphereNonAlloc(new Vector3(tile.x, 0.5f, tile.y), 0.25f, blocks, 1 << Layers.WallLayer) > 0;
+                cells[(tile.x, tile.y)] = closed ? '=' : '+';
+            }
+        }
+        foreach (var item in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b is IObtainbable || b is IInteractable))
+            cells[Cell(item.transform.position)] = 'i';
+        foreach (var bullet in Object.FindObjectsOfType<ProjectileBase>())
+            cells[Cell(bullet.transform.position)] = '*';
+        foreach (var enemy in Backpack.Locator.Resolve<EnemyManager>().enemies)
+            cells[Cell(enemy.transform.position)] = 'e';
+        var hero = Cell(Backpack.Locator.Resolve<Hero>().transform.position);
+        cells[hero] = '@';
+        for (int z = hero.Item2 + 7; z >= hero.Item2 - 7; --z)
+        {
+            var row = new char[15];
+            for (int x = 0; x < 15; ++x)
+                row[x] = cells.GetValueOrDefault((hero.Item1 - 7 + x, z), ' ');
+            output.WriteLine(new string(row));
+        }
+    }
+
+    static (int, int) Cell(Vector3 position)
+    {
+        return (Mathf.RoundToInt(position.x), Mathf.RoundToInt(position.z));
+    }
+}
