@@ -59,7 +59,7 @@ public static class HeroContent
         return hero;
     }
 
-    static void Timer(GameObject go, string name, float cooltime)
+    public static void Timer(GameObject go, string name, float cooltime)
     {
         var timer = go.AddComponent<CoolTimer>();
         timer.name = name;
@@ -128,11 +128,11 @@ public static class HeroContent
                 new SetByInputValue_float { targetVariable = gunChange }, new ChangeGun { changeValue = gunChange }));
     }
 
-    static Task Sequence(params Task[] tasks) { return new Sequence { children = new List<Task>(tasks) }; }
-    static Task Branch(params Task[] tasks) { return new ReturnSuccess { children = { Sequence(tasks) } }; }
+    public static Task Sequence(params Task[] tasks) { return new Sequence { children = new List<Task>(tasks) }; }
+    public static Task Branch(params Task[] tasks) { return new ReturnSuccess { children = { Sequence(tasks) } }; }
     static Task Pressed(CheckInputValue_bool.VariableType input) { return new CheckInputValue_bool { variable = input, checkValue = true }; }
-    static Task Ready(string timer) { return new CheckCooltime { name = timer }; }
-    static Task Start(string timer) { return new StartCooltime { name = timer }; }
+    public static Task Ready(string timer) { return new CheckCooltime { name = timer }; }
+    public static Task Start(string timer) { return new StartCooltime { name = timer }; }
     // The frame the timer has run out.
     static Task Ended(string timer) { return Sequence(new CheckCooltimeChanged { name = timer }, Ready(timer)); }
     static Task Body(SetHeroBodyValue_bool.VariableType variable, bool value) { return new SetHeroBodyValue_bool { variable = variable, value = value }; }

@@ -66,8 +66,12 @@ public static class LevelContent
         config.dummyChest = Prefab("DummyChest");
         config.dummyChest.AddComponent<Chest>();
         config.floorPatternSet = ScriptableObject.CreateInstance<FloorPatternSet>();
-        // A floor tile: one tile square, its top at the room's floor level.
-        config.floorPatternSet.floor_0 = Block("Floor", "Ground", new Vector3(16f, 16f, 16f), new Vector3(0f, -8f, 0f));
+        // A floor tile: one tile square, its top at the room's floor level. Its collider is its model's mesh,
+        // which a room's path graph, built from the box colliders (walls), leaves out.
+        var floor = Prefab("Floor");
+        floor.layer = LayerMask.NameToLayer("Ground");
+        floor.AddComponent<MeshCollider>().sharedMesh = new Mesh { name = "Floor", bounds = new Bounds(new Vector3(0f, -8f, 0f), Vector3.one * 16f) };
+        config.floorPatternSet.floor_0 = floor;
         // A wall tile in model units (16 a tile): one tile square, two high, so Room's stretch of the
         // collider toward the door side (its height less one tile) keeps it on its tile.
         var wall = Block("Wall", "Wall", new Vector3(16f, 32f, 16f), new Vector3(0f, 16f, 0f));

@@ -36,7 +36,7 @@ public static class TextScreen
     }
 
     // The tiles within 7 of the hero, north up: # wall, . floor, + open door, = closed door, @ hero, e enemy,
-    // * bullet, i item.
+    // * bullet, i item, c cage, f friend; then the intensity of the room's lamps.
     public static void Look(TextWriter output)
     {
         var cells = new Dictionary<(int, int), char>();
@@ -55,6 +55,10 @@ public static class TextScreen
         }
         foreach (var item in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b is IObtainbable || b is IInteractable))
             cells[Cell(item.transform.position)] = 'i';
+        foreach (var friend in Object.FindObjectsOfType<Friend>())
+            cells[Cell(friend.transform.position)] = 'f';
+        foreach (var cage in Object.FindObjectsOfType<FriendCage>())
+            cells[Cell(cage.transform.position)] = 'c';
         foreach (var bullet in Object.FindObjectsOfType<ProjectileBase>())
             cells[Cell(bullet.transform.position)] = '*';
         foreach (var enemy in Backpack.Locator.Resolve<EnemyManager>().enemies)
@@ -68,6 +72,10 @@ public static class TextScreen
                 row[x] = cells.GetValueOrDefault((hero.Item1 - 7 + x, z), ' ');
             output.WriteLine(new string(row));
         }
+        var room = Backpack.Locator.Resolve<RoomManager>().GetActiveRoom();
+        var lamps = Object.FindObjectsOfType<LampLight>().Where(l => room != null && l.GetComponentInParent<Room>() == room);
+        if (lamps.Any())
+            output.WriteLine("lamps " + string.Join(" ", lamps.Select(l => l.targetLight.intensity.ToString("0.00"))));
     }
 
     static (int, int) Cell(Vector3 position)

@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine: Collider, BoxCollider, SphereCollider, CapsuleCollider, Collision and RaycastHit.
+// Stand-in for Unity's engine: Collider, BoxCollider, SphereCollider, CapsuleCollider, MeshCollider, Collision and
+// RaycastHit.
 // A collider is a world-space box (turned by quarter turns about y) or sphere, read from its transform once per
 // physics step and when its rigidbody is moved, as Unity syncs transforms into its physics scene.
 namespace UnityEngine
@@ -126,6 +127,17 @@ namespace UnityEngine
             var size = Vector3.one * 2f * radius;
             size[direction] = Mathf.Max(height, 2f * radius);
             return Box(center, size);
+        }
+    }
+
+    // Taken as its mesh's bounding box.
+    public sealed class MeshCollider : Collider
+    {
+        public Mesh sharedMesh;
+
+        internal override Shape ComputeShape()
+        {
+            return Box(sharedMesh.bounds.center, sharedMesh.bounds.size);
         }
     }
 

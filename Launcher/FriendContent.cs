@@ -1,0 +1,161 @@
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+using BehaviorTasks.Actions;
+using BehaviorTasks.Conditionals;
+using FluidRendering;
+using ObjectPool;
+using Pathfinding;
+using Slate;
+using Slate.ActionClips;
+using UnityEngine;
+using static HeroContent;
+using static SceneObjects;
+
+// What the game's assets hold for friends, cutscenes and the rest: the cage the level puts in battle rooms and
+// the friend it holds, with the friend's tree; the hero's game-over cutscene and the intro cutscene the scene
+// starts with; the camera's fluid effect; the lamps, puddle and shopkeeper the rooms place as free placables,
+// and the scene's pool of the objects their saved settings name.
+public static class FriendContent
+{
+    const string FRIEND = "Friend";
+
+    public static void Build(Hero hero, Camera camera)
+    {
+        Pool.Register("FriendCage", Cage());
+        Pool.Register(FRIEND, Friend());
+        Pool.Register("FriendAppearParticle", Prefab("FriendAppearParticle", typeof(ParticleSystem)));
+
+        // The hero's own cutscene, a child of its prefab; the scene's intro, whose asset keeps its links to the
+        // hero as paths.
+        hero.gameOverCutscene = Cutscene("GameOverCutscene", 2f, hero.transform);
+        var intro = Cutscene("IntroCutscene", 1.5f, null);
+        var group = intro.groups[0];
+        var lookAt = (LookAt)group.tracks[0].actions[0];
+        group.actor = hero.gameObject;
+        lookAt.targetPosition.transform = hero.transform.Find("Model");
+        var linker = intro.gameObject.AddComponent<CutsceneObjectLinker>();
+        linker.cutscene = intro;
+        linker.SaveLinkerInfos();
+        group.actor = null;
+        lookAt.targetPosition.transform = null;
+        var starter = intro.gameObject.AddComponent<CutsceneStarter>();
+        starter.cutscene = intro;
+
+        var fluid = camera.gameObject.AddComponent<FluidRenderingEffect>();
+        foreach (var field in new[] { "depthMaterial", "blendMaterial", "objectMaterial" })
+            fluid.Set(field, new Material((Shader)null) { name = field });
+
+        New<ObjectPoolForCustomSerialize>("ObjectPoolForCustomSerialize").Set("objList", new System.Collections.Generic.List<Object> { new Flare { name = "LampFlare" } });
+        Furnish(LevelContent.Level);
+    }
+
+    // Breaks under five hits of the hero's bullets or sword, freeing the friend it holds. Placed in a room's
+    // objects, it is sized in model units (16 a tile): a tile square, one and a half high.
+    static GameObject Cage()
+    {
+        var go = Prefab("FriendCage", typeof(Rigidbody), typeof(BoxCollider), typeof(CharacterEffects));
+        go.layer = LayerMask.NameToLayer("Object");
+        go.GetComponent<Rigidbody>().isKinematic = true;
+        go.GetComponent<BoxCollider>().center = new Vector3(0f, 12f, 0f);
+        go.GetComponent<BoxCollider>().size = new Vector3(16f, 24f, 16f);
+        var effects = go.GetComponent<CharacterEffects>().Set("rendererParent", New<MeshRenderer>("Model", go.transform).transform);
+        go.AddComponent<FriendCage>().Set("effects", effects).friendName = FRIEND;
+        return go;
+    }
+
+    // It hovers (its model bobbing), clear of the floor. On the hero's layer: the hero's bullets pass through
+    // it, and it through the hero.
+    static GameObject Friend()
+    {
+        var go = Prefab(FRIEND, typeof(CharacterMotor), typeof(Vehicle), typeof(FollowSteering), typeof(PathSteering), typeof(NPC));
+        go.layer = LayerMask.NameToLayer("Hero");
+        go.GetComponent<Rigidbody>().useGravity = false;
+        var collider = New<BoxCollider>("Collider", go.transform);
+        collider.gameObject.layer = go.layer;
+        collider.center = new Vector3(0f, 0.5f, 0f);
+        collider.size = new Vector3(0.6f, 0.8f, 0.6f);
+        go.GetComponent<FollowSteering>().speed = go.GetComponent<PathSteering>().movingSpeed = 6f;
+        Timer(go, "Speak", 60f);
+        go.AddComponent<BehaviorTree>().ExternalBehavior = Tree(FriendTree());
+        go.AddComponent<Friend>().modelTr = New<MeshRenderer>("Model", go.transform).transform;
+        return go;
+    }
+
+    static ExternalBehavior Tree(Task root)
+    {
+        var tree = ScriptableObject.CreateInstance<ExternalBehavior>();
+        tree.root = root;
+        return tree;
+    }
+
+    // Freed, it thanks the hero. The primary friend answers a hit on the hero by rolling into the attacker and
+    // blowing up, and is spent (the next friend becomes primary). Left far behind, it appears beside the hero.
+    static Task FriendTree()
+    {
+        var master = new SharedVector3();
+        return Sequence(
+            Branch(Ready("Speak"), new NPCSpeak { textId = "npc.friend.rescued" }, Start("Speak")),
+            Branch(new IsPrimaryFriend(), new IsHeroHit(), new RollAndExplode { explosionRadius = 2f }, new ShakeCamera { shakeLevel = ActionCameraShakeLevel.Strong },
+                new PlayRipple { relativePosition = Vector3.zero }, new UnregisterFriend(), new SetCharacterMotorVelocity { direction = Vector2.zero, moveSpeed = 0f }),
+            Branch(new CheckDistanceFromMaster { op = ComparisonOpUtil.OpType.GREATER, checkValue = 8f }, new SetByMasterPosition { targetVariable = master },
+                new SpawnParticle { name = "FriendAppearParticle", position = master, rotation = Vector3.zero, coordType = SpawnParticle.CoordType.ABSOLUTE }, new TeleportToMaster()));
+    }
+
+    // A cutscene the camera plays looking at its actor; under parent, or at the scene's root.
+    static Cutscene Cutscene(string name, float length, Transform actor)
+    {
+        var cutscene = New<Cutscene>(name, actor);
+        cutscene.length = length;
+        var group = New<CutsceneGroup>("Actor", cutscene.transform);
+        var track = New<CutsceneTrack>("Camera", group.transform);
+        var lookAt = New<LookAt>("LookAt", track.transform);
+        cutscene.groups.Add(group);
+        group.tracks.Add(track);
+        track.actions.Add(lookAt);
+        if (actor != null)
+        {
+            group.actor = actor.gameObject;
+            lookAt.targetPosition.transform = actor;
+        }
+        return cutscene;
+    }
+
+    // The rooms' free placables (once for each level asset): flickering lamps as the level editor set and saved
+    // them, a puddle drawn by the fluid effect, and the shopkeeper who greets the hero.
+    static void Furnish(LevelData level)
+    {
+        var set = level.startRooms[0].config.freePlacableSet;
+        if (set.FindPlacableInfo("Lamp") != null)
+            return;
+        var lamp = Prefab("Lamp", typeof(Light)).AddComponent<PlacableLight>();
+        lamp.gameObject.AddComponent<LampLight>().frequency = 0.3f;
+        set.Add(new FreePlacableInfo(lamp));
+        var puddle = Prefab("Puddle", typeof(MeshRenderer), typeof(FluidObject)).AddComponent<SimpleFreePlacable>();
+        puddle.GetComponent<MeshRenderer>().sharedMaterials = new[] { new Material(new Shader { name = "Water" }) { name = "Water" } };
+        set.Add(new FreePlacableInfo(puddle));
+        var keeper = Prefab("Shopkeeper", typeof(NPC)).AddComponent<SimpleFreePlacable>();
+        Timer(keeper.gameObject, "Speak", 5f);
+        keeper.gameObject.AddComponent<BehaviorTree>().ExternalBehavior = Tree(Branch(new IsCloserToHero { closeDistance = 4f, checkSight = false }, Ready("Speak"),
+            new NPCSpeak { textId = "npc.shop.greeting" }, Start("Speak")));
+        set.Add(new FreePlacableInfo(keeper));
+
+        var start = level.startRooms[0].placableMapSet.freePlacables;
+        start.Add(Placed(lamp, new Vector3(2f, 2f, 9f), light => { light.color = new Color(1f, 0.8f, 0.5f, 1f); light.intensity = 1.5f; light.flare = ObjectPoolForCustomSerialize.instance.GetObj<Flare>("LampFlare"); }));
+        start.Add(Placed(puddle, new Vector3(8f, 0f, 3f), null));
+        level.shopRooms[0].placableMapSet.freePlacables.Add(Placed(lamp, new Vector3(2f, 2f, 9f), light => light.intensity = 0.8f));
+        level.shopRooms[0].placableMapSet.freePlacables.Add(Placed(keeper, new Vector3(7.5f, 0f, 9f), null));
+    }
+
+    // A piece as the level editor left it in a room: placed, set, and saved with the room.
+    static FreePlacable_serializable Placed(FreePlacableBase template, Vector3 localPos, System.Action<Light> setLight)
+    {
+        var placed = Object.Instantiate(template);
+        placed.name = template.name;
+        placed.transform.localPosition = localPos;
+        if (setLight != null)
+            setLight(placed.GetComponent<Light>());
+        var saved = new FreePlacable_serializable(placed);
+        Object.DestroyImmediate(placed.gameObject);
+        return saved;
+    }
+}
