@@ -66,11 +66,14 @@ public static class LevelContent
         config.dummyChest = Prefab("DummyChest");
         config.dummyChest.AddComponent<Chest>();
         config.floorPatternSet = ScriptableObject.CreateInstance<FloorPatternSet>();
-        // A floor tile: one tile square, its top at the room's floor level.
-        config.floorPatternSet.floor_0 = Block("Floor", "Ground", new Vector3(16f, 16f, 16f), new Vector3(0f, -8f, 0f));
+        config.floorPatternSet.floor_0 = Prefab("Floor");
         // A wall tile in model units (16 a tile): one tile square, two high, so Room's stretch of the
         // collider toward the door side (its height less one tile) keeps it on its tile.
-        var wall = Block("Wall", "Wall", new Vector3(16f, 32f, 16f), new Vector3(0f, 16f, 0f));
+        var wall = Prefab("Wall");
+        wall.layer = LayerMask.NameToLayer("Wall");
+        var box = wall.AddComponent<BoxCollider>();
+        box.size = new Vector3(16f, 32f, 16f);
+        box.center = new Vector3(0f, 16f, 0f);
         config.wallPatternSet = ScriptableObject.CreateInstance<WallPatternSet>();
         config.wallPatternSet.wall_0 = config.wallPatternSet.wall_1 = wall;
         config.bigTileSet = ScriptableObject.CreateInstance<BigTileSet>();
@@ -125,16 +128,6 @@ public static class LevelContent
         placable.localScale = localScale;
         placable.data = config.freePlacableSet.FindPlacableInfo(name).template.Save();
         return placable;
-    }
-
-    static GameObject Block(string name, string layer, Vector3 size, Vector3 center)
-    {
-        var go = Prefab(name);
-        go.layer = LayerMask.NameToLayer(layer);
-        var box = go.AddComponent<BoxCollider>();
-        box.size = size;
-        box.center = center;
-        return go;
     }
 
     // A serialized object as an asset's loading makes it: bare, its fields then filled.
