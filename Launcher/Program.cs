@@ -55,7 +55,7 @@ public static class Program
             if (words[0] == "look")
                 TextScreen.Look(output);
             else if (!Command(words))
-                output.WriteLine("commands: move X Y [frames], aim X Y, hold BUTTON [frames], press BUTTON, gun 1|-1, wait [frames], look, quit; buttons: " + string.Join(" ", Buttons.Keys));
+                output.WriteLine("commands: move X Y [frames] [button], aim X Y, hold BUTTON [frames], press BUTTON, gun 1|-1, wait [frames], look, quit; buttons: " + string.Join(" ", Buttons.Keys));
             TextScreen.Show(output);
         }
         Application.quitting -= onQuit;

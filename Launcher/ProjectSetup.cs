@@ -15,9 +15,10 @@ public static class ProjectSetup
         Physics.IgnoreLayerCollision(enemy, enemy);
         Physics.IgnoreLayerCollision(enemy, LayerMask.NameToLayer("EnemyCorrection"));
 
-        // The contexts inject their services before anything resolves them; the game pad is read and the camera
-        // placed before the rest (GameInput's Update before the behaviour trees tick); GameContext sets up the
-        // items and the hero before the UI reads them, and its Start (rooms, states) runs before other Starts.
+        // The contexts inject their services before anything resolves them (DialogueSystem and the rest, at 0,
+        // after them); the game pad is read and the camera placed before the rest (GameInput's Update before the
+        // behaviour trees tick); GameContext sets up the items and the hero before the UI reads them, and its
+        // Start (rooms, states) runs before other Starts.
         var order = ProjectSettings.executionOrder;
         order[typeof(ApplicationScopedContext)] = -1000;
         order[typeof(SceneScopedContext)] = -900;

@@ -31,7 +31,7 @@ public static class TextScreen
         var dialogue = Backpack.Locator.Resolve<DialogueSystem>().choicesText;
         var bubble = Object.FindObjectOfType<SpeechBubble>();
         output.WriteLine("enemies {0}, bullets {1}{2}{3}", Backpack.Locator.Resolve<EnemyManager>().enemies.Count, Object.FindObjectsOfType<ProjectileBase>().Length,
-            dialogue.gameObject.activeSelf ? ", dialogue: " + dialogue.text.Trim().Replace("\n", " /") : "",
+            dialogue.gameObject.activeSelf ? ", dialogue: " + string.Join(" / ", dialogue.text.Split('\n', System.StringSplitOptions.RemoveEmptyEntries).Select(c => c.Trim())) : "",
             bubble != null ? ", bubble: " + bubble.GetComponentInChildren<TMP_Text>().text : "");
     }
 

@@ -16,11 +16,6 @@ public class CombatTests
     readonly EnemyManager enemies_;
     readonly HeroSword sword_;
 
-    static CombatTests()
-    {
-        ProjectSetup.Apply();
-    }
-
     // A hero as Hero.Initialize expects it (HP 5, gold find 1, body, hit effects, powerups, a sword at chest
     // height), the services the combat code resolves, the pooled bullet and gold, and content data listing
     // 2 gold for a Skeleton.

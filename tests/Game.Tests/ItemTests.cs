@@ -16,11 +16,6 @@ public class ItemTests
 
     // A hero as Hero.Initialize expects it (bag, picker, powerups, HP 4 of 5, move speed; a shooter with its
     // timers and bullet sequencer), the services the item code resolves, and the pooled prefabs.
-    static ItemTests()
-    {
-        ProjectSetup.Apply();
-    }
-
     public ItemTests()
     {
         EngineLoop.Reset();

@@ -6,11 +6,6 @@ using Xunit;
 
 public class LevelTests
 {
-    static LevelTests()
-    {
-        ProjectSetup.Apply();
-    }
-
     public LevelTests()
     {
         EngineLoop.Reset();

@@ -6,11 +6,6 @@ public class PhysicsTests
 {
     const int Hero = 8, Enemy = 9, Wall = 13, Ground = 14;
 
-    static PhysicsTests()
-    {
-        ProjectSetup.Apply();
-    }
-
     public PhysicsTests()
     {
         EngineLoop.Reset();

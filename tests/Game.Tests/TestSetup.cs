@@ -3,6 +3,16 @@ using Xunit;
 // The engine stand-in is one static player, as Unity's is: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+// The project's settings (layers, collision matrix, execution order) hold for every test, as in Unity.
+static class ProjectSettingsForTests
+{
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Apply()
+    {
+        ProjectSetup.Apply();
+    }
+}
+
 // What a scene would hold, for tests that build one by hand.
 static class TestScene
 {
