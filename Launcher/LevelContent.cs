@@ -131,7 +131,7 @@ public static class LevelContent
     }
 
     // A serialized object as an asset's loading makes it: bare, its fields then filled.
-    static T New<T>()
+    public static T New<T>()
     {
         return (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
     }

@@ -30,7 +30,10 @@ public static class TextScreen
             powerups.Any() ? string.Join(" ", powerups) : "-");
         var dialogue = Backpack.Locator.Resolve<DialogueSystem>().choicesText;
         var bubble = Object.FindObjectOfType<SpeechBubble>();
-        output.WriteLine("enemies {0}, bullets {1}{2}{3}", Backpack.Locator.Resolve<EnemyManager>().enemies.Count, Object.FindObjectsOfType<ProjectileBase>().Length,
+        // The boss's name and gauge while its panel is up.
+        var boss = UIPanel.FindPanel<BossStatus>();
+        output.WriteLine("enemies {0}, bullets {1}{2}{3}{4}", Backpack.Locator.Resolve<EnemyManager>().enemies.Count, Object.FindObjectsOfType<ProjectileBase>().Length,
+            boss.GetComponent<RectTransform>().anchoredPosition.y > boss.hideDelta.y / 2 ? string.Format(", boss {0} {1:0%}", boss.GetComponentInChildren<TMP_Text>().text, boss.GetComponentInChildren<UnityEngine.UI.Image>().fillAmount) : "",
             dialogue.gameObject.activeSelf ? ", dialogue: " + dialogue.text.Trim().Replace("\n", " /") : "",
             bubble != null ? ", bubble: " + bubble.GetComponentInChildren<TMP_Text>().text : "");
     }

@@ -1,36 +1,11 @@
 using Backpack;
-using Rewired;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 // The game as the start program plays it: IntroScene loaded, a button pressed, GameScene running.
-public class GameFlowTests
+public class GameFlowTests : PlayedGame
 {
-    readonly Player pad_ = ReInput.players.GetPlayer(0);
-    readonly GameContext game_;
-    readonly Hero hero_;
-    readonly RoomManager rooms_;
-
-    public GameFlowTests()
-    {
-        EngineLoop.Reset();
-        Program.Start(1);
-        EngineLoop.Step(130);
-        Press(5);
-        game_ = Object.FindObjectOfType<GameContext>();
-        hero_ = Locator.Resolve<Hero>();
-        rooms_ = Locator.Resolve<RoomManager>();
-    }
-
-    void Press(int button)
-    {
-        pad_.SetButton(button, true);
-        EngineLoop.Step();
-        pad_.SetButton(button, false);
-        EngineLoop.Step();
-    }
-
     [Fact]
     public void ReadyLeadsToPlayWithTheHeroStandingOnTheStartRoomsCentreFloor()
     {

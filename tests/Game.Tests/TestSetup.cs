@@ -14,3 +14,31 @@ static class TestScene
         registry.TryRegisterServices();
     }
 }
+
+// The game as the start program plays it from seed 1: IntroScene loaded, a button pressed, GameScene running.
+public abstract class PlayedGame
+{
+    protected readonly Rewired.Player pad_ = Rewired.ReInput.players.GetPlayer(0);
+    protected readonly GameContext game_;
+    protected readonly Hero hero_;
+    protected readonly RoomManager rooms_;
+
+    protected PlayedGame()
+    {
+        UnityEngine.EngineLoop.Reset();
+        Program.Start(1);
+        UnityEngine.EngineLoop.Step(130);
+        Press(5);
+        game_ = UnityEngine.Object.FindObjectOfType<GameContext>();
+        hero_ = Backpack.Locator.Resolve<Hero>();
+        rooms_ = Backpack.Locator.Resolve<RoomManager>();
+    }
+
+    protected void Press(int button)
+    {
+        pad_.SetButton(button, true);
+        UnityEngine.EngineLoop.Step();
+        pad_.SetButton(button, false);
+        UnityEngine.EngineLoop.Step();
+    }
+}

@@ -1,0 +1,156 @@
+using System;
+using System.Linq;
+using Backpack;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The enemies and the boss as the start program's GameScene holds them, from seed 1: north of the start room
+// lies a battle room of two phases, then the boss lobby and the boss room.
+public class EnemyTests : PlayedGame
+{
+    readonly EnemyManager enemies_;
+
+    public EnemyTests()
+    {
+        enemies_ = Locator.Resolve<EnemyManager>();
+    }
+
+    // The stick held along z until the hero is a few steps into a room of the type.
+    Room Walk(float z, RoomType type)
+    {
+        pad_.SetAxis(1, z);
+        for (int i = 0; i < 600 && (rooms_.GetActiveRoom() == null || rooms_.GetActiveRoom().RoomEdit.type != type); ++i)
+            EngineLoop.Step();
+        EngineLoop.Step(20);
+        pad_.SetAxis(1, 0f);
+        return rooms_.GetActiveRoom();
+    }
+
+    // The aiming stick toward the target (the pad's auto-aim takes it from there) and the fire button held,
+    // until it dies.
+    void ShootAt(Enemy target)
+    {
+        pad_.SetButton(2, true);
+        for (int i = 0; i < 300 && !target.IsDead; ++i)
+        {
+            var aim = (target.transform.position - hero_.transform.position).ToVector2Position().normalized;
+            pad_.SetAxis(10, aim.x);
+            pad_.SetAxis(11, aim.y);
+            EngineLoop.Step();
+        }
+        pad_.SetButton(2, false);
+    }
+
+    static bool Awake(Enemy enemy)
+    {
+        return enemy.gameObject.activeInHierarchy && enemy.BTree.enabled;
+    }
+
+    [Fact]
+    public void EnteringABattleRoomWakesItsFirstPhaseAndLocksItsDoors()
+    {
+        var room = Walk(1f, RoomType.BATTLE);
+
+        var phase = room.GetEnemiesOfCurPhase();
+        Assert.Equal(new[] { "Skeleton", "WhiteBird" }, phase.Select(e => e.name).Distinct().OrderBy(n => n));
+        Assert.All(phase, e => Assert.True(Awake(e)));
+        Assert.Equal(phase.Count, enemies_.enemies.Count);
+        Assert.True(room.HasNextPhase());
+        // The way back is shut.
+        EngineLoop.Step(30);
+        Walk(-1f, RoomType.START);
+        Assert.Same(room, rooms_.GetActiveRoom());
+    }
+
+    [Fact]
+    public void EnemiesShootTheirPatternsAndHurtTheHero()
+    {
+        Walk(1f, RoomType.BATTLE);
+
+        int most = 0;
+        for (int i = 0; i < 300; ++i)
+        {
+            EngineLoop.Step();
+            most = Math.Max(most, Object.FindObjectsOfType<ProjectileBase>().Count(b => b.gameObject.layer == Layers.EnemyLayer));
+        }
+        Assert.True(hero_.Health < hero_.MaxHealth);
+        // A white bird's ring of eight.
+        Assert.True(most >= 8, most + " bullets");
+    }
+
+    [Fact]
+    public void TheHerosBulletsKillAnEnemyWhoseGoldThePickerCollects()
+    {
+        Walk(1f, RoomType.BATTLE);
+        var target = enemies_.FindClosestEnemy(hero_.transform.position);
+
+        ShootAt(target);
+        Assert.True(target.IsDead);
+        Assert.False(target.gameObject.activeSelf);
+        Assert.DoesNotContain(target, enemies_.enemies);
+        Assert.NotEmpty(Object.FindObjectsOfType<GoldItem>());
+        EngineLoop.Step(100);
+        Assert.True(hero_.GetHeroComponent<HeroBag>().golds.Value >= 2);
+    }
+
+    [Fact]
+    public void ClearingAPhaseWakesTheNextAndClearingTheLastOpensTheDoorsAndPlacesTheReward()
+    {
+        var room = Walk(1f, RoomType.BATTLE);
+        var first = room.GetEnemiesOfCurPhase();
+
+        enemies_.KillActiveEnemies();
+        EngineLoop.Step();
+        var second = room.GetEnemiesOfCurPhase();
+        Assert.NotSame(first, second);
+        // Each appears through its awake effect, the last within 1.2 s.
+        Assert.NotNull(Object.FindObjectOfType<EnemyAwakeEffect>());
+        EngineLoop.Step(60);
+        Assert.All(second, e => Assert.True(Awake(e)));
+
+        enemies_.KillActiveEnemies();
+        EngineLoop.Step(30);
+        Assert.True(room.HasCleared());
+        var reward = room.GetObjectParent().GetComponentInChildren<ItemDisplay>();
+        Assert.Equal(room.FindCenterFloorWorldPos().ToVector2Position(), reward.transform.position.ToVector2Position());
+        Walk(-1f, RoomType.START);
+        Assert.Equal(RoomType.START, rooms_.GetActiveRoom().RoomEdit.type);
+    }
+
+    [Fact]
+    public void TheBossDyingPlaysItsCutsceneAndClearsTheGame()
+    {
+        var battle = Walk(1f, RoomType.BATTLE);
+        while (!battle.HasCleared())
+        {
+            enemies_.KillActiveEnemies();
+            EngineLoop.Step();
+        }
+        EngineLoop.Step(30);
+        var room = Walk(1f, RoomType.BOSS);
+        EngineLoop.Step(10);
+        var boss = Assert.Single(room.Bosses);
+        Assert.True(Awake(boss));
+        var status = UIPanel.FindPanel<BossStatus>();
+        Assert.Equal(Vector2.zero, status.GetComponent<RectTransform>().anchoredPosition);
+        Assert.Equal("SkeletonKing", status.GetComponentInChildren<TMPro.TMP_Text>().text);
+        var gauge = status.GetComponentInChildren<UnityEngine.UI.Image>();
+        Assert.Equal(1f, gauge.fillAmount);
+
+        // A long fight otherwise: one hit left.
+        boss.HP.Point = 1f;
+        Assert.Equal(0.05f, gauge.fillAmount, 3);
+        ShootAt(boss);
+        EngineLoop.Step();
+        Assert.Equal(0f, gauge.fillAmount);
+        Assert.IsType<GameClearDirectionState>(game_.CurrentState);
+        Assert.True(boss.dieCutscene.isActive);
+        // Skipped: its last 0.1 s play.
+        Press(5);
+        EngineLoop.Step(5);
+        Assert.IsType<GameClearState>(game_.CurrentState);
+        Assert.Equal("Congrats!! You win", Object.FindObjectOfType<SpeechBubble>().GetComponentInChildren<TMPro.TMP_Text>().text);
+        Assert.StartsWith("> Restart", Locator.Resolve<DialogueSystem>().choicesText.text);
+    }
+}
