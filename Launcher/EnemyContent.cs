@@ -3,7 +3,6 @@ using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorTasks.Actions;
 using BehaviorTasks.Conditionals;
-using ObjectPool;
 using Pathfinding;
 using UnityEngine;
 using static SceneObjects;
@@ -18,12 +17,7 @@ public static class EnemyContent
 
     public static void Build(LevelData level)
     {
-        var homing = Prefab("HomingBullet", typeof(ColliderOwnerLinker), typeof(Rigidbody), typeof(SphereCollider));
-        homing.GetComponent<Rigidbody>().isKinematic = true;
-        homing.GetComponent<SphereCollider>().radius = 0.1f;
-        homing.GetComponent<SphereCollider>().isTrigger = true;
-        homing.AddComponent<DefaultBullet>();
-        Pool.Register("HomingBullet", homing);
+        Bullet<DefaultBullet>("HomingBullet");
         if (level_ == level)
             return;
         level_ = level;

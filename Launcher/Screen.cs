@@ -34,7 +34,7 @@ public static class TextScreen
         var boss = UIPanel.FindPanel<BossStatus>();
         output.WriteLine("enemies {0}, bullets {1}{2}{3}{4}", Backpack.Locator.Resolve<EnemyManager>().enemies.Count, Object.FindObjectsOfType<ProjectileBase>().Length,
             boss.GetComponent<RectTransform>().anchoredPosition.y > boss.hideDelta.y / 2 ? string.Format(", boss {0} {1:0%}", boss.GetComponentInChildren<TMP_Text>().text, boss.GetComponentInChildren<UnityEngine.UI.Image>().fillAmount) : "",
-            dialogue.gameObject.activeSelf ? ", dialogue: " + dialogue.text.Trim().Replace("\n", " /") : "",
+            dialogue.gameObject.activeSelf ? ", dialogue: " + string.Join(" / ", dialogue.text.Split('\n', System.StringSplitOptions.RemoveEmptyEntries).Select(c => c.Trim())) : "",
             bubble != null ? ", bubble: " + bubble.GetComponentInChildren<TMP_Text>().text : "");
     }
 
