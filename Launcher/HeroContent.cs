@@ -3,7 +3,6 @@ using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorTasks.Actions;
 using BehaviorTasks.Conditionals;
-using ObjectPool;
 using UnityEngine;
 using static SceneObjects;
 
@@ -87,12 +86,7 @@ public static class HeroContent
         resource.gunPrefab = prefab;
         items.itemResources.Add(resource);
 
-        var bullet = Prefab("DefaultBullet", typeof(ColliderOwnerLinker), typeof(Rigidbody), typeof(SphereCollider));
-        bullet.GetComponent<Rigidbody>().isKinematic = true;
-        bullet.GetComponent<SphereCollider>().radius = 0.1f;
-        bullet.GetComponent<SphereCollider>().isTrigger = true;
-        bullet.AddComponent<DefaultBullet>();
-        Pool.Register("DefaultBullet", bullet);
+        Bullet<DefaultBullet>("DefaultBullet");
         return resource;
     }
 
