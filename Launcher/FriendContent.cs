@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorTasks.Actions;
@@ -12,9 +13,9 @@ using static HeroContent;
 using static SceneObjects;
 
 // What the game's assets hold for friends, cutscenes and the rest: the cage the level puts in battle rooms and
-// the friend it holds, with the friend's tree; the hero's game-over cutscene and the intro cutscene the scene
-// starts with; the camera's fluid effect; the lamps, puddle and shopkeeper the rooms place as free placables,
-// and the scene's pool of the objects their saved settings name.
+// the friend it holds, with the friend's tree; the hero's game-over cutscene; the camera's fluid effect; the
+// lamps, puddle, shopkeeper and boss's entrance the rooms place as free placables, and the scene's pool of the
+// objects their saved settings name.
 public static class FriendContent
 {
     const string FRIEND = "Friend";
@@ -25,27 +26,18 @@ public static class FriendContent
         Pool.Register(FRIEND, Friend());
         Pool.Register("FriendAppearParticle", Prefab("FriendAppearParticle", typeof(ParticleSystem)));
 
-        // The hero's own cutscene, a child of its prefab; the scene's intro, whose asset keeps its links to the
-        // hero as paths.
-        hero.gameOverCutscene = Cutscene("GameOverCutscene", 2f, hero.transform);
-        var intro = Cutscene("IntroCutscene", 1.5f, null);
-        var group = intro.groups[0];
-        var lookAt = (LookAt)group.tracks[0].actions[0];
-        group.actor = hero.gameObject;
-        lookAt.targetPosition.transform = hero.transform.Find("Model");
-        var linker = intro.gameObject.AddComponent<CutsceneObjectLinker>();
-        linker.cutscene = intro;
-        linker.SaveLinkerInfos();
-        group.actor = null;
-        lookAt.targetPosition.transform = null;
-        var starter = intro.gameObject.AddComponent<CutsceneStarter>();
-        starter.cutscene = intro;
+        // The hero's own cutscene, a child of its prefab, looking at the hero.
+        var gameOver = new GameObject("GameOverCutscene");
+        gameOver.transform.SetParent(hero.transform, false);
+        hero.gameOverCutscene = Cutscene(gameOver, 2f);
+        hero.gameOverCutscene.groups[0].actor = hero.gameObject;
+        ((LookAt)hero.gameOverCutscene.groups[0].tracks[0].actions[0]).targetPosition.transform = hero.transform;
 
         var fluid = camera.gameObject.AddComponent<FluidRenderingEffect>();
         foreach (var field in new[] { "depthMaterial", "blendMaterial", "objectMaterial" })
             fluid.Set(field, new Material((Shader)null) { name = field });
 
-        New<ObjectPoolForCustomSerialize>("ObjectPoolForCustomSerialize").Set("objList", new System.Collections.Generic.List<Object> { new Flare { name = "LampFlare" } });
+        New<ObjectPoolForCustomSerialize>("ObjectPoolForCustomSerialize").Set("objList", new List<Object> { new Flare { name = "LampFlare" } });
         Furnish(LevelContent.Level);
     }
 
@@ -101,27 +93,40 @@ public static class FriendContent
                 new SpawnParticle { name = "FriendAppearParticle", position = master, rotation = Vector3.zero, coordType = SpawnParticle.CoordType.ABSOLUTE }, new TeleportToMaster()));
     }
 
-    // A cutscene the camera plays looking at its actor; under parent, or at the scene's root.
-    static Cutscene Cutscene(string name, float length, Transform actor)
+    // A cutscene on go: the camera looking at its one group's actor.
+    static Cutscene Cutscene(GameObject go, float length)
     {
-        var cutscene = New<Cutscene>(name, actor);
+        var cutscene = go.AddComponent<Cutscene>();
         cutscene.length = length;
-        var group = New<CutsceneGroup>("Actor", cutscene.transform);
+        var group = New<CutsceneGroup>("Actor", go.transform);
         var track = New<CutsceneTrack>("Camera", group.transform);
-        var lookAt = New<LookAt>("LookAt", track.transform);
         cutscene.groups.Add(group);
         group.tracks.Add(track);
-        track.actions.Add(lookAt);
-        if (actor != null)
-        {
-            group.actor = actor.gameObject;
-            lookAt.targetPosition.transform = actor;
-        }
+        track.actions.Add(New<LookAt>("LookAt", track.transform));
         return cutscene;
     }
 
+    // The boss's entrance, placed in its room: a cutscene started when the wave the boss comes in appears, the
+    // camera on that wave. Its links into the room are kept as paths from the cutscene, restored when it loads.
+    static FreePlacableBase BossEntrance()
+    {
+        const string WAVE = "./../../Enemies/Phase 0";
+        var go = Prefab("BossEntrance");
+        var cutscene = Cutscene(go, 2f);
+        var linker = go.AddComponent<CutsceneObjectLinker>();
+        linker.cutscene = cutscene;
+        linker.Set("cutsceneGroupActorLinkers_", new List<CutsceneObjectLinker.CutsceneGroupActorLinker> { new CutsceneObjectLinker.CutsceneGroupActorLinker(0, WAVE) });
+        linker.Set("actionClipLinkers_", new List<CutsceneObjectLinker.ActionClipLinker> {
+            new CutsceneObjectLinker.ActionClipLinker(typeof(LookAt).FullName, new CutsceneObjectLinker.ActionClipIndexInfo(0, 0, 0), WAVE) });
+        var starter = go.AddComponent<CutsceneStarter>();
+        starter.cutscene = cutscene;
+        starter.startType = CutsceneStarter.StartType.ON_ACTIVE;
+        starter.target.Set("targetPath_", WAVE);
+        return go.AddComponent<SimpleFreePlacable>();
+    }
+
     // The rooms' free placables (once for each level asset): flickering lamps as the level editor set and saved
-    // them, a puddle drawn by the fluid effect, and the shopkeeper who greets the hero.
+    // them, a puddle drawn by the fluid effect, the shopkeeper who greets the hero, the boss's entrance.
     static void Furnish(LevelData level)
     {
         var set = level.startRooms[0].config.freePlacableSet;
@@ -144,6 +149,9 @@ public static class FriendContent
         start.Add(Placed(puddle, new Vector3(8f, 0f, 3f), null));
         level.shopRooms[0].placableMapSet.freePlacables.Add(Placed(lamp, new Vector3(2f, 2f, 9f), light => light.intensity = 0.8f));
         level.shopRooms[0].placableMapSet.freePlacables.Add(Placed(keeper, new Vector3(7.5f, 0f, 9f), null));
+        var entrance = BossEntrance();
+        level.bossRooms[0].config.freePlacableSet.Add(new FreePlacableInfo(entrance));
+        level.bossRooms[0].placableMapSet.freePlacables.Add(Placed(entrance, new Vector3(12f, 0f, 10f), null));
     }
 
     // A piece as the level editor left it in a room: placed, set, and saved with the room.

@@ -16,17 +16,6 @@ public class EnemyTests : PlayedGame
         enemies_ = Locator.Resolve<EnemyManager>();
     }
 
-    // The stick held along z until the hero is a few steps into a room of the type.
-    Room Walk(float z, RoomType type)
-    {
-        pad_.SetAxis(1, z);
-        for (int i = 0; i < 600 && (rooms_.GetActiveRoom() == null || rooms_.GetActiveRoom().RoomEdit.type != type); ++i)
-            EngineLoop.Step();
-        EngineLoop.Step(20);
-        pad_.SetAxis(1, 0f);
-        return rooms_.GetActiveRoom();
-    }
-
     // The aiming stick toward the target (the pad's auto-aim takes it from there) and the fire button held,
     // until it dies.
     void ShootAt(Enemy target)

@@ -65,8 +65,14 @@ public class GameFlowTests : PlayedGame
     {
         hero_.MakeDamage(null, hero_.Health, Vector3.forward);
         Assert.IsType<GameOverDirectionState>(game_.CurrentState);
+        // The hero's cutscene plays, its hero still, until the skip button takes it to its last 0.1 s.
+        Assert.True(hero_.gameOverCutscene.gameObject.activeSelf && hero_.gameOverCutscene.isActive);
+        Assert.False(hero_.BTree.enabled);
+        EngineLoop.Step(20);
+        Assert.IsType<GameOverDirectionState>(game_.CurrentState);
 
-        EngineLoop.Step();
+        Press(5);
+        EngineLoop.Step(5);
         Assert.IsType<GameOverState>(game_.CurrentState);
         Assert.Equal("Sorry, you're dead", Object.FindObjectOfType<SpeechBubble>().GetComponentInChildren<TMPro.TMP_Text>().text);
         Assert.StartsWith("> Restart", Locator.Resolve<DialogueSystem>().choicesText.text);

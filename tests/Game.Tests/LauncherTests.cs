@@ -23,8 +23,8 @@ public class LauncherTests
         // One shot flies left of the hero across the start room's floor, and is gone at its wall.
         Assert.Equal("enemies 0, bullets 1", lines[10]);
         Assert.Equal(" #...*.@....+..", lines[18]);
-        Assert.Equal("enemies 0, bullets 0", lines[31]);
+        Assert.Equal("enemies 0, bullets 0", lines[32]);
         // The left wall (its face at x 0.5) stops the hero's body (0.4 to its side).
-        Assert.StartsWith("GameScene: GamePlayState, room Room %0 START, hero (0.9, 0.0, 6.0)", lines[32]);
+        Assert.StartsWith("GameScene: GamePlayState, room Room %0 START, hero (0.9, 0.0, 6.0)", lines[33]);
     }
 }

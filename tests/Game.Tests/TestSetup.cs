@@ -51,4 +51,15 @@ public abstract class PlayedGame
         pad_.SetButton(button, false);
         UnityEngine.EngineLoop.Step();
     }
+
+    // The stick held along z until the hero is a few steps into a room of the type.
+    protected Room Walk(float z, RoomType type)
+    {
+        pad_.SetAxis(1, z);
+        for (int i = 0; i < 600 && (rooms_.GetActiveRoom() == null || rooms_.GetActiveRoom().RoomEdit.type != type); ++i)
+            UnityEngine.EngineLoop.Step();
+        UnityEngine.EngineLoop.Step(20);
+        pad_.SetAxis(1, 0f);
+        return rooms_.GetActiveRoom();
+    }
 }
