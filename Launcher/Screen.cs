@@ -32,7 +32,11 @@ public static class TextScreen
         var bubble = Object.FindObjectOfType<SpeechBubble>();
         // The boss's name and gauge while its panel is up.
         var boss = UIPanel.FindPanel<BossStatus>();
-        output.WriteLine("enemies {0}, bullets {1}{2}{3}{4}", Backpack.Locator.Resolve<EnemyManager>().enemies.Count, Object.FindObjectsOfType<ProjectileBase>().Length,
+        // Where the friends out of their cages are, while their minds run (they stop while a cutscene plays).
+        var friends = Object.FindObjectsOfType<Friend>().Where(f => f.GetComponent<BehaviorDesigner.Runtime.BehaviorTree>().enabled)
+            .Select(f => string.Format("({0:0.0}, {1:0.0})", f.transform.position.x, f.transform.position.z));
+        output.WriteLine("enemies {0}, bullets {1}{2}{3}{4}{5}", Backpack.Locator.Resolve<EnemyManager>().enemies.Count, Object.FindObjectsOfType<ProjectileBase>().Length,
+            friends.Any() ? ", friends at " + string.Join(" ", friends) : "",
             boss.GetComponent<RectTransform>().anchoredPosition.y > boss.hideDelta.y / 2 ? string.Format(", boss {0} {1:0%}", boss.GetComponentInChildren<TMP_Text>().text, boss.GetComponentInChildren<UnityEngine.UI.Image>().fillAmount) : "",
             dialogue.gameObject.activeSelf ? ", dialogue: " + string.Join(" / ", dialogue.text.Split('\n', System.StringSplitOptions.RemoveEmptyEntries).Select(c => c.Trim())) : "",
             bubble != null ? ", bubble: " + bubble.GetComponentInChildren<TMP_Text>().text : "");
