@@ -3,14 +3,12 @@ using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorTasks.Actions;
 using BehaviorTasks.Conditionals;
-using ObjectPool;
 using UnityEngine;
 using static SceneObjects;
 
 // The hero as its prefab would hold it: body, motor, health, the named timers and stats, input, bag, picker,
 // powerups, HUD and wind; a shooter child with its bullet sequencer, timers and the default gun; a sword child.
-// Its behaviour tree asset, built from the project's own tasks; the default gun's prefab and asset; the bullet
-// pool it fires from.
+// Its behaviour tree asset, built from the project's own tasks. Its default gun is one of the item assets.
 public static class HeroContent
 {
     public static Hero Build(ItemManager items)
@@ -45,7 +43,7 @@ public static class HeroContent
         var gunPivot = new GameObject("GunPivot").transform;
         gunPivot.SetParent(shooter.transform, false);
         gunPivot.localPosition = new Vector3(0.25f, 0.6f, 0f);
-        shooter.gameObject.AddComponent<HeroShooter>().Set("defaultGun", DefaultGun(items)).Set("gunPivot", gunPivot);
+        shooter.gameObject.AddComponent<HeroShooter>().Set("defaultGun", items.itemResources.Find(r => r.name == "DefaultGun")).Set("gunPivot", gunPivot);
 
         var sword = New<HeroSword>("Sword", go.transform);
         sword.transform.localPosition = new Vector3(0f, 0.5f, 0.6f);
@@ -69,31 +67,6 @@ public static class HeroContent
     static void Stat(GameObject go, string name, float point)
     {
         go.AddComponent<StatPoint>().Set("name", name).Set("point", point).Set("maxPoint", point);
-    }
-
-    // The pistol the hero starts with: endless reserve, one bullet a shot; its asset is listed by the items.
-    static GunResource DefaultGun(ItemManager items)
-    {
-        var prefab = Prefab("DefaultGun", typeof(Light), typeof(AudioSource));
-        var barrelEnd = new GameObject("BarrelEnd", typeof(ParticleSystem)).transform;
-        barrelEnd.SetParent(prefab.transform, false);
-        // Within the hero's body, so that a shot at a wall the hero stands against starts outside the wall.
-        barrelEnd.localPosition = new Vector3(0f, 0f, 0.15f);
-        var gun = prefab.AddComponent<DefaultGun>().Set("barrelParticle", barrelEnd.GetComponent<ParticleSystem>())
-            .Set("barrelLight", prefab.GetComponent<Light>()).Set("shotAudioSource", prefab.GetComponent<AudioSource>()).Set("maxBullets", -1);
-        gun.barrelEnd = barrelEnd;
-        gun.bulletSpeed = 3f;
-        var resource = Item<GunResource>("DefaultGun", ItemClass.D, "GunItemAction");
-        resource.gunPrefab = prefab;
-        items.itemResources.Add(resource);
-
-        var bullet = Prefab("DefaultBullet", typeof(ColliderOwnerLinker), typeof(Rigidbody), typeof(SphereCollider));
-        bullet.GetComponent<Rigidbody>().isKinematic = true;
-        bullet.GetComponent<SphereCollider>().radius = 0.1f;
-        bullet.GetComponent<SphereCollider>().isTrigger = true;
-        bullet.AddComponent<DefaultBullet>();
-        Pool.Register("DefaultBullet", bullet);
-        return resource;
     }
 
     // Each tick every branch runs in turn; a branch is its conditions, then its actions.

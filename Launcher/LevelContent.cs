@@ -43,19 +43,8 @@ public static class LevelContent
         // A row of shop items, eight tiles long.
         level.shopRooms[0].placableMapSet.freePlacables.Add(FreePlacable(config, "ShopItemArea", new Vector3(7.5f, 0f, 7f), new Vector3(8f, 1f, 1f)));
 
-        // The plainest rewards, each as likely: the consumables the scene's ItemManager lists.
-        level.chestSet = Rewards("Heart", "Key", "Bomb", "BeatCoin");
-        level.shopItemSet = Rewards("Heart", "Key", "Bomb", "BeatCoin");
-        level.battleRoomClearRewardSet = Rewards("Heart", "Key", "Bomb", "BeatCoin");
+        ItemContent.Rewards(level);
         return level;
-    }
-
-    static RewardSet Rewards(params string[] itemNames)
-    {
-        var set = ScriptableObject.CreateInstance<RewardSet>();
-        foreach (var itemName in itemNames)
-            set.Add(new RewardSet.RewardInfo(itemName, null, null, 0f));
-        return set;
     }
 
     static RoomConfig BuildConfig()

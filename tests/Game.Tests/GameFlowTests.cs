@@ -3,6 +3,7 @@ using Rewired;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestScene;
 
 // The game as the start program plays it: IntroScene loaded, a button pressed, GameScene running.
 public class GameFlowTests
@@ -14,21 +15,10 @@ public class GameFlowTests
 
     public GameFlowTests()
     {
-        EngineLoop.Reset();
-        Program.Start(1);
-        EngineLoop.Step(130);
-        Press(5);
+        PlayGameScene(1);
         game_ = Object.FindObjectOfType<GameContext>();
         hero_ = Locator.Resolve<Hero>();
         rooms_ = Locator.Resolve<RoomManager>();
-    }
-
-    void Press(int button)
-    {
-        pad_.SetButton(button, true);
-        EngineLoop.Step();
-        pad_.SetButton(button, false);
-        EngineLoop.Step();
     }
 
     [Fact]

@@ -13,4 +13,23 @@ static class TestScene
         typeof(Backpack.MonoServiceRegistry).GetField("services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(registry, services);
         registry.TryRegisterServices();
     }
+
+    // The start program from a seed: IntroScene loaded, a button pressed, GameScene playing.
+    public static void PlayGameScene(int seed)
+    {
+        UnityEngine.EngineLoop.Reset();
+        Program.Start(seed);
+        UnityEngine.EngineLoop.Step(130);
+        Press(5);
+    }
+
+    // The game pad's button down for a frame, then up for one.
+    public static void Press(int button)
+    {
+        var pad = Rewired.ReInput.players.GetPlayer(0);
+        pad.SetButton(button, true);
+        UnityEngine.EngineLoop.Step();
+        pad.SetButton(button, false);
+        UnityEngine.EngineLoop.Step();
+    }
 }

@@ -59,6 +59,10 @@ namespace UnityEngine
                     rootTransform.position = position.Value;
                     rootTransform.rotation = rotation.Value;
                 }
+                // Prefab assets are kept as inactive roots in the DontDestroyOnLoad scene; their instances are
+                // active, as instances of Unity's (active) prefab assets are.
+                if (!sourceRoot.activeSelf && sourceRoot.transform.parent == null && sourceRoot.sceneHandle == SceneManagement.SceneManager.DontDestroyOnLoadHandle)
+                    cloneRoot.SetActive(true);
             }
             finally
             {

@@ -1,5 +1,5 @@
-// Stand-in for Unity's UI: Canvas, Graphic, Image, UIVertex, RectTransformUtility, UnityEvent and the pointer
-// interfaces of the event system. Nothing is drawn; graphics keep what is set on them.
+// Stand-in for Unity's UI: Canvas, Graphic, Image, UIVertex, RectTransformUtility, UnityEvent (with its persistent
+// calls) and the pointer interfaces of the event system. Nothing is drawn; graphics keep what is set on them.
 using System;
 using System.Collections.Generic;
 
@@ -71,15 +71,27 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction<T0>(T0 arg0);
 
+    // A listener set in the inspector: a method of an object, by name; an instance's calls go to its own copies.
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+    }
+
     [Serializable]
     public abstract class UnityEvent<T0>
     {
+        [SerializeField] List<PersistentCall> persistentCalls = new List<PersistentCall>();
         readonly List<UnityAction<T0>> listeners_ = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { listeners_.Add(call); }
 
         public void Invoke(T0 arg0)
         {
+            foreach (var call in persistentCalls)
+                if (call.target != null)
+                    call.target.GetType().GetMethod(call.methodName, new[] { typeof(T0) }).Invoke(call.target, new object[] { arg0 });
             foreach (var listener in listeners_.ToArray())
                 listener(arg0);
         }

@@ -1,0 +1,148 @@
+using System.Linq;
+using Backpack;
+using Rewired;
+using UnityEngine;
+using Xunit;
+using static TestScene;
+
+// The items as the start program's GameScene holds them, from seed 1: the chest room to the right of the start
+// room, a battle room below it and the shop below that.
+public class ItemFlowTests
+{
+    readonly Player pad_ = ReInput.players.GetPlayer(0);
+    readonly Hero hero_;
+    readonly HeroBag bag_;
+    readonly RoomManager rooms_;
+
+    public ItemFlowTests()
+    {
+        PlayGameScene(1);
+        EngineLoop.Step(50);
+        hero_ = Locator.Resolve<Hero>();
+        bag_ = hero_.GetHeroComponent<HeroBag>();
+        rooms_ = Locator.Resolve<RoomManager>();
+    }
+
+    void Walk(float x, float y, int frames)
+    {
+        pad_.SetAxis(0, x);
+        pad_.SetAxis(1, y);
+        EngineLoop.Step(frames);
+        pad_.SetAxis(0, 0f);
+        pad_.SetAxis(1, 0f);
+        EngineLoop.Step();
+    }
+
+    Room Room(RoomType type)
+    {
+        return Object.FindObjectsOfType<Room>().First(r => r.RoomEdit.type == type);
+    }
+
+    // The item dropped at the hero's feet, then the interact button.
+    void PickUp(string itemName)
+    {
+        Locator.Resolve<ItemManager>().SpawnItemObject(itemName).transform.position = hero_.transform.position;
+        EngineLoop.Step();
+        Press(5);
+    }
+
+    [Fact]
+    public void TheKeyOpensTheChestRoomsChestWhoseOpenStateDropsAnItem()
+    {
+        var room = Room(RoomType.CHEST);
+        var chest = room.GetComponentInChildren<Chest>();
+        Assert.Equal("Chest(Clone)", chest.name);
+        bag_.IncreaseKey(1);
+
+        Walk(1f, 0f, 160);
+        Assert.Same(room, rooms_.GetActiveRoom());
+        Press(5);
+        Assert.Equal(0, bag_.keys.Value);
+        Assert.True(chest.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open"));
+        EngineLoop.Step(60);
+
+        Assert.True(chest.transform.Find("KeyModel").gameObject.activeSelf);
+        var item = room.GetObjectParent().GetComponentInChildren<InteractableItem>();
+        Assert.Equal(ItemClass.B, Locator.Resolve<ItemManager>().GetItemResource(item.itemName).itemClass);
+    }
+
+    [Fact]
+    public void ShotsBreakTheUnopenedChestIntoABeatCoin()
+    {
+        var room = Room(RoomType.CHEST);
+        Walk(1f, 0f, 140);
+        Assert.Same(room, rooms_.GetActiveRoom());
+        pad_.SetAxis(10, 1f);
+        for (int i = 0; i < 3; ++i)
+        {
+            Press(2);
+            EngineLoop.Step(30);
+        }
+
+        Assert.False(room.GetComponentInChildren<Chest>(true).gameObject.activeInHierarchy);
+        Assert.Equal("BeatCoin", room.GetObjectParent().GetComponentInChildren<AutoItem>().itemName);
+    }
+
+    [Theory]
+    [InlineData("OldRevolver", "DefaultBullet", 1)]
+    [InlineData("OldShotgun", "DefaultBullet", 6)]
+    [InlineData("HolyShotgun", "DefaultBullet", 8)]
+    [InlineData("Crossbow", "CrossbowBullet", 1)]
+    [InlineData("BeerLauncherGun", "BeerBullet", 1)]
+    [InlineData("PesticideSpray", "PesticideSprayBullet", 5)]
+    public void APickedUpGunBecomesTheHerosGunAndFiresItsOwnBullets(string gun, string bullet, int count)
+    {
+        PickUp(gun);
+        Assert.Equal(gun, hero_.HeroShooter.CurrentGun.name);
+        Assert.Equal(2, hero_.HeroShooter.AcquiredGunCount);
+
+        pad_.SetAxis(11, 1f);
+        Press(2);
+        var bullets = Object.FindObjectsOfType<ProjectileBase>();
+        Assert.Equal(count, bullets.Length);
+        Assert.All(bullets, b => Assert.Equal(bullet + "(Clone)", b.name));
+    }
+
+    [Fact]
+    public void APickedUpPowerupChangesItsStatAndShowsInThePowerupStatus()
+    {
+        PickUp("RollerSkatePowerup");
+
+        Assert.Equal(1.2f, hero_.MoveSpeed.Scale, 4);
+        var shown = Assert.Single(Object.FindObjectsOfType<PowerupStatusItem>());
+        Assert.Equal("RollerSkatePowerup", shown.ItemResource.name);
+        Assert.Equal("RollerSkatePowerup", shown.GetComponentInChildren<MeshFilter>().sharedMesh.name);
+    }
+
+    [Fact]
+    public void AnItemOfTheShopsAreaIsBoughtWithItsPriceInGold()
+    {
+        var shop = Room(RoomType.SHOP).GetComponentsInChildren<ShopItem>();
+        Assert.Equal(6, shop.Length);
+        // The hero before the key on sale, facing it.
+        var key = shop.First(s => s.item.itemName == "Key");
+        Assert.Equal(10, key.price);
+        hero_.GetComponent<Rigidbody>().position = hero_.transform.position = key.transform.position + Vector3.forward;
+        pad_.SetAxis(11, -1f);
+        bag_.IncreaseGold(12);
+        EngineLoop.Step(2);
+
+        Press(5);
+        Assert.Equal(2, bag_.golds.Value);
+        Assert.Equal(1, bag_.keys.Value);
+        Assert.False(key.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AClearedBattleRoomPlacesItsRewardOnItsMiddleFloor()
+    {
+        Walk(0f, -1f, 200);
+        var room = rooms_.GetActiveRoom();
+        Assert.Equal(RoomType.BATTLE, room.RoomEdit.type);
+        room.ClearEnemies();
+        EngineLoop.Step(2);
+
+        var reward = Assert.Single(room.GetObjectParent().Cast<Transform>());
+        Assert.Equal(room.FindCenterFloorWorldPos(), reward.position);
+    }
+}
