@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ObjectPool;
 using Outliner;
 using UnityEngine;
 using UnityEngine.Events;
@@ -35,10 +34,9 @@ public static class ItemContent
             Gun<HolyShotgun>(ItemClass.A, 8, 30f, 3f, 1.5f, 4, 60),
             Gun<BeerLauncherGun>(ItemClass.A, 1, 10f, 2f, 1f, 30, 240) });
 
-        Bullet<DefaultBullet>("DefaultBullet", 0.1f);
-        Bullet<DefaultBullet>("CrossbowBullet", 0.15f);
-        Bullet<DefaultBullet>("PesticideSprayBullet", 0.2f);
-        var beer = Bullet<BeerBullet>("BeerBullet", 0.15f);
+        foreach (var name in new[] { "DefaultBullet", "CrossbowBullet", "PesticideSprayBullet" })
+            Bullet<DefaultBullet>(name);
+        var beer = Bullet<BeerBullet>("BeerBullet");
         beer.viewTr = New<MeshRenderer>("View", beer.transform).transform;
         return items;
     }
@@ -63,16 +61,6 @@ public static class ItemContent
         var resource = Item<GunResource>(typeof(T).Name, itemClass, "GunItemAction");
         resource.gunPrefab = prefab;
         return resource;
-    }
-
-    static T Bullet<T>(string name, float radius) where T : ProjectileBase
-    {
-        var bullet = Prefab(name, typeof(ColliderOwnerLinker), typeof(Rigidbody), typeof(SphereCollider));
-        bullet.GetComponent<Rigidbody>().isKinematic = true;
-        bullet.GetComponent<SphereCollider>().radius = radius;
-        bullet.GetComponent<SphereCollider>().isTrigger = true;
-        Pool.Register(name, bullet);
-        return bullet.AddComponent<T>();
     }
 
     // The level's reward sets: the chest that takes the chest room's dummy's place; the shop's goods; a cleared

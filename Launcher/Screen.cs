@@ -30,13 +30,16 @@ public static class TextScreen
             powerups.Any() ? string.Join(" ", powerups) : "-");
         var dialogue = Backpack.Locator.Resolve<DialogueSystem>().choicesText;
         var bubble = Object.FindObjectOfType<SpeechBubble>();
-        output.WriteLine("enemies {0}, bullets {1}{2}{3}", Backpack.Locator.Resolve<EnemyManager>().enemies.Count, Object.FindObjectsOfType<ProjectileBase>().Length,
+        // The boss's name and gauge while its panel is up.
+        var boss = UIPanel.FindPanel<BossStatus>();
+        output.WriteLine("enemies {0}, bullets {1}{2}{3}{4}", Backpack.Locator.Resolve<EnemyManager>().enemies.Count, Object.FindObjectsOfType<ProjectileBase>().Length,
+            boss.GetComponent<RectTransform>().anchoredPosition.y > boss.hideDelta.y / 2 ? string.Format(", boss {0} {1:0%}", boss.GetComponentInChildren<TMP_Text>().text, boss.GetComponentInChildren<UnityEngine.UI.Image>().fillAmount) : "",
             dialogue.gameObject.activeSelf ? ", dialogue: " + string.Join(" / ", dialogue.text.Split('\n', System.StringSplitOptions.RemoveEmptyEntries).Select(c => c.Trim())) : "",
             bubble != null ? ", bubble: " + bubble.GetComponentInChildren<TMP_Text>().text : "");
     }
 
     // The tiles within 7 of the hero, north up: # wall, . floor, + open door, = closed door, @ hero, e enemy,
-    // * bullet, i item.
+    // * bullet, i item, c cage, f friend; then the intensity of the room's lamps.
     public static void Look(TextWriter output)
     {
         var cells = new Dictionary<(int, int), char>();
@@ -55,6 +58,10 @@ public static class TextScreen
         }
         foreach (var item in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b is IObtainbable || b is IInteractable))
             cells[Cell(item.transform.position)] = 'i';
+        foreach (var friend in Object.FindObjectsOfType<Friend>())
+            cells[Cell(friend.transform.position)] = 'f';
+        foreach (var cage in Object.FindObjectsOfType<FriendCage>())
+            cells[Cell(cage.transform.position)] = 'c';
         foreach (var bullet in Object.FindObjectsOfType<ProjectileBase>())
             cells[Cell(bullet.transform.position)] = '*';
         foreach (var enemy in Backpack.Locator.Resolve<EnemyManager>().enemies)
@@ -68,6 +75,10 @@ public static class TextScreen
                 row[x] = cells.GetValueOrDefault((hero.Item1 - 7 + x, z), ' ');
             output.WriteLine(new string(row));
         }
+        var room = Backpack.Locator.Resolve<RoomManager>().GetActiveRoom();
+        var lamps = Object.FindObjectsOfType<LampLight>().Where(l => room != null && l.GetComponentInParent<Room>() == room);
+        if (lamps.Any())
+            output.WriteLine("lamps " + string.Join(" ", lamps.Select(l => l.targetLight.intensity.ToString("0.00"))));
     }
 
     static (int, int) Cell(Vector3 position)

@@ -1,26 +1,11 @@
 using Backpack;
-using Rewired;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using static TestScene;
 
 // The game as the start program plays it: IntroScene loaded, a button pressed, GameScene running.
-public class GameFlowTests
+public class GameFlowTests : PlayedGame
 {
-    readonly Player pad_ = ReInput.players.GetPlayer(0);
-    readonly GameContext game_;
-    readonly Hero hero_;
-    readonly RoomManager rooms_;
-
-    public GameFlowTests()
-    {
-        PlayGameScene(1);
-        game_ = Object.FindObjectOfType<GameContext>();
-        hero_ = Locator.Resolve<Hero>();
-        rooms_ = Locator.Resolve<RoomManager>();
-    }
-
     [Fact]
     public void ReadyLeadsToPlayWithTheHeroStandingOnTheStartRoomsCentreFloor()
     {
@@ -80,8 +65,14 @@ public class GameFlowTests
     {
         hero_.MakeDamage(null, hero_.Health, Vector3.forward);
         Assert.IsType<GameOverDirectionState>(game_.CurrentState);
+        // The hero's cutscene plays, its hero still, until the skip button takes it to its last 0.1 s.
+        Assert.True(hero_.gameOverCutscene.gameObject.activeSelf && hero_.gameOverCutscene.isActive);
+        Assert.False(hero_.BTree.enabled);
+        EngineLoop.Step(20);
+        Assert.IsType<GameOverDirectionState>(game_.CurrentState);
 
-        EngineLoop.Step();
+        Press(5);
+        EngineLoop.Step(5);
         Assert.IsType<GameOverState>(game_.CurrentState);
         Assert.Equal("Sorry, you're dead", Object.FindObjectOfType<SpeechBubble>().GetComponentInChildren<TMPro.TMP_Text>().text);
         Assert.StartsWith("> Restart", Locator.Resolve<DialogueSystem>().choicesText.text);

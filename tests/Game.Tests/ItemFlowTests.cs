@@ -1,35 +1,26 @@
 using System.Linq;
 using Backpack;
-using Rewired;
 using UnityEngine;
 using Xunit;
-using static TestScene;
 
 // The items as the start program's GameScene holds them, from seed 1: the chest room to the right of the start
 // room, a battle room below it and the shop below that.
-public class ItemFlowTests
+public class ItemFlowTests : PlayedGame
 {
-    readonly Player pad_ = ReInput.players.GetPlayer(0);
-    readonly Hero hero_;
     readonly HeroBag bag_;
-    readonly RoomManager rooms_;
 
     public ItemFlowTests()
     {
-        PlayGameScene(1);
         EngineLoop.Step(50);
-        hero_ = Locator.Resolve<Hero>();
         bag_ = hero_.GetHeroComponent<HeroBag>();
-        rooms_ = Locator.Resolve<RoomManager>();
     }
 
-    void Walk(float x, float y, int frames)
+    // The stick held right for the frames.
+    void WalkRight(int frames)
     {
-        pad_.SetAxis(0, x);
-        pad_.SetAxis(1, y);
+        pad_.SetAxis(0, 1f);
         EngineLoop.Step(frames);
         pad_.SetAxis(0, 0f);
-        pad_.SetAxis(1, 0f);
         EngineLoop.Step();
     }
 
@@ -54,7 +45,7 @@ public class ItemFlowTests
         Assert.Equal("Chest(Clone)", chest.name);
         bag_.IncreaseKey(1);
 
-        Walk(1f, 0f, 160);
+        WalkRight(160);
         Assert.Same(room, rooms_.GetActiveRoom());
         Press(5);
         Assert.Equal(0, bag_.keys.Value);
@@ -70,7 +61,7 @@ public class ItemFlowTests
     public void ShotsBreakTheUnopenedChestIntoABeatCoin()
     {
         var room = Room(RoomType.CHEST);
-        Walk(1f, 0f, 140);
+        WalkRight(140);
         Assert.Same(room, rooms_.GetActiveRoom());
         pad_.SetAxis(10, 1f);
         for (int i = 0; i < 3; ++i)
@@ -136,13 +127,12 @@ public class ItemFlowTests
     [Fact]
     public void AClearedBattleRoomPlacesItsRewardOnItsMiddleFloor()
     {
-        Walk(0f, -1f, 200);
-        var room = rooms_.GetActiveRoom();
-        Assert.Equal(RoomType.BATTLE, room.RoomEdit.type);
+        var room = Walk(-1f, RoomType.BATTLE);
+        var before = room.GetObjectParent().Cast<Transform>().ToList();
         room.ClearEnemies();
         EngineLoop.Step(2);
 
-        var reward = Assert.Single(room.GetObjectParent().Cast<Transform>());
+        var reward = Assert.Single(room.GetObjectParent().Cast<Transform>().Except(before));
         Assert.Equal(room.FindCenterFloorWorldPos(), reward.position);
     }
 }

@@ -24,22 +24,43 @@ static class TestScene
         registry.TryRegisterServices();
     }
 
-    // The start program from a seed: IntroScene loaded, a button pressed, GameScene playing.
-    public static void PlayGameScene(int seed)
+}
+
+// The game as the start program plays it from seed 1: IntroScene loaded, a button pressed, GameScene running.
+public abstract class PlayedGame
+{
+    protected readonly Rewired.Player pad_ = Rewired.ReInput.players.GetPlayer(0);
+    protected readonly GameContext game_;
+    protected readonly Hero hero_;
+    protected readonly RoomManager rooms_;
+
+    protected PlayedGame()
     {
         UnityEngine.EngineLoop.Reset();
-        Program.Start(seed);
+        Program.Start(1);
         UnityEngine.EngineLoop.Step(130);
         Press(5);
+        game_ = UnityEngine.Object.FindObjectOfType<GameContext>();
+        hero_ = Backpack.Locator.Resolve<Hero>();
+        rooms_ = Backpack.Locator.Resolve<RoomManager>();
     }
 
-    // The game pad's button down for a frame, then up for one.
-    public static void Press(int button)
+    protected void Press(int button)
     {
-        var pad = Rewired.ReInput.players.GetPlayer(0);
-        pad.SetButton(button, true);
+        pad_.SetButton(button, true);
         UnityEngine.EngineLoop.Step();
-        pad.SetButton(button, false);
+        pad_.SetButton(button, false);
         UnityEngine.EngineLoop.Step();
+    }
+
+    // The stick held along z until the hero is a few steps into a room of the type.
+    protected Room Walk(float z, RoomType type)
+    {
+        pad_.SetAxis(1, z);
+        for (int i = 0; i < 600 && (rooms_.GetActiveRoom() == null || rooms_.GetActiveRoom().RoomEdit.type != type); ++i)
+            UnityEngine.EngineLoop.Step();
+        UnityEngine.EngineLoop.Step(20);
+        pad_.SetAxis(1, 0f);
+        return rooms_.GetActiveRoom();
     }
 }
