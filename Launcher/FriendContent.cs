@@ -157,13 +157,16 @@ public static class FriendContent
     // A piece as the level editor left it in a room: placed, set, and saved with the room.
     static FreePlacable_serializable Placed(FreePlacableBase template, Vector3 localPos, System.Action<Light> setLight)
     {
-        var placed = Object.Instantiate(template);
+        // Under an inactive holder, as in the editor: the piece does not wake.
+        var editor = new GameObject("Editor");
+        editor.SetActive(false);
+        var placed = Object.Instantiate(template, editor.transform);
         placed.name = template.name;
         placed.transform.localPosition = localPos;
         if (setLight != null)
             setLight(placed.GetComponent<Light>());
         var saved = new FreePlacable_serializable(placed);
-        Object.DestroyImmediate(placed.gameObject);
+        Object.DestroyImmediate(editor);
         return saved;
     }
 }
