@@ -32,7 +32,7 @@ public static class EnemyContent
         var phase = new RoomEdit.SerializablePlacableMapSet.EnemyMap();
         var placed = LevelContent.New<Enemy_forRoomEdit_serializable>();
         placed.name = "SkeletonKing";
-        // In the middle of the room, away from its door on the bottom side.
+        // In the middle of the room, two tiles further from its door on the bottom side.
         var range = boss.ComputeRange();
         phase.Set((int)range.center.x, (int)range.center.y + 2, placed);
         boss.placableMapSet.enemyMaps.Add(phase);
@@ -45,7 +45,8 @@ public static class EnemyContent
         return info;
     }
 
-    // A chaser: walks at the hero and, near it and in sight, turns and fires one bullet each 1.5 s; flinches when hit.
+    // A chaser: walks at the hero and, near it and in sight, turns and fires one bullet whenever its gun has cooled;
+    // flinches when hit.
     static Enemy Skeleton()
     {
         var tree = new Sequence { children = {
@@ -53,11 +54,11 @@ public static class EnemyContent
             new Selector { children = {
                 new Sequence { children = { new IsCloserToHero { closeDistance = 6f }, Ready(), new LookAtHero(), Play("Attack", false), Shoot("DefaultBulletPattern"), Cooltime() } },
                 new Sequence { children = { Play("Walk", false), new FollowHero { movingSpeed = 2.5f, closeDistance = 4f, duration = 1f } } } } } } };
-        return Make("Skeleton", 2f, 1f, 2f, tree, false);
+        return Make("Skeleton", 2f, 1f, 3f, tree, false);
     }
 
-    // A shooter: turns and fires a ring of eight each 2.5 s; between shots it dodges round the hero, keeping its
-    // distance; a hit makes it flinch, invincible for the while.
+    // A shooter: turns and fires a ring of eight whenever its gun has cooled; between shots it dodges round the hero,
+    // keeping its distance; a hit makes it flinch, invincible for the while.
     static Enemy WhiteBird()
     {
         var tree = new Sequence { children = {
@@ -68,14 +69,14 @@ public static class EnemyContent
                 // and with it the parallel, which ends the dodge.
                 new ReturnSuccess { children = { new Parallel { children = { new AvoidBullet(),
                     new Sequence { children = { new CheckCooltime { name = "Shoot", waiting = true }, new CheckCooltime { name = "Shoot", checkValue = true } } } } } } } } } } };
-        var bird = Make("WhiteBird", 2f, 0.8f, 3f, tree, false);
+        var bird = Make("WhiteBird", 2f, 0.8f, 4f, tree, false);
         bird.gameObject.AddComponent<FleeingSteering>().maxDistance = 4f;
         bird.gameObject.AddComponent<BulletAvoidanceSteering>().enabled = false;
         return bird;
     }
 
-    // The boss: each 2 s turns to the hero, takes one of its patterns at random and attacks, the animation's event
-    // firing it; between attacks it walks at the hero. Its death plays its cutscene.
+    // The boss: whenever its gun has cooled, turns to the hero, takes one of its patterns at random and attacks, the
+    // animation's event firing it; between attacks it walks at the hero. Its death plays its cutscene.
     static Enemy SkeletonKing()
     {
         var patterns = new SharedObject[] { Pattern("SkeletonKing_BulletPattern_Circle"), Pattern("SkeletonKing_BulletPattern_BigCircle"),
@@ -143,10 +144,10 @@ public static class EnemyContent
         return controller;
     }
 
-    // On a hit, unless already flinching, the actions given.
+    // On a hit, the actions given.
     static Task Flinch(params Task[] actions)
     {
-        var flinch = new Sequence { children = { new IsHit { ignoreAnimatorStates = new List<SharedString> { "Hit" } } } };
+        var flinch = new Sequence { children = { new IsHit { ignoreAnimatorStates = new List<SharedString>() } } };
         flinch.children.AddRange(actions);
         return new ReturnSuccess { children = { flinch } };
     }
