@@ -59,7 +59,8 @@ public class EnemyTests : PlayedGame
         Assert.True(room.HasNextPhase());
         // The way back is shut.
         EngineLoop.Step(30);
-        Walk(-1f, RoomType.START);
+        pad_.SetAxis(1, -1f);
+        EngineLoop.Step(60);
         Assert.Same(room, rooms_.GetActiveRoom());
     }
 
