@@ -23,6 +23,7 @@ static class TestScene
         typeof(Backpack.MonoServiceRegistry).GetField("services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(registry, services);
         registry.TryRegisterServices();
     }
+
 }
 
 // The game as the start program plays it from seed 1: IntroScene loaded, a button pressed, GameScene running.
