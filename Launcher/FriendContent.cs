@@ -132,7 +132,9 @@ public static class FriendContent
         var set = level.startRooms[0].config.freePlacableSet;
         if (set.FindPlacableInfo("Lamp") != null)
             return;
+        // A lamp flickers about its prefab's intensity (it wakes before its saved settings load).
         var lamp = Prefab("Lamp", typeof(Light)).AddComponent<PlacableLight>();
+        lamp.GetComponent<Light>().intensity = 1.5f;
         lamp.gameObject.AddComponent<LampLight>().frequency = 0.3f;
         set.Add(new FreePlacableInfo(lamp));
         var puddle = Prefab("Puddle", typeof(MeshRenderer), typeof(FluidObject)).AddComponent<SimpleFreePlacable>();
@@ -145,9 +147,9 @@ public static class FriendContent
         set.Add(new FreePlacableInfo(keeper));
 
         var start = level.startRooms[0].placableMapSet.freePlacables;
-        start.Add(Placed(lamp, new Vector3(2f, 2f, 9f), light => { light.color = new Color(1f, 0.8f, 0.5f, 1f); light.intensity = 1.5f; light.flare = ObjectPoolForCustomSerialize.instance.GetObj<Flare>("LampFlare"); }));
+        start.Add(Placed(lamp, new Vector3(2f, 2f, 9f), light => { light.color = new Color(1f, 0.8f, 0.5f, 1f); light.flare = ObjectPoolForCustomSerialize.instance.GetObj<Flare>("LampFlare"); }));
         start.Add(Placed(puddle, new Vector3(8f, 0f, 3f), null));
-        level.shopRooms[0].placableMapSet.freePlacables.Add(Placed(lamp, new Vector3(2f, 2f, 9f), light => light.intensity = 0.8f));
+        level.shopRooms[0].placableMapSet.freePlacables.Add(Placed(lamp, new Vector3(2f, 2f, 9f), light => light.color = new Color(0.6f, 0.8f, 1f, 1f)));
         level.shopRooms[0].placableMapSet.freePlacables.Add(Placed(keeper, new Vector3(7.5f, 0f, 9f), null));
         var entrance = BossEntrance();
         level.bossRooms[0].config.freePlacableSet.Add(new FreePlacableInfo(entrance));
