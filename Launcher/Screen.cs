@@ -46,6 +46,8 @@ public static class TextScreen
     // * bullet, i item, c cage, f friend; then the intensity of the room's lamps.
     public static void Look(TextWriter output)
     {
+        if (Object.FindObjectOfType<GameContext>() == null)
+            return;
         var cells = new Dictionary<(int, int), char>();
         foreach (var tile in Object.FindObjectsOfType<MapTile>())
             cells[Cell(tile.transform.position)] = tile.tileInfo.type == MapTileInfo.Type.WALL ? '#' : '.';
