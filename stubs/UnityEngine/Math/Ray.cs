@@ -1,10 +1,7 @@
 // Stand-in for Unity's engine: Ray (origin and unit direction).
-using System;
-using System.Globalization;
-
 namespace UnityEngine
 {
-    public struct Ray : IFormattable
+    public struct Ray
     {
         private Vector3 m_Origin;
         private Vector3 m_Direction;
@@ -34,27 +31,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return ToString(null, null);
-        }
-
-        public string ToString(string format)
-        {
-            return ToString(format, null);
-        }
-
-        public string ToString(string format, IFormatProvider formatProvider)
-        {
-            if (string.IsNullOrEmpty(format))
-            {
-                format = "F2";
-            }
-            if (formatProvider == null)
-            {
-                formatProvider = CultureInfo.InvariantCulture.NumberFormat;
-            }
-            return string.Format("Origin: {0}, Dir: {1}",
-                m_Origin.ToString(format, formatProvider),
-                m_Direction.ToString(format, formatProvider));
+            return "Origin: " + m_Origin + ", Dir: " + m_Direction;
         }
     }
 }
