@@ -226,25 +226,12 @@ namespace UnityEngine
 
         public Vector3 MultiplyPoint(Vector3 point)
         {
-            Vector3 res;
-            res.x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-            res.y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-            res.z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-            float w = m30 * point.x + m31 * point.y + m32 * point.z + m33;
-            w = 1f / w;
-            res.x *= w;
-            res.y *= w;
-            res.z *= w;
-            return res;
+            return MultiplyPoint3x4(point) * (1f / (m30 * point.x + m31 * point.y + m32 * point.z + m33));
         }
 
         public Vector3 MultiplyPoint3x4(Vector3 point)
         {
-            Vector3 res;
-            res.x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-            res.y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-            res.z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-            return res;
+            return MultiplyVector(point) + new Vector3(m03, m13, m23);
         }
 
         public Vector3 MultiplyVector(Vector3 vector)

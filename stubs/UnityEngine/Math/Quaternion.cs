@@ -158,24 +158,7 @@ namespace UnityEngine
 
         public static Vector3 operator *(Quaternion rotation, Vector3 point)
         {
-            float x2 = rotation.x * 2f;
-            float y2 = rotation.y * 2f;
-            float z2 = rotation.z * 2f;
-            float xx = rotation.x * x2;
-            float yy = rotation.y * y2;
-            float zz = rotation.z * z2;
-            float xy = rotation.x * y2;
-            float xz = rotation.x * z2;
-            float yz = rotation.y * z2;
-            float wx = rotation.w * x2;
-            float wy = rotation.w * y2;
-            float wz = rotation.w * z2;
-
-            Vector3 res;
-            res.x = (1f - (yy + zz)) * point.x + (xy - wz) * point.y + (xz + wy) * point.z;
-            res.y = (xy + wz) * point.x + (1f - (xx + zz)) * point.y + (yz - wx) * point.z;
-            res.z = (xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z;
-            return res;
+            return Matrix4x4.Rotate(rotation).MultiplyVector(point);
         }
 
         public override bool Equals(object other)
