@@ -333,7 +333,7 @@ namespace ActionEngine
                 instance.action = null;
         }
 
-        void Update()
+                void Update()
         {
             foreach (var instance in playing_.ToArray())
                 if (instance.action != null)

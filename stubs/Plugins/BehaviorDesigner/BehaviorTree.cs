@@ -44,7 +44,7 @@ namespace BehaviorDesigner.Runtime
                 handlers();
         }
 
-        void Start()
+                void Start()
         {
             if (ExternalBehavior == null || ExternalBehavior.root == null)
                 return;
@@ -61,13 +61,13 @@ namespace BehaviorDesigner.Runtime
         }
 
         // A completed root starts again at the next tick; the tree ends only when it is disabled.
-        void Update()
+                void Update()
         {
             if (root_ != null)
                 root_.Run();
         }
 
-        void OnDisable()
+                void OnDisable()
         {
             if (root_ == null)
                 return;

@@ -32,7 +32,7 @@ namespace Slate
             isActive = false;
         }
 
-        void Update()
+                void Update()
         {
             if (!isActive)
                 return;

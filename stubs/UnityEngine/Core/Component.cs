@@ -21,26 +21,16 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObject_.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject_.GetComponent(type); }
-        public Component GetComponent(string type) { return gameObject_.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject_.GetComponents<T>(); }
         public void GetComponents<T>(List<T> results) { gameObject_.GetComponents(results); }
-        public Component[] GetComponents(Type type) { return gameObject_.GetComponents(type); }
         public T GetComponentInChildren<T>() { return gameObject_.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return gameObject_.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type) { return gameObject_.GetComponentInChildren(type); }
         public T[] GetComponentsInChildren<T>() { return gameObject_.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject_.GetComponentsInChildren<T>(includeInactive); }
         public void GetComponentsInChildren<T>(List<T> results) { gameObject_.GetComponentsInChildren(results); }
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { gameObject_.GetComponentsInChildren(includeInactive, results); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObject_.GetComponentsInChildren(type, includeInactive); }
         public T GetComponentInParent<T>() { return gameObject_.GetComponentInParent<T>(); }
         public T GetComponentInParent<T>(bool includeInactive) { return gameObject_.GetComponentInParent<T>(includeInactive); }
-        public Component GetComponentInParent(Type type) { return gameObject_.GetComponentInParent(type); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObject_.GetComponentsInParent<T>(includeInactive); }
-
-        public void SendMessage(string methodName) { gameObject_.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObject_.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject_.SendMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -72,8 +62,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null)
@@ -96,11 +84,6 @@ namespace UnityEngine
         {
             if (routine != null)
                 CoroutineScheduler.Stop(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            CoroutineScheduler.StopAll(this);
         }
     }
 }

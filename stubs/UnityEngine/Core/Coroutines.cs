@@ -47,20 +47,6 @@ namespace UnityEngine
         public void Reset() { }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate_;
-        public WaitUntil(Func<bool> predicate) { predicate_ = predicate; }
-        public override bool keepWaiting { get { return !predicate_(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate_;
-        public WaitWhile(Func<bool> predicate) { predicate_ = predicate; }
-        public override bool keepWaiting { get { return predicate_(); } }
-    }
-
     internal static class CoroutineScheduler
     {
         internal enum Phase

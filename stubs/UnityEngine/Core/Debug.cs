@@ -25,7 +25,6 @@ namespace UnityEngine
         static void Write(LogType type, object message, Object context)
         {
             string text = message == null ? "Null" : message.ToString();
-            Application.RaiseLog(text, type);
             if (!unityLogger.logEnabled)
                 return;
             bool shown = type == LogType.Exception || type <= unityLogger.filterLogType;
@@ -43,25 +42,11 @@ namespace UnityEngine
         public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception, context); }
         public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args), null); }
         public static void LogFormat(Object context, string format, params object[] args) { Write(LogType.Log, string.Format(format, args), context); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), null); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args), null); }
     }
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
-        public static event LogCallback logMessageReceived;
-
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static event Action quitting;
-
-        internal static void RaiseLog(string text, LogType type)
-        {
-            if (logMessageReceived != null)
-                logMessageReceived(text, "", type);
-        }
 
         // The start program stops the player when it hears quitting.
         public static void Quit()

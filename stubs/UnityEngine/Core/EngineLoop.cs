@@ -19,7 +19,6 @@ namespace UnityEngine
         internal static event Action physicsStep;
         internal static event Action animationStep;
         internal static event Action renderStep;
-        internal static event Action frameStart;
         // Stand-ins outside this assembly (the asset stand-ins) clear their own per-player state here.
         public static event Action reset;
 
@@ -85,13 +84,6 @@ namespace UnityEngine
                 Debug.LogException(e.InnerException, target);
             }
             return true;
-        }
-
-        internal static void InvokeMessageAll(string name, object argument)
-        {
-            foreach (var behaviour in SortedBehaviours())
-                if (behaviour is MonoBehaviour && behaviour.isActiveAndEnabled)
-                    InvokeMessage(behaviour, name, argument);
         }
 
         // ---- lifecycle ----
@@ -331,8 +323,6 @@ namespace UnityEngine
         public static void Step()
         {
             Time.BeginFrame(frameDeltaTime);
-            if (frameStart != null)
-                frameStart();
             SceneManagement.SceneManager.UpdateLoading();
             RunStarts();
             while (Time.NextFixedStep())

@@ -45,11 +45,6 @@ namespace UnityEngine
         public Transform transform { get { return transform_; } }
         public GameObject gameObject { get { return this; } }
 
-        public Scene scene
-        {
-            get { return SceneManager.SceneOf(transform_.root.gameObject.sceneHandle); }
-        }
-
         public bool activeSelf { get { return activeSelf_; } }
 
         public bool activeInHierarchy
@@ -64,9 +59,6 @@ namespace UnityEngine
                 return true;
             }
         }
-
-        [Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
@@ -149,14 +141,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (var component in components)
-                if (component.GetType().Name == type)
-                    return component;
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             var result = new List<T>();
@@ -172,15 +156,6 @@ namespace UnityEngine
                     results.Add((T)(object)component);
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            var result = new List<Component>();
-            foreach (var component in components)
-                if (type.IsInstanceOfType(component))
-                    result.Add(component);
-            return result.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -189,11 +164,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -245,12 +215,6 @@ namespace UnityEngine
             CollectInChildren(transform_, includeInactive, results);
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var all = GetComponentsInChildren<Component>(includeInactive);
-            return Array.FindAll(all, type.IsInstanceOfType);
-        }
-
         static void CollectInChildren<T>(Transform t, bool includeInactive, List<T> results)
         {
             var go = t.gameObject_;
@@ -286,36 +250,7 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var result = new List<T>();
-            for (var t = transform_; t != null; t = t.parent_)
-            {
-                if (!includeInactive && !t.gameObject_.activeInHierarchy)
-                    continue;
-                foreach (var component in t.gameObject_.components)
-                    if (component is T)
-                        result.Add((T)(object)component);
-            }
-            return result.ToArray();
-        }
-
         // ---- messages ----
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -341,34 +276,6 @@ namespace UnityEngine
                     return go;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var obj in liveObjects)
-            {
-                var go = obj as GameObject;
-                if (go != null && !go.isDestroyed && go.activeInHierarchy && go.tag == tag)
-                    return go;
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var result = new List<GameObject>();
-            foreach (var obj in liveObjects)
-            {
-                var go = obj as GameObject;
-                if (go != null && !go.isDestroyed && go.activeInHierarchy && go.tag == tag)
-                    result.Add(go);
-            }
-            return result.ToArray();
         }
     }
 }

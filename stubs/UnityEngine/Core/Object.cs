@@ -55,11 +55,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID()
-        {
-            return instanceId;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";
@@ -95,11 +90,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b)
         {
             return !CompareObjects(a, b);
-        }
-
-        public static implicit operator bool(Object obj)
-        {
-            return !ReferenceEquals(obj, null) && !obj.isDestroyed;
         }
 
         // ---- Destroy ----
@@ -162,15 +152,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            var result = new List<Object>();
-            foreach (var obj in liveObjects.ToArray())
-                if (type.IsInstanceOfType(obj) && IsFindable(obj))
-                    result.Add(obj);
-            return result.ToArray();
-        }
-
         // FindObjectsOfType skips objects that are inactive, and disabled behaviours stay findable as in Unity.
         static bool IsFindable(Object obj)
         {
@@ -186,31 +167,6 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, null, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Clone(original, parent, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Clone(original, parent, true, position, rotation);
-        }
 
         public static T Instantiate<T>(T original) where T : Object
         {
@@ -230,11 +186,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Cloner.Clone(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, true, position, rotation);
         }
     }
 }

@@ -30,22 +30,5 @@ namespace UnityEngine
         {
             return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(ProjectSettings.layerNames, layerName);
         }
-
-        public static string LayerToName(int layer)
-        {
-            return layer < 0 || layer > 31 ? "" : ProjectSettings.layerNames[layer];
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var layerName in layerNames)
-            {
-                int layer = NameToLayer(layerName);
-                if (layer >= 0)
-                    mask |= 1 << layer;
-            }
-            return mask;
-        }
     }
 }

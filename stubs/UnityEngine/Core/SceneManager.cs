@@ -12,14 +12,11 @@ namespace UnityEngine
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
 
         internal void Complete()
         {
             progress = 1f;
             isDone = true;
-            if (completed != null)
-                completed(this);
         }
     }
 }
@@ -32,8 +29,6 @@ namespace UnityEngine.SceneManagement
         internal string name_;
 
         public string name { get { return name_; } }
-        public bool isLoaded { get { return handle != 0 && SceneManager.IsLoaded(handle); } }
-        public bool IsValid() { return handle != 0; }
 
         public GameObject[] GetRootGameObjects()
         {
@@ -73,8 +68,6 @@ namespace UnityEngine.SceneManagement
         }
 
         internal static int HandleForNewObjects { get { return buildingHandle_ != 0 ? buildingHandle_ : activeHandle_; } }
-
-        internal static bool IsLoaded(int handle) { return loaded_.ContainsKey(handle); }
 
         internal static Scene SceneOf(int handle)
         {

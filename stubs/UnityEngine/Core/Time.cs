@@ -14,12 +14,7 @@ namespace UnityEngine
 
         public static float time { get { return (float)(inFixedStep_ ? fixedTime_ : time_); } }
         public static double timeAsDouble { get { return inFixedStep_ ? fixedTime_ : time_; } }
-        public static float fixedTime { get { return (float)fixedTime_; } }
         public static float deltaTime { get { return inFixedStep_ ? fixedDeltaTime : deltaTime_; } }
-        public static float unscaledTime { get { return (float)time_; } }
-        public static float unscaledDeltaTime { get { return deltaTime_; } }
-        public static float realtimeSinceStartup { get { return (float)time_; } }
-        public static float timeSinceLevelLoad { get { return (float)time_; } }
 
         internal static void BeginFrame(float delta)
         {

@@ -113,22 +113,6 @@ namespace UnityEngine
         }
     }
 
-    // Taken as its bounding box.
-    public sealed class CapsuleCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        public float height = 2f;
-        public int direction = 1;
-
-        internal override Shape ComputeShape()
-        {
-            var size = Vector3.one * 2f * radius;
-            size[direction] = Mathf.Max(height, 2f * radius);
-            return Box(center, size);
-        }
-    }
-
     public class Collision
     {
         public Collision(Collider collider)

@@ -47,7 +47,6 @@ namespace UnityEngine
         }
 
         public void SetPixel(int x, int y, Color color) { pixels_[Index(x, y)] = color; }
-        public Color GetPixel(int x, int y) { return pixels_[Index(x, y)]; }
 
         public void SetPixels32(int x, int y, int blockWidth, int blockHeight, Color32[] colors)
         {
