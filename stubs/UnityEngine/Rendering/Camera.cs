@@ -7,7 +7,6 @@ namespace UnityEngine
     [System.Flags]
     public enum DepthTextureMode
     {
-        None = 0,
         Depth = 1
     }
 

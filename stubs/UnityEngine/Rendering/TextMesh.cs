@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public enum TextAnchor
     {
-        UpperLeft = 0,
         MiddleCenter = 4
     }
 
