@@ -127,9 +127,7 @@ public static class EnemyContent
         muzzle.localPosition = new Vector3(0f, 1f, size * 0.5f);
         shooter.Set("defaultEmitter", muzzle).Set("defaultForward", Vector3.forward).emitters.Add(new EmitterInfo { transform = muzzle });
         go.AddComponent<CharacterEffects>().Set("rendererParent", model);
-        var asset = ScriptableObject.CreateInstance<ExternalBehavior>();
-        asset.root = tree;
-        go.AddComponent<BehaviorTree>().ExternalBehavior = asset;
+        go.AddComponent<BehaviorTree>().ExternalBehavior = Tree(tree);
         return go.AddComponent<Enemy>();
     }
 

@@ -73,13 +73,6 @@ public static class FriendContent
         return go;
     }
 
-    static ExternalBehavior Tree(Task root)
-    {
-        var tree = ScriptableObject.CreateInstance<ExternalBehavior>();
-        tree.root = root;
-        return tree;
-    }
-
     // Freed, it thanks the hero. The primary friend answers a hit on the hero by rolling into the attacker and
     // blowing up, and is spent (the next friend becomes primary). Left far behind, it appears beside the hero.
     static Task FriendTree()

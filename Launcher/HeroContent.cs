@@ -51,9 +51,7 @@ public static class HeroContent
         sword.meleePivot = sword.transform;
         sword.melee = Prefab("Melee");
 
-        var tree = ScriptableObject.CreateInstance<ExternalBehavior>();
-        tree.root = Tree();
-        go.AddComponent<BehaviorTree>().ExternalBehavior = tree;
+        go.AddComponent<BehaviorTree>().ExternalBehavior = SceneObjects.Tree(Tree());
         return hero;
     }
 

@@ -32,9 +32,7 @@ public class AnimatorTests
         var animator = new GameObject("Model").AddComponent<Animator>();
         animator.transform.SetParent(enemy.transform);
         animator.runtimeAnimatorController = controller;
-        var tree = ScriptableObject.CreateInstance<ExternalBehavior>();
-        tree.root = root;
-        enemy.AddComponent<BehaviorTree>().ExternalBehavior = tree;
+        enemy.AddComponent<BehaviorTree>().ExternalBehavior = SceneObjects.Tree(root);
         return animator;
     }
 

@@ -134,8 +134,7 @@ public class AppTests
     [Fact]
     public void LocalizedStringsGiveTheShippedTextOrOneOfItsVariants()
     {
-        var strings = new GameObject("LocalizedStrings").AddComponent<LocalizedStrings>();
-        typeof(LocalizedStrings).GetField("jsonAsset", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(strings, DataFiles.Load("LocalizedStrings.json"));
+        var strings = new GameObject("LocalizedStrings").AddComponent<LocalizedStrings>().Set("jsonAsset", DataFiles.Load("LocalizedStrings.json"));
         strings.Initialize();
 
         Assert.Equal("Roller Skate", LocalizedStrings.Get("powerup.RollerSkatePowerup.name"));

@@ -32,9 +32,7 @@ public class BehaviorTasksTests
         timer.transform.SetParent(go.transform);
         var hp = go.AddComponent<StatPoint>();
         hp.name = "hp";
-        var tree = ScriptableObject.CreateInstance<ExternalBehavior>();
-        tree.root = root;
-        go.AddComponent<BehaviorTree>().ExternalBehavior = tree;
+        go.AddComponent<BehaviorTree>().ExternalBehavior = SceneObjects.Tree(root);
         return go;
     }
 

@@ -1,4 +1,3 @@
-using System.Reflection;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorTasks.Actions;
@@ -11,7 +10,6 @@ using static TestScene;
 public class CombatTests
 {
     const int HeroLayer = 8, EnemyLayer = 9;
-    const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
     readonly Hero hero_;
     readonly EnemyManager enemies_;
     readonly HeroSword sword_;
@@ -35,7 +33,7 @@ public class CombatTests
         camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
         var spawner = new GameObject("Spawner").AddComponent<ObjectSpawner>();
         var bullets = new GameObject("Bullets").AddComponent<BulletSpawnerManager>();
-        typeof(BulletSpawnerManager).GetField("objectSpawner", Private).SetValue(bullets, spawner);
+        bullets.Set("objectSpawner", spawner);
         Register(hero_, enemies_, content, camera, spawner, bullets, new GameObject("Sounds").AddComponent<SoundResourceManager>());
 
         manager.SetActive(true);
@@ -44,7 +42,7 @@ public class CombatTests
         goldFind.name = "GoldFind";
         goldFind.Point = 1f;
         hero_.gameObject.AddComponent<HeroBody>();
-        typeof(Hero).GetField("characterEffects", Private).SetValue(hero_, hero_.gameObject.AddComponent<CharacterEffects>());
+        hero_.Set("characterEffects", hero_.gameObject.AddComponent<CharacterEffects>());
         hero_.gameObject.AddComponent<HeroPowerup>();
         hero_.gameObject.AddComponent<HeroBag>();
         sword_ = new GameObject("Sword").AddComponent<HeroSword>();
@@ -103,7 +101,7 @@ public class CombatTests
         go.transform.rotation = Quaternion.LookRotation(forward);
         var gun = go.AddComponent<BulletSequencer>();
         gun.bulletLayer = 1 << layer;
-        typeof(BulletSequencer).GetField("owner", Private).SetValue(gun, owner);
+        gun.Set("owner", owner);
         go.SetActive(true);
         gun.AddEmitter("Muzzle", new TransformEmitter(go.transform, Vector3.forward));
         return gun;
@@ -247,9 +245,7 @@ public class CombatTests
     public void EnemySleepsUntilWokenAndStopHaltsItsTreeAndMotion()
     {
         var enemy = Enemy(new Vector3(3f, 0f, 0f), 1f);
-        var tree = ScriptableObject.CreateInstance<ExternalBehavior>();
-        tree.root = new SetInvincible();
-        enemy.BTree.ExternalBehavior = tree;
+        enemy.BTree.ExternalBehavior = SceneObjects.Tree(new SetInvincible());
         // Hidden in its phase it is not counted.
         enemy.gameObject.SetActive(false);
         Assert.Empty(enemies_.enemies);
@@ -297,8 +293,8 @@ public class CombatTests
         var icon = new GameObject("Icon");
         icon.transform.SetParent(ui.transform, false);
         var array = ui.AddComponent<GameObjectArray>();
-        typeof(GameObjectArray).GetField("template", Private).SetValue(array, icon);
-        typeof(BombUI).GetField("objectArray", Private).SetValue(ui.AddComponent<BombUI>(), array);
+        array.Set("template", icon);
+        ui.AddComponent<BombUI>().Set("objectArray", array);
         EngineLoop.Step();
         Assert.Equal(2, Icons(ui));
         Assert.Equal(array[1].transform.localPosition, array.interval);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using FluidRendering;
 using UnityEngine;
 using Xunit;
@@ -40,7 +39,7 @@ public class FluidRenderingTests
         var effect = camera.gameObject.AddComponent<FluidRenderingEffect>();
         var objectMaterial = Named("object");
         foreach (var field in new[] { "depthMaterial", "blendMaterial", "objectMaterial" })
-            typeof(FluidRenderingEffect).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(effect, field == "objectMaterial" ? objectMaterial : Named(field));
+            effect.Set(field, field == "objectMaterial" ? objectMaterial : Named(field));
 
         var fluids = new List<FluidObject>();
         foreach (var materials in new[] { new[] { Named("a"), Named("b") }, new[] { Named("c") } })

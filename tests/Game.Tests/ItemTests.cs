@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using BehaviorTasks.Actions;
 using ObjectPool;
 using Outliner;
@@ -136,7 +135,7 @@ public class ItemTests
         var rooms = new GameObject("Rooms").AddComponent<RoomManager>();
         Register(rooms);
         // The hero stands in that room.
-        typeof(RoomManager).GetField("activeRoom_", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(rooms, room);
+        rooms.Set("activeRoom_", room);
         var chest = new GameObject("Chest", typeof(DestructiveObject));
         chest.layer = Layers.ObjectLayer;
         var controller = new RuntimeAnimatorController();
@@ -152,7 +151,7 @@ public class ItemTests
         var fields = new[] { "viewCollider", "animator", "keyModel", "destructiveObject" };
         var component = chest.AddComponent<Chest>();
         for (int i = 0; i < fields.Length; ++i)
-            typeof(Chest).GetField(fields[i], BindingFlags.NonPublic | BindingFlags.Instance).SetValue(component, serialized[i]);
+            component.Set(fields[i], serialized[i]);
         component.requiredKeys = 1;
 
         Interact();
@@ -210,8 +209,7 @@ public class ItemTests
     [Fact]
     public void AnNPCSaysALocalizedLineInItsBubbleForTheGivenTime()
     {
-        var strings = new GameObject("Strings").AddComponent<LocalizedStrings>();
-        typeof(LocalizedStrings).GetField("jsonAsset", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(strings, DataFiles.Load("LocalizedStrings.json"));
+        var strings = new GameObject("Strings").AddComponent<LocalizedStrings>().Set("jsonAsset", DataFiles.Load("LocalizedStrings.json"));
         strings.Initialize();
         var npc = new GameObject("Shopkeeper", typeof(NPC));
         var speak = new NPCSpeak { GameObject = npc, textId = "npc.shop.thanks", duration_sec = 1f };

@@ -1,4 +1,3 @@
-using System.Reflection;
 using BehaviorTasks.Actions;
 using ObjectPool;
 using TMPro;
@@ -45,7 +44,7 @@ public class PooledEffectsTests
         var prefab = new GameObject("SpeechBubble", typeof(RectTransform));
         var text = new GameObject("Text", typeof(RectTransform)).AddComponent<TextMeshProUGUI>();
         text.transform.SetParent(prefab.transform, false);
-        typeof(SpeechBubble).GetField("speechText", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(prefab.AddComponent<SpeechBubble>(), text);
+        prefab.AddComponent<SpeechBubble>().Set("speechText", text);
         Pool.Register("SpeechBubble", prefab);
         var system = new GameObject("Bubbles").AddComponent<SpeechBubbleSystem>();
 

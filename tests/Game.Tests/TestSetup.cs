@@ -20,7 +20,7 @@ static class TestScene
     public static void Register(params UnityEngine.MonoBehaviour[] services)
     {
         var registry = new UnityEngine.GameObject("Services").AddComponent<Backpack.MonoServiceRegistry>();
-        typeof(Backpack.MonoServiceRegistry).GetField("services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(registry, services);
+        registry.Set("services", services);
         registry.TryRegisterServices();
     }
 

@@ -26,30 +26,18 @@ namespace UnityEngine
         public static int Abs(int value) { return Math.Abs(value); }
 
         public static float Min(float a, float b) { return a < b ? a : b; }
-
         public static int Min(int a, int b) { return a < b ? a : b; }
-
         public static float Max(float a, float b) { return a > b ? a : b; }
+        public static int Max(int a, int b) { return a > b ? a : b; }
 
         public static float Max(params float[] values)
         {
-            int len = values.Length;
-            if (len == 0)
-            {
-                return 0f;
-            }
-            float m = values[0];
-            for (int i = 1; i < len; i++)
-            {
-                if (values[i] > m)
-                {
-                    m = values[i];
-                }
-            }
+            float m = values.Length == 0 ? 0f : values[0];
+            foreach (float v in values)
+                if (v > m)
+                    m = v;
             return m;
         }
-
-        public static int Max(int a, int b) { return a > b ? a : b; }
 
         public static float Log(float f, float p) { return (float)Math.Log(f, p); }
 
@@ -59,44 +47,9 @@ namespace UnityEngine
 
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
-        public static float Clamp(float value, float min, float max)
-        {
-            if (value < min)
-            {
-                value = min;
-            }
-            else if (value > max)
-            {
-                value = max;
-            }
-            return value;
-        }
-
-        public static int Clamp(int value, int min, int max)
-        {
-            if (value < min)
-            {
-                value = min;
-            }
-            else if (value > max)
-            {
-                value = max;
-            }
-            return value;
-        }
-
-        public static float Clamp01(float value)
-        {
-            if (value < 0f)
-            {
-                return 0f;
-            }
-            if (value > 1f)
-            {
-                return 1f;
-            }
-            return value;
-        }
+        public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
+        public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
+        public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
 
         public static float Lerp(float a, float b, float t)
         {
