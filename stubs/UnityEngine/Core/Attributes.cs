@@ -12,8 +12,6 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
 
         public RequireComponent(Type requiredComponent)
         {
@@ -45,17 +43,17 @@ namespace UnityEngine
     }
 }
 
+// Namespaces files import but take nothing from: one type makes each exist.
 namespace UnityEngine.Scripting.APIUpdating
 {
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Interface | AttributeTargets.Delegate)]
-    public class MovedFromAttribute : Attribute
+    static class ImportedOnly
     {
     }
 }
 
 namespace UnityEngine.Assertions
 {
-    public static class Assert
+    static class ImportedOnly
     {
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Debug and Application (log to standard error, quit, platform facts).
+// Stand-in for Unity's engine: Debug and Application (log to standard error, quit).
 using System;
 
 namespace UnityEngine

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Collider, BoxCollider, SphereCollider, CapsuleCollider, Collision and RaycastHit.
+// Stand-in for Unity's engine: Collider, BoxCollider, SphereCollider, Collision and RaycastHit.
 // A collider is a world-space box (turned by quarter turns about y) or sphere, read from its transform once per
 // physics step and when its rigidbody is moved, as Unity syncs transforms into its physics scene.
 namespace UnityEngine
