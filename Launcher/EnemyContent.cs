@@ -10,14 +10,16 @@ using static SceneObjects;
 // What the enemies' assets would hold: two kinds in the room config's enemy set, which battle rooms are filled
 // from, and the boss, placed by the boss room's enemy map through a boss room config whose set lists it alone;
 // each a prefab with its animator controller and its behaviour tree built from the project's own tasks. Built
-// once per level asset, as the assets are loaded once; the homing bullet the boss fires is a pool of the scene.
+// once per level asset, as the assets are loaded once; the enemies' bullets, which the hero's sword breaks, and the
+// homing bullet the boss fires are pools of the scene.
 public static class EnemyContent
 {
     static LevelData level_;
 
     public static void Build(LevelData level)
     {
-        Bullet<DefaultBullet>("HomingBullet");
+        Bullet<DefaultBullet>("EnemyBullet").isSwordHittable = true;
+        Bullet<DefaultBullet>("HomingBullet").isSwordHittable = true;
         if (level_ == level)
             return;
         level_ = level;
@@ -49,11 +51,10 @@ public static class EnemyContent
     // flinches when hit.
     static Enemy Skeleton()
     {
-        var tree = new Sequence { children = {
+        var tree = new Selector { children = {
             Flinch(Play("Hit", true)),
-            new Selector { children = {
-                new Sequence { children = { new IsCloserToHero { closeDistance = 6f }, Ready(), new LookAtHero(), Play("Attack", false), Shoot("DefaultBulletPattern"), Cooltime() } },
-                new Sequence { children = { Play("Walk", false), new FollowHero { movingSpeed = 2.5f, closeDistance = 4f, duration = 1f } } } } } } };
+            new Sequence { children = { new IsCloserToHero { closeDistance = 6f }, Ready(), new LookAtHero(), Play("Attack", false), Shoot("DefaultBulletPattern"), Cooltime() } },
+            new Sequence { children = { Play("Walk", false), new FollowHero { movingSpeed = 2.5f, closeDistance = 4f, duration = 1f } } } } };
         return Make("Skeleton", 2f, 1f, 3f, tree, false);
     }
 
@@ -61,17 +62,19 @@ public static class EnemyContent
     // keeping its distance; a hit makes it flinch, invincible for the while.
     static Enemy WhiteBird()
     {
-        var tree = new Sequence { children = {
+        var tree = new Selector { children = {
             Flinch(new SetInvincible { invincible = true }, Play("Hit", true), new SetInvincible { invincible = false }),
-            new Selector { children = {
-                new Sequence { children = { Ready(), new LookAtHero(), Play("Attack", true), Shoot("WhiteBirdBulletPattern"), Cooltime() } },
-                // The dodge lasts while the gun cools: after the wait the timer no longer runs, so the check fails,
-                // and with it the parallel, which ends the dodge.
-                new ReturnSuccess { children = { new Parallel { children = { new AvoidBullet(),
-                    new Sequence { children = { new CheckCooltime { name = "Shoot", waiting = true }, new CheckCooltime { name = "Shoot", checkValue = true } } } } } } } } } } };
+            new Sequence { children = { Ready(), new LookAtHero(), Play("Attack", true), Shoot("WhiteBirdBulletPattern"), Cooltime() } },
+            // The dodge lasts while the gun cools: after the wait the timer no longer runs, so the check fails,
+            // and with it the parallel, which ends the dodge.
+            new ReturnSuccess { children = { new Parallel { children = { new AvoidBullet(),
+                new Sequence { children = { new CheckCooltime { name = "Shoot", waiting = true }, new CheckCooltime { name = "Shoot", checkValue = true } } } } } } } } };
         var bird = Make("WhiteBird", 2f, 0.8f, 4f, tree, false);
         bird.gameObject.AddComponent<FleeingSteering>().maxDistance = 4f;
         bird.gameObject.AddComponent<BulletAvoidanceSteering>().enabled = false;
+        // No faster than its steerings' speed (2): the dodge pushes it sideways by that much each step, which alone
+        // would build up to the vehicle's top speed.
+        bird.GetComponent<Vehicle>().maxSpeed = 2f;
         return bird;
     }
 
@@ -96,7 +99,8 @@ public static class EnemyContent
 
     // The prefab: a body on the Enemy layer (its box on a child), motor, health, hit effects, a sight blocked by
     // walls, the vehicle and path steering (off until a task turns them on), the "Shoot" timer, and the model
-    // with the animator and the bullet sequencer firing along the enemy's facing from a muzzle at its front.
+    // with the animator and the bullet sequencer firing the enemies' bullets along the enemy's facing from a
+    // muzzle at its front.
     static Enemy Make(string name, float health, float size, float shootCooltime, Task tree, bool attackEvent)
     {
         int layer = LayerMask.NameToLayer("Enemy");
@@ -122,6 +126,7 @@ public static class EnemyContent
         model.gameObject.AddComponent<Animator>().runtimeAnimatorController = Controller(attackEvent);
         var shooter = model.gameObject.AddComponent<BulletSequencer>().Set("owner", go);
         shooter.bulletLayer = 1 << layer;
+        shooter.defaultBullet = "EnemyBullet";
         var muzzle = new GameObject("Muzzle").transform;
         muzzle.SetParent(model, false);
         muzzle.localPosition = new Vector3(0f, 1f, size * 0.5f);
@@ -142,12 +147,12 @@ public static class EnemyContent
         return controller;
     }
 
-    // On a hit, the actions given.
+    // On a hit, the actions given: the tree's first branch, a hit aborting whichever later branch runs.
     static Task Flinch(params Task[] actions)
     {
-        var flinch = new Sequence { children = { new IsHit { ignoreAnimatorStates = new List<SharedString>() } } };
+        var flinch = new Sequence { abortType = AbortType.LowerPriority, children = { new IsHit { ignoreAnimatorStates = new List<SharedString>() } } };
         flinch.children.AddRange(actions);
-        return new ReturnSuccess { children = { flinch } };
+        return flinch;
     }
 
     static Task Play(string state, bool waiting) { return new PlayAnimator { stateName = state, waiting = waiting }; }

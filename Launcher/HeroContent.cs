@@ -23,7 +23,9 @@ public static class HeroContent
         var model = New<MeshRenderer>("Model", go.transform).transform;
         go.AddComponent<CharacterMotor>();
         go.AddComponent<HealthPoint>();
-        Timer(go, "Roll", 0.3f);
+        // The roll's cool-down, from its start (the hero's RollCoolTimer), and the roll's own length.
+        Timer(go, "Roll", 0.8f);
+        Timer(go, "Rolling", 0.3f);
         Timer(go, "Bomb", 1f);
         Timer(go, "InvincibleByHit", 1f);
         Stat(go, "MoveSpeed", 6f);
@@ -76,10 +78,11 @@ public static class HeroContent
             // Hit: invincible and blinking while InvincibleByHit runs.
             Branch(new IsHeroHit(), Body(SetHeroBodyValue_bool.VariableType.INVINCIBLE, true), new MakeBlink { controlType = MakeBlink.ControllType.PLAY }, Start("InvincibleByHit")),
             Branch(Ended("InvincibleByHit"), Body(SetHeroBodyValue_bool.VariableType.INVINCIBLE, false), new MakeBlink { controlType = MakeBlink.ControllType.STOP }),
-            // Roll: fast along the move direction, passing bullets, while Roll runs.
-            Branch(Pressed(CheckInputValue_bool.VariableType.ROLL), Ready("Roll"), Move(move, "RollSpeed", speed), Body(SetHeroBodyValue_bool.VariableType.PASS_BULLETS, true), Start("Roll")),
-            Branch(Ended("Roll"), Body(SetHeroBodyValue_bool.VariableType.PASS_BULLETS, false)),
-            Branch(Ready("Roll"), Move(move, "MoveSpeed", speed)),
+            // Roll: fast along the move direction, passing bullets, while Rolling runs; the next once Roll has cooled.
+            Branch(Pressed(CheckInputValue_bool.VariableType.ROLL), Ready("Roll"), Move(move, "RollSpeed", speed), Body(SetHeroBodyValue_bool.VariableType.PASS_BULLETS, true),
+                Start("Rolling"), Start("Roll")),
+            Branch(Ended("Rolling"), Body(SetHeroBodyValue_bool.VariableType.PASS_BULLETS, false)),
+            Branch(Ready("Rolling"), Move(move, "MoveSpeed", speed)),
             Branch(new SetByInputValue_Vector2 { variable = SetByInputValue_Vector2.VariableType.AIM_DIRECTION, targetVariable = aim }, new MoveCharacterMotorRotation { direction = aim }),
             Branch(Pressed(CheckInputValue_bool.VariableType.FIRE), Ready("Shoot"), Ready("Reload"), new CheckMagazine { variable = CheckMagazine.StateType.IS_EMPTY, checkValue = false },
                 new ShootByShooter { aimDirection = aim }, Start("Shoot")),

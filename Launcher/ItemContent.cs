@@ -9,7 +9,7 @@ using static SceneObjects;
 // reward sets with the chest and the gold sprinkler they place.
 public static class ItemContent
 {
-    // Powerups by class; chests drop class B, the shop prices by class.
+    // Powerups by class; a chest drops an item of its class, the shop prices by class.
     static readonly (ItemClass, string[])[] Powerups = {
         (ItemClass.A, new[] { nameof(BulletMagnifierPowerup), nameof(HeartPendantPowerup), nameof(StimpackPowerup) }),
         (ItemClass.B, new[] { nameof(EmptyHeartPendantPowerup), nameof(ImprovedBulletPowerup), nameof(JudoUniformPowerup), nameof(MetalDetectorPowerup) }),
@@ -42,7 +42,8 @@ public static class ItemContent
     }
 
     // A gun's prefab: its class, the barrel's end with the flash particle, the barrel light and its sound (the
-    // default gun plays its own AudioSource, the others a SoundPlayer); its asset is named as the prefab.
+    // default gun plays its own AudioSource with the DefaultGunShot clip, the others a SoundPlayer); its asset is
+    // named as the prefab.
     static GunResource Gun<T>(ItemClass itemClass, int shootCount, float spread, float speed, float damage, int magazine, int maxBullets) where T : GunBase
     {
         var prefab = Prefab(typeof(T).Name, typeof(Light));
@@ -52,7 +53,13 @@ public static class ItemContent
         var gun = prefab.AddComponent<T>().Set("barrelParticle", barrelEnd).Set("barrelLight", prefab.GetComponent<Light>()).Set("shootCount", shootCount)
             .Set("shotRange_degree", spread).Set("magazine", magazine).Set("maxBullets", maxBullets);
         if (gun is DefaultGun)
-            gun.Set("shotAudioSource", prefab.AddComponent<AudioSource>());
+        {
+            // The shot the sound resources hold, played on each shot only.
+            var source = prefab.AddComponent<AudioSource>();
+            source.clip = Resources.LoadAll<AudioClip>("Sound/DefaultGunShot")[0];
+            source.playOnAwake = false;
+            gun.Set("shotAudioSource", source);
+        }
         else
             gun.Set("soundPlayer", prefab.AddComponent<SoundPlayer>());
         gun.barrelEnd = barrelEnd.transform;
@@ -63,13 +70,15 @@ public static class ItemContent
         return resource;
     }
 
-    // The level's reward sets: the chest that takes the chest room's dummy's place; the shop's goods; a cleared
-    // battle room's reward, gold or an item. A zero chance takes what the others leave.
+    // The level's reward sets: the chest that takes the chest room's dummy's place, of class A, B or C alike; the
+    // shop's goods; a cleared battle room's reward, gold or an item. A zero chance takes what the others leave.
     public static void Rewards(LevelData level)
     {
-        level.chestSet = Rewards((Chest(), 0f));
-        level.shopItemSet = Rewards(("Heart", 0f), ("Key", 0.2f), ("Bomb", 0.1f), (nameof(RollerSkatePowerup), 0.1f), (nameof(WorkGlovesPowerup), 0.1f),
-            (nameof(MetalDetectorPowerup), 0.1f), ("OldRevolver", 0.1f), ("PesticideSpray", 0.1f));
+        level.chestSet = Rewards((Chest(ItemClass.A), 0f), (Chest(ItemClass.B), 0f), (Chest(ItemClass.C), 0f));
+        level.shopItemSet = Rewards(("Heart", 0f), ("Key", 0.2f), ("Bomb", 0.1f), (nameof(RollerSkatePowerup), 0.05f), (nameof(WorkGlovesPowerup), 0.05f),
+            (nameof(MetalDetectorPowerup), 0.05f), ("OldRevolver", 0.05f), ("PesticideSpray", 0.05f), (nameof(ExtendedMagazinePowerup), 0.05f),
+            (nameof(EyeOfHwakPowerup), 0.05f), (nameof(BulletMagnifierPowerup), 0.05f), (nameof(HeartPendantPowerup), 0.05f), (nameof(StimpackPowerup), 0.05f),
+            ("HolyShotgun", 0.05f), ("BeerLauncherGun", 0.05f));
         var gold = Prefab("GoldSprinkler").AddComponent<GoldSprinkler>();
         gold.countMin = 5;
         gold.countMax = 10;
@@ -77,18 +86,18 @@ public static class ItemContent
             ("PesticideSpray", 0.1f), ("Heart", 0f));
     }
 
-    // Each reward an item name or a prefab.
+    // Each reward an item name or a prefab, listed as the asset lists them.
     static RewardSet Rewards(params (object, float)[] rewards)
     {
         var set = ScriptableObject.CreateInstance<RewardSet>();
         foreach (var (reward, chance) in rewards)
-            set.Add(new RewardSet.RewardInfo(reward as string ?? "", reward as GameObject, null, chance));
+            set.rewardInfos.Add(new RewardSet.RewardInfo(reward as string ?? "", reward as GameObject, null, chance));
         return set;
     }
 
     // In model units, as the dummy it replaces: one key opens it, and its animator's "Open" state shows the key,
-    // then has the chest drop its item, through AnimatorEventHelper; shots or the sword break it.
-    static GameObject Chest()
+    // then has the chest drop an item of its class, through AnimatorEventHelper; shots or the sword break it.
+    static GameObject Chest(ItemClass itemClass)
     {
         var go = Prefab("Chest", typeof(BoxCollider), typeof(Rigidbody), typeof(DestructiveObject), typeof(OutlineObject), typeof(AnimatorEventHelper));
         go.layer = LayerMask.NameToLayer("Object");
@@ -107,6 +116,7 @@ public static class ItemContent
         var chest = go.AddComponent<Chest>().Set("viewCollider", box).Set("animator", animator).Set("destructiveObject", go.GetComponent<DestructiveObject>())
             .Set("keyModel", New<MeshRenderer>("KeyModel", go.transform).gameObject);
         chest.requiredKeys = 1;
+        chest.itemClass = itemClass;
         go.GetComponent<AnimatorEventHelper>().onEvent.Set("persistentCalls", new List<PersistentCall> { new PersistentCall { target = chest, methodName = "OnEvent" } });
         return go;
     }

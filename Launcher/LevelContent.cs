@@ -56,6 +56,7 @@ public static class LevelContent
         config.dummyChest.AddComponent<Chest>();
         config.floorPatternSet = ScriptableObject.CreateInstance<FloorPatternSet>();
         config.floorPatternSet.floor_0 = Prefab("Floor");
+        var door = Prefab(DOOR);
         // A wall tile in model units (16 a tile): one tile square, two high, so Room's stretch of the
         // collider toward the door side (its height less one tile) keeps it on its tile.
         var wall = Prefab("Wall");
@@ -70,7 +71,11 @@ public static class LevelContent
         config.floorObjectSet = ScriptableObject.CreateInstance<MapObjectSet>();
         config.floorObjectSet.Add(new FloorObjectInfo { template = config.dummyChest });
         config.doorSet = ScriptableObject.CreateInstance<DoorSet>();
-        config.doorSet.Add(new DoorInfo { template = Prefab(DOOR), size = DoorInfo.DOOR_WIDTH });
+        config.doorSet.Add(new DoorInfo { template = door, size = DoorInfo.DOOR_WIDTH });
+        // The room fog material the tiles and doors share, which each room's RoomEffect copies and lights.
+        var fog = new Material(new Shader { name = "RoomFog" }) { name = "RoomFog" };
+        foreach (var model in new[] { config.floorPatternSet.floor_0, wall, door })
+            model.AddComponent<MeshRenderer>().sharedMaterial = fog;
         config.enemySet = ScriptableObject.CreateInstance<EnemySet>();
         config.freePlacableSet = ScriptableObject.CreateInstance<FreePlacableSet>();
         config.freePlacableSet.Add(new FreePlacableInfo(Prefab("StartPos").AddComponent<SimpleFreePlacable>()));

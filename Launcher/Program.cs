@@ -54,28 +54,29 @@ public static class Program
                 break;
             if (words[0] == "look")
                 TextScreen.Look(output);
-            else if (!Command(words))
+            else if (!Command(words, output))
                 output.WriteLine("commands: move X Y [frames] [button], aim X Y, hold BUTTON [frames], press BUTTON, gun 1|-1, wait [frames], look, quit; buttons: " + string.Join(" ", Buttons.Keys));
             TextScreen.Show(output);
         }
         Application.quitting -= onQuit;
     }
 
-    // Moves the pad as the command says and runs the frames it takes; false for a command it does not know.
-    static bool Command(string[] words)
+    // Moves the pad as the command says and runs the frames it takes; false for a command it does not know. The map
+    // window shows only while its button is down, so the screen is printed before the button is let go.
+    public static bool Command(string[] words, TextWriter output)
     {
         var pad = ReInput.players.GetPlayer(0);
         float x = 0f, y = 0f;
         int frames, button = -1;
         bool xy = words.Length >= 3 && float.TryParse(words[1], out x) && float.TryParse(words[2], out y);
         bool named = words.Length >= 2 && Buttons.TryGetValue(words[1], out button);
+        if (!named)
+            button = -1;
         switch (words[0])
         {
             // The stick for the frames, with a button held along (e.g. roll, fire).
             case "move" when xy && Frames(words, 3, 10, out frames) && (words.Length < 5 || Buttons.TryGetValue(words[4], out button)):
-                Hold(pad, button, frames, () => { pad.SetAxis(0, x); pad.SetAxis(1, y); });
-                pad.SetAxis(0, 0f);
-                pad.SetAxis(1, 0f);
+                Hold(pad, button, frames, down => { pad.SetAxis(0, down ? x : 0f); pad.SetAxis(1, down ? y : 0f); });
                 break;
             // The aiming stick stays where it is put.
             case "aim" when xy:
@@ -84,12 +85,11 @@ public static class Program
                 EngineLoop.Step();
                 break;
             case "gun" when words.Length == 2 && float.TryParse(words[1], out x):
-                Hold(pad, -1, 1, () => pad.SetAxis(6, x));
-                pad.SetAxis(6, 0f);
+                Hold(pad, -1, 1, down => pad.SetAxis(6, down ? x : 0f));
                 break;
             case "hold" when named && Frames(words, 2, 25, out frames):
             case "press" when named && Frames(words, 2, 1, out frames):
-                Hold(pad, button, frames, null);
+                Hold(pad, button, frames, button == Buttons["map"] ? down => { if (!down) TextScreen.Show(output); } : (Action<bool>)null);
                 break;
             case "wait" when Frames(words, 1, 50, out frames):
                 EngineLoop.Step(frames);
@@ -106,14 +106,16 @@ public static class Program
         return words.Length <= at || int.TryParse(words[at], out frames);
     }
 
-    // The button (if any) down for the frames, then up for one frame.
-    static void Hold(Player pad, int button, int frames, Action alsoDown)
+    // The button (if any) and the sticks alsoDown moves down for the frames, then up (at rest) for one frame.
+    static void Hold(Player pad, int button, int frames, Action<bool> alsoDown)
     {
         if (alsoDown != null)
-            alsoDown();
+            alsoDown(true);
         if (button >= 0)
             pad.SetButton(button, true);
         EngineLoop.Step(frames);
+        if (alsoDown != null)
+            alsoDown(false);
         if (button >= 0)
             pad.SetButton(button, false);
         EngineLoop.Step();

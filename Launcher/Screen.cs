@@ -40,10 +40,37 @@ public static class TextScreen
             boss.GetComponent<RectTransform>().anchoredPosition.y > boss.hideDelta.y / 2 ? string.Format(", boss {0} {1:0%}", boss.GetComponentInChildren<TMP_Text>().text, boss.GetComponentInChildren<UnityEngine.UI.Image>().fillAmount) : "",
             dialogue.gameObject.activeSelf ? ", dialogue: " + string.Join(" / ", dialogue.text.Split('\n', System.StringSplitOptions.RemoveEmptyEntries).Select(c => c.Trim())) : "",
             bubble != null ? ", bubble: " + bubble.GetComponentInChildren<TMP_Text>().text : "");
+        // The rooms and corridors the minimap has revealed; while the map button is held, the map window's level.
+        var minimap = UIPanel.FindPanel<MinimapPanel>().minimap.GetComponentsInChildren<MinimapRoom>(true);
+        output.WriteLine("minimap {0}/{1} rooms", minimap.Count(r => r.IsRevealed), minimap.Length);
+        Map(output);
+    }
+
+    // The map window's revealed rooms while it is open, north up, a character for 3 x 3 units: S start, B battle,
+    // C chest, $ shop, K boss, L boss lobby, - corridor, @ hero.
+    static void Map(TextWriter output)
+    {
+        var window = Backpack.Locator.Resolve<MapWindow>().minimap;
+        if (!window.gameObject.activeSelf)
+            return;
+        var rooms = window.GetComponentsInChildren<MinimapRoom>(true).Where(r => r.IsRevealed).Select(r => r.room).OrderBy(r => r.IsCorridor).ToList();
+        var hero = Backpack.Locator.Resolve<Hero>().transform.position;
+        float minX = rooms.Min(r => r.Bounds.min.x), maxX = rooms.Max(r => r.Bounds.max.x), minZ = rooms.Min(r => r.Bounds.min.z);
+        for (float z = rooms.Max(r => r.Bounds.max.z) - 1.5f; z > minZ; z -= 3f)
+        {
+            var row = new char[(int)((maxX - minX) / 3f) + 1];
+            for (int x = 0; x < row.Length; ++x)
+            {
+                var cell = new Vector3(minX + 1.5f + x * 3f, 0f, z);
+                var room = rooms.FirstOrDefault(r => r.Bounds.Contains(cell));
+                row[x] = Mathf.Abs(hero.x - cell.x) <= 1.5f && Mathf.Abs(hero.z - z) <= 1.5f ? '@' : room != null ? "SBC$KL-"[(int)room.RoomEdit.type] : ' ';
+            }
+            output.WriteLine(new string(row).TrimEnd());
+        }
     }
 
     // The tiles within 7 of the hero, north up: # wall, . floor, + open door, = closed door, @ hero, e enemy,
-    // * bullet, i item, c cage, f friend; then the intensity of the room's lamps.
+    // * bullet, i item, c cage, f friend; then the intensity of the room's lamps and the room's brightness.
     public static void Look(TextWriter output)
     {
         if (Object.FindObjectOfType<GameContext>() == null)
@@ -85,6 +112,10 @@ public static class TextScreen
         var lamps = Object.FindObjectsOfType<LampLight>().Where(l => room != null && l.GetComponentInParent<Room>() == room);
         if (lamps.Any())
             output.WriteLine("lamps " + string.Join(" ", lamps.Select(l => l.targetLight.intensity.ToString("0.00"))));
+        // The brightness of the room's fog, which fades up as the hero enters and down as the hero leaves.
+        var fog = room != null ? room.GetComponent<RoomEffect>().roomMaterials.FirstOrDefault() : null;
+        if (fog != null)
+            output.WriteLine("brightness " + fog.GetFloat(Shader.PropertyToID("_Brightness")).ToString("0.00"));
     }
 
     static (int, int) Cell(Vector3 position)

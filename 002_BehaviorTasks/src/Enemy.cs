@@ -120,6 +120,10 @@ public sealed class Enemy : MonoBehaviour, IProjectileTarget, ISwordTarget
     void _Die()
     {
         enemyManager_.Remove(this);
+        // A dead enemy fires no more, whatever pattern or animation event of its attack still plays.
+        var shooter = GetComponentInChildren<BulletSequencer>();
+        if (shooter != null)
+            shooter.enabled = false;
         _SprinkleGold();
         if (dieCutscene == null)
             gameObject.SetActive(false);

@@ -31,6 +31,19 @@ public class EnemyTests : PlayedGame
         pad_.SetButton(2, false);
     }
 
+    // North through the battle room, cleared, and the boss lobby.
+    Room WalkToTheBossRoom()
+    {
+        var battle = Walk(1f, RoomType.BATTLE);
+        while (!battle.HasCleared())
+        {
+            enemies_.KillActiveEnemies();
+            EngineLoop.Step();
+        }
+        EngineLoop.Step(30);
+        return Walk(1f, RoomType.BOSS);
+    }
+
     static bool Awake(Enemy enemy)
     {
         return enemy.gameObject.activeInHierarchy && enemy.BTree.enabled;
@@ -99,26 +112,82 @@ public class EnemyTests : PlayedGame
         EngineLoop.Step(60);
         Assert.All(second, e => Assert.True(Awake(e)));
 
+        var before = room.GetObjectParent().Cast<Transform>().ToList();
         enemies_.KillActiveEnemies();
         EngineLoop.Step(30);
         Assert.True(room.HasCleared());
-        var reward = room.GetObjectParent().GetComponentInChildren<ItemDisplay>();
-        Assert.Equal(room.FindCenterFloorWorldPos().ToVector2Position(), reward.transform.position.ToVector2Position());
+        var reward = Assert.Single(room.GetObjectParent().Cast<Transform>().Except(before));
+        Assert.Equal(room.FindCenterFloorWorldPos().ToVector2Position(), reward.position.ToVector2Position());
         Walk(-1f, RoomType.START);
         Assert.Equal(RoomType.START, rooms_.GetActiveRoom().RoomEdit.type);
     }
 
     [Fact]
+    public void TheSwordBreaksAnEnemysBulletBeforeItHitsTheHero()
+    {
+        Walk(1f, RoomType.BATTLE);
+        var enemy = enemies_.enemies[0];
+        enemy.Stop();
+        var sword = hero_.GetComponentInChildren<HeroSword>().transform.position;
+        var bullet = (ProjectileBase)enemy.GetComponentInChildren<BulletSequencer>().CreateBullet(null, new Vector3(sword.x, 1f, sword.z), 180f);
+
+        Press(4);
+        Assert.False(bullet.gameObject.activeSelf);
+        EngineLoop.Step(20);
+        Assert.Equal(hero_.MaxHealth, hero_.Health);
+    }
+
+    [Fact]
+    public void AWhiteBirdDodgesAtItsSteeringsSpeedAndFlinchesWhenHit()
+    {
+        Walk(1f, RoomType.BATTLE);
+        var bird = enemies_.enemies.First(e => e.name == "WhiteBird");
+        var vehicle = bird.GetComponent<Pathfinding.Vehicle>();
+        float fastest = 0f;
+        for (int i = 0; i < 100; ++i)
+        {
+            EngineLoop.Step();
+            fastest = Math.Max(fastest, vehicle.Velocity.magnitude);
+        }
+        Assert.InRange(fastest, 1f, 2.01f);
+
+        // A hit mid-dodge.
+        Assert.True(vehicle.enabled);
+        bird.MakeDamage(0.1f, Vector3.forward);
+        EngineLoop.Step();
+        Assert.True(bird.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Hit"));
+        Assert.True(bird.invincible);
+    }
+
+    [Fact]
+    public void TheBossKilledMidAttackFiresNoMoreThroughItsCutscene()
+    {
+        var boss = Assert.Single(WalkToTheBossRoom().Bosses);
+        var animator = boss.GetComponentInChildren<Animator>();
+        var body = hero_.GetHeroComponent<HeroBody>();
+        body.invincible = true;
+        for (int i = 0; i < 600 && !(animator.GetCurrentAnimatorStateInfo(0).IsName("Attack") && animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.3f); ++i)
+            EngineLoop.Step();
+        body.invincible = false;
+        var health = hero_.Health;
+
+        // Before its attack's shot: the bullets alive are cleared as the win cutscene starts, and none come after.
+        boss.MakeDamage(boss.Health, Vector3.forward);
+        EngineLoop.Step(2);
+        Assert.IsType<GameClearDirectionState>(game_.CurrentState);
+        for (int i = 0; i < 200 && !(game_.CurrentState is GameClearState); ++i)
+        {
+            EngineLoop.Step();
+            Assert.Equal(0, Object.FindObjectsOfType<ProjectileBase>().Count(b => b.gameObject.layer == Layers.EnemyLayer));
+        }
+        Assert.IsType<GameClearState>(game_.CurrentState);
+        Assert.Equal(health, hero_.Health);
+    }
+
+    [Fact]
     public void TheBossDyingPlaysItsCutsceneAndClearsTheGame()
     {
-        var battle = Walk(1f, RoomType.BATTLE);
-        while (!battle.HasCleared())
-        {
-            enemies_.KillActiveEnemies();
-            EngineLoop.Step();
-        }
-        EngineLoop.Step(30);
-        var room = Walk(1f, RoomType.BOSS);
+        var room = WalkToTheBossRoom();
         EngineLoop.Step(10);
         var boss = Assert.Single(room.Bosses);
         Assert.True(Awake(boss));

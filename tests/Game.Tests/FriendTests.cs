@@ -48,6 +48,9 @@ public class FriendTests : PlayedGame
         var position = friend.transform.position;
         Assert.True(lobby.Bounds.Contains(new Vector3(position.x, 0f, position.z)), position.ToString());
         Assert.InRange((position - hero_.transform.position).magnitude, 0f, 3f);
+        // Near the hero, who stands still, it stands still.
+        EngineLoop.Step(10);
+        Assert.Equal(position, friend.transform.position);
     }
 
     [Fact]

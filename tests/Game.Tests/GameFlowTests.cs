@@ -61,6 +61,23 @@ public class GameFlowTests : PlayedGame
     }
 
     [Fact]
+    public void HeldRollEndsLettingBulletsHitAgainAndCoolsDownBeforeTheNext()
+    {
+        var body = hero_.GetHeroComponent<HeroBody>();
+        pad_.SetAxis(0, 1f);
+        pad_.SetButton(9, true);
+        var passing = new System.Text.StringBuilder();
+        for (int i = 0; i < 60; ++i)
+        {
+            EngineLoop.Step();
+            passing.Append(body.passBullets ? 'r' : '.');
+        }
+
+        // Rolls of 0.3 s every 0.8 s while the button is held.
+        Assert.Matches("^r{16}\\.{25}r{16}\\.{3}$", passing.ToString());
+    }
+
+    [Fact]
     public void DyingEndsTheGameAndRestartGoesBackToIntroScene()
     {
         hero_.MakeDamage(null, hero_.Health, Vector3.forward);

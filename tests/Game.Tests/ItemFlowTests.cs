@@ -54,7 +54,7 @@ public class ItemFlowTests : PlayedGame
 
         Assert.True(chest.transform.Find("KeyModel").gameObject.activeSelf);
         var item = room.GetObjectParent().GetComponentInChildren<InteractableItem>();
-        Assert.Equal(ItemClass.B, Locator.Resolve<ItemManager>().GetItemResource(item.itemName).itemClass);
+        Assert.Equal(chest.itemClass, Locator.Resolve<ItemManager>().GetItemResource(item.itemName).itemClass);
     }
 
     [Fact]
@@ -95,6 +95,19 @@ public class ItemFlowTests : PlayedGame
     }
 
     [Fact]
+    public void EachTypedGunCommandChangesTheGunOnce()
+    {
+        PickUp("OldRevolver");
+        PickUp("Crossbow");
+        var shooter = hero_.HeroShooter;
+        shooter.Equip(0);
+
+        Program.Command(new[] { "gun", "1" }, System.IO.TextWriter.Null);
+        Program.Command(new[] { "gun", "1" }, System.IO.TextWriter.Null);
+        Assert.Equal("Crossbow", shooter.CurrentGun.name);
+    }
+
+    [Fact]
     public void APickedUpPowerupChangesItsStatAndShowsInThePowerupStatus()
     {
         PickUp("RollerSkatePowerup");
@@ -122,6 +135,34 @@ public class ItemFlowTests : PlayedGame
         Assert.Equal(2, bag_.golds.Value);
         Assert.Equal(1, bag_.keys.Value);
         Assert.False(key.gameObject.activeSelf);
+    }
+
+    // The class A items and the two rarest powerups, which the shops of seeds 1, 2 and 13 offer between them.
+    [Fact]
+    public void TheShopsOfAFewSeedsSellTheItemsOfClassAAndTheRarestPowerups()
+    {
+        var wanted = new[] { "HolyShotgun", "BeerLauncherGun", "BulletMagnifierPowerup", "HeartPendantPowerup", "StimpackPowerup", "ExtendedMagazinePowerup", "EyeOfHwakPowerup" };
+        var bought = new System.Collections.Generic.HashSet<string>();
+        foreach (var seed in new[] { 1, 2, 13 })
+        {
+            EngineLoop.Reset();
+            Program.Start(seed);
+            EngineLoop.Step(130);
+            Press(5);
+            var hero = Locator.Resolve<Hero>();
+            foreach (var item in Object.FindObjectsOfType<ShopItem>().Where(s => wanted.Contains(s.item.itemName) && !bought.Contains(s.item.itemName)))
+            {
+                var name = item.item.itemName;
+                hero.GetComponent<Rigidbody>().position = hero.transform.position = item.transform.position + Vector3.forward;
+                pad_.SetAxis(11, -1f);
+                hero.GetHeroComponent<HeroBag>().IncreaseGold(item.price);
+                EngineLoop.Step(2);
+                Press(5);
+                Assert.True(hero.HeroShooter.CurrentGun.name == name || hero.GetHeroComponent<HeroPowerup>().ActivePowerups.Any(u => u.GetType().Name == name), name);
+                bought.Add(name);
+            }
+        }
+        Assert.Equal(wanted.OrderBy(n => n), bought.OrderBy(n => n));
     }
 
     [Fact]

@@ -80,7 +80,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void PathSteeringFindsAWayAroundAWall()
+    public void PathSteeringFindsAWayAroundAWallAndStopsNearTheTarget()
     {
         // A 10 x 10 area centred on the origin, a wall across the middle with a gap at its left end.
         var area = new GameObject("Room").AddComponent<PathArea>();
@@ -101,7 +101,9 @@ public class LevelTests
 
         EngineLoop.Step(250);
 
-        Assert.True(Vector3.Distance(motor.transform.position, target.position) < 0.5f);
+        // Past the wall, braked to a stop within closeDistance (2) of the target.
+        Assert.InRange(Vector3.Distance(motor.transform.position, target.position), 1.5f, 2.1f);
+        Assert.Equal(Vector3.zero, motor.GetComponent<Vehicle>().Velocity);
     }
 
     [Fact]

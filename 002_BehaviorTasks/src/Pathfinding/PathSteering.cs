@@ -5,12 +5,14 @@ namespace Pathfinding
 {
   /// <summary>
   /// Steers toward the target along an A* path over the path area's grid, searched again every
-  /// REPATH_INTERVAL seconds; without a path area it heads straight for the target.
+  /// REPATH_INTERVAL seconds; without a path area it heads straight for the target. Within
+  /// closeDistance of the target it brakes to a stop, as FollowSteering does.
   /// </summary>
   public sealed class PathSteering : SteeringBase
   {
     public Transform target;
     public float movingSpeed = 4.0f;
+    public float closeDistance = 2.0f;
 
     const float REPATH_INTERVAL = 0.3f;
     const int MAX_ITERATION = 2000;
@@ -47,6 +49,10 @@ namespace Pathfinding
 
       Vector3 position = OwnerVehicle.Position;
       Vector3 goal = target.position;
+      Vector3 toTarget = goal - position;
+      toTarget.y = 0.0f;
+      if (toTarget.magnitude <= closeDistance)
+        return -OwnerVehicle.Velocity;
       if (pathArea_ != null && pathArea_.Graph != null)
         goal = NextWaypoint(position, goal);
 

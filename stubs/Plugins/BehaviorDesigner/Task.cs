@@ -1,13 +1,17 @@
 // Stand-in for the Behavior Designer asset: tasks (Task, Action, Conditional), their status and category,
-// and the composites and decorator a tree assembled in code is made of (Sequence, Selector, Parallel, ReturnSuccess).
+// and the composites and decorator a tree assembled in code is made of (Sequence, Selector, Parallel, ReturnSuccess),
+// with the lower-priority conditional abort.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace BehaviorDesigner.Runtime.Tasks
 {
     public enum TaskStatus { Inactive, Failure, Success, Running }
+
+    public enum AbortType { None, LowerPriority }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class TaskCategoryAttribute : Attribute
@@ -66,9 +70,12 @@ namespace BehaviorDesigner.Runtime.Tasks
     public abstract class Conditional : Task { }
 
     // A composite runs its children in order within one tick and resumes at the running one on the next.
+    // One whose abort type is LowerPriority has its leading conditionals checked again each tick while a later
+    // sibling runs; once they all succeed, the running sibling is aborted and the run goes back to it.
     public abstract class ParentTask : Task
     {
         public List<Task> children = new List<Task>();
+        public AbortType abortType;
         int current_;
 
         public override void OnStart() { current_ = 0; }
@@ -83,6 +90,16 @@ namespace BehaviorDesigner.Runtime.Tasks
         // Runs children until one returns Running or `stopAt`; all others passed means the opposite of `stopAt`.
         protected TaskStatus RunChildren(TaskStatus stopAt)
         {
+            for (int i = 0; i < current_; ++i)
+            {
+                var earlier = children[i] as ParentTask;
+                if (earlier != null && earlier.abortType == AbortType.LowerPriority
+                    && earlier.children.TakeWhile(c => c is Conditional).All(c => c.Run() == TaskStatus.Success))
+                {
+                    children[current_].Abort();
+                    current_ = i;
+                }
+            }
             for (; current_ < children.Count; ++current_)
             {
                 var status = children[current_].Run();
