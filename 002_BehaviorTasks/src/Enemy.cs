@@ -77,13 +77,24 @@ public sealed class Enemy : MonoBehaviour, IProjectileTarget, ISwordTarget
     }
 
     /// <summary>
-    /// Halts the tree and all motion, as when the game is over or cleared.
+    /// Halts the tree, all motion and the bullet patterns still playing, as when the game is over or cleared.
     /// </summary>
     public void Stop()
     {
         BTree.enabled = false;
         SetVehicleEnable(false);
         Motor.SetAllVelocityByZero();
+        _StopShooting();
+    }
+
+    /// <summary>
+    /// Fires no more, whatever pattern or animation event of its attack still plays.
+    /// </summary>
+    void _StopShooting()
+    {
+        var shooter = GetComponentInChildren<BulletSequencer>();
+        if (shooter != null)
+            shooter.enabled = false;
     }
 
     /// <summary>
@@ -120,10 +131,7 @@ public sealed class Enemy : MonoBehaviour, IProjectileTarget, ISwordTarget
     void _Die()
     {
         enemyManager_.Remove(this);
-        // A dead enemy fires no more, whatever pattern or animation event of its attack still plays.
-        var shooter = GetComponentInChildren<BulletSequencer>();
-        if (shooter != null)
-            shooter.enabled = false;
+        _StopShooting();
         _SprinkleGold();
         if (dieCutscene == null)
             gameObject.SetActive(false);

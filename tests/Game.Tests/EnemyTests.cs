@@ -44,6 +44,11 @@ public class EnemyTests : PlayedGame
         return Walk(1f, RoomType.BOSS);
     }
 
+    static int EnemyBullets()
+    {
+        return Object.FindObjectsOfType<ProjectileBase>().Count(b => b.gameObject.layer == Layers.EnemyLayer);
+    }
+
     static bool Awake(Enemy enemy)
     {
         return enemy.gameObject.activeInHierarchy && enemy.BTree.enabled;
@@ -75,7 +80,7 @@ public class EnemyTests : PlayedGame
         for (int i = 0; i < 300; ++i)
         {
             EngineLoop.Step();
-            most = Math.Max(most, Object.FindObjectsOfType<ProjectileBase>().Count(b => b.gameObject.layer == Layers.EnemyLayer));
+            most = Math.Max(most, EnemyBullets());
         }
         Assert.True(hero_.Health < hero_.MaxHealth);
         // A white bird's ring of eight.
@@ -127,9 +132,12 @@ public class EnemyTests : PlayedGame
     {
         Walk(1f, RoomType.BATTLE);
         var enemy = enemies_.enemies[0];
+        // Held still, its sequencer turned back on for the one bullet fired here.
         enemy.Stop();
+        var shooter = enemy.GetComponentInChildren<BulletSequencer>();
+        shooter.enabled = true;
         var sword = hero_.GetComponentInChildren<HeroSword>().transform.position;
-        var bullet = (ProjectileBase)enemy.GetComponentInChildren<BulletSequencer>().CreateBullet(null, new Vector3(sword.x, 1f, sword.z), 180f);
+        var bullet = (ProjectileBase)shooter.CreateBullet(null, new Vector3(sword.x, 1f, sword.z), 180f);
 
         Press(4);
         Assert.False(bullet.gameObject.activeSelf);
@@ -178,9 +186,34 @@ public class EnemyTests : PlayedGame
         for (int i = 0; i < 200 && !(game_.CurrentState is GameClearState); ++i)
         {
             EngineLoop.Step();
-            Assert.Equal(0, Object.FindObjectsOfType<ProjectileBase>().Count(b => b.gameObject.layer == Layers.EnemyLayer));
+            Assert.Equal(0, EnemyBullets());
         }
         Assert.IsType<GameClearState>(game_.CurrentState);
+        Assert.Equal(health, hero_.Health);
+    }
+
+    [Fact]
+    public void TheBossStoppedMidPatternAtTheGameOverFiresNoMore()
+    {
+        var boss = Assert.Single(WalkToTheBossRoom().Bosses);
+        var player = boss.GetComponentInChildren<BulletPatternPlayer>();
+        var body = hero_.GetHeroComponent<HeroBody>();
+        body.invincible = true;
+        // Its first ring of seven.
+        for (int i = 0; i < 3000 && !(player.patternScript?.name == "SkeletonKing_BulletPattern_BigCircle" && EnemyBullets() > 0); ++i)
+            EngineLoop.Step();
+        Assert.Equal(24, EnemyBullets());
+        body.invincible = false;
+
+        hero_.MakeDamage(boss.gameObject, hero_.Health, Vector3.forward);
+        Assert.IsType<GameOverDirectionState>(game_.CurrentState);
+        var health = hero_.Health;
+        for (int i = 0; i < 200 && !(game_.CurrentState is GameOverState); ++i)
+        {
+            EngineLoop.Step();
+            Assert.Equal(0, EnemyBullets());
+        }
+        Assert.IsType<GameOverState>(game_.CurrentState);
         Assert.Equal(health, hero_.Health);
     }
 
