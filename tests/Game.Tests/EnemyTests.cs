@@ -49,6 +49,18 @@ public class EnemyTests : PlayedGame
         return Object.FindObjectsOfType<ProjectileBase>().Count(b => b.gameObject.layer == Layers.EnemyLayer);
     }
 
+    // Every frame up to the state the game ends in (at most 200): no enemy bullet alive and the hero's HP as it was.
+    void FiresNoMoreUntil<TEnd>(float health)
+    {
+        for (int i = 0; i < 200 && !(game_.CurrentState is TEnd); ++i)
+        {
+            EngineLoop.Step();
+            Assert.Equal(0, EnemyBullets());
+        }
+        Assert.IsType<TEnd>(game_.CurrentState);
+        Assert.Equal(health, hero_.Health);
+    }
+
     static bool Awake(Enemy enemy)
     {
         return enemy.gameObject.activeInHierarchy && enemy.BTree.enabled;
@@ -183,13 +195,7 @@ public class EnemyTests : PlayedGame
         boss.MakeDamage(boss.Health, Vector3.forward);
         EngineLoop.Step(2);
         Assert.IsType<GameClearDirectionState>(game_.CurrentState);
-        for (int i = 0; i < 200 && !(game_.CurrentState is GameClearState); ++i)
-        {
-            EngineLoop.Step();
-            Assert.Equal(0, EnemyBullets());
-        }
-        Assert.IsType<GameClearState>(game_.CurrentState);
-        Assert.Equal(health, hero_.Health);
+        FiresNoMoreUntil<GameClearState>(health);
     }
 
     [Fact]
@@ -208,13 +214,7 @@ public class EnemyTests : PlayedGame
         hero_.MakeDamage(boss.gameObject, hero_.Health, Vector3.forward);
         Assert.IsType<GameOverDirectionState>(game_.CurrentState);
         var health = hero_.Health;
-        for (int i = 0; i < 200 && !(game_.CurrentState is GameOverState); ++i)
-        {
-            EngineLoop.Step();
-            Assert.Equal(0, EnemyBullets());
-        }
-        Assert.IsType<GameOverState>(game_.CurrentState);
-        Assert.Equal(health, hero_.Health);
+        FiresNoMoreUntil<GameOverState>(health);
     }
 
     [Fact]
