@@ -106,6 +106,8 @@ public class TransformLinker
         }
         foreach (var subpath in p)
         {
+            // A renamed, destroyed or missing object on the way means there is no target.
+            if (current == null) return null;
             if (subpath == ".")
             {
                 //自分を指す

@@ -36,5 +36,11 @@ public class TransformLinkerTests
         var newC = new GameObject("C").transform;
         newC.SetParent(b);
         Assert.Same(newC, linker.Target);
+
+        // A path through an object renamed, destroyed or not at the scene's root finds nothing.
+        b.name = "Renamed";
+        Object.DestroyImmediate(newC.gameObject);
+        Assert.Null(linker.Target);
+        Assert.Null(TransformLinker.FindTransform(self, "/Z/C"));
     }
 }

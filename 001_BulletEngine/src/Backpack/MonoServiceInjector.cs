@@ -29,12 +29,12 @@ public sealed class MonoServiceInjector : MonoBehaviour
     }
 
     /// <summary>
-    /// Asset and hidden objects carry hide flags; only registries whose transform has none are
-    /// registered.
+    /// Asset and hidden objects carry hide flags, and inactive objects never awake or get destroyed
+    /// as the scene runs; only active registries whose transform has no hide flags are registered.
     /// </summary>
     private static bool IsAliveRegistry(MonoServiceRegistry registry)
     {
-        return registry.transform.hideFlags == HideFlags.None;
+        return registry.transform.hideFlags == HideFlags.None && registry.gameObject.activeInHierarchy;
     }
 }
 

@@ -44,25 +44,35 @@ public abstract class ScopedContextBase : MonoBehaviour
             ServiceRegistry registry = new ServiceRegistry();
             serviceInjector.InjectServices(registry);
 
-            // The registry is recorded only after all its entries inject; if Locator.Inject throws
-            // midway, earlier entries of that registry stay injected and are not removed on
-            // destroy.
             InjectRegistry(registry);
         }
     }
 
+    /// <summary>
+    /// Records only the entries whose injection succeeded, so destroy uninjects exactly those; a type
+    /// another owner holds is skipped with a warning and the other entries and injectors still run.
+    /// </summary>
     private void InjectRegistry(ServiceRegistry registry)
     {
+        ServiceRegistry injectedRegistry = new ServiceRegistry();
+        injectedRegistries_.Add(injectedRegistry);
+
         Dictionary<Type, object> services = registry.Services;
         foreach (KeyValuePair<Type, object> service in services)
         {
             Type serviceType = service.Key;
             object serviceInstance = service.Value;
 
-            Locator.Inject(serviceType, serviceInstance);
+            try
+            {
+                Locator.Inject(serviceType, serviceInstance);
+                injectedRegistry.Services.Add(serviceType, serviceInstance);
+            }
+            catch (Exception exception)
+            {
+                Debug.LogWarning(exception.Message, this);
+            }
         }
-
-        injectedRegistries_.Add(registry);
     }
 
     /// <summary>

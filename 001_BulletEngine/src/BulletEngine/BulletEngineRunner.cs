@@ -13,6 +13,7 @@ public sealed class BulletEngineRunner : MonoBehaviour
 
     private readonly List<TaskInstance> playingInstances_ = new List<TaskInstance>(10);
     private readonly List<TaskInstance> removalInstances_ = new List<TaskInstance>(10);
+    private bool isUpdating_ = false;
 
     public static BulletEngineRunner GetActiveRunner()
     {
@@ -40,7 +41,16 @@ public sealed class BulletEngineRunner : MonoBehaviour
     public void Stop(TaskInstance taskInstance)
     {
         taskInstance.Kill();
-        playingInstances_.Remove(taskInstance);
+        // During a tick the list is being indexed, so the task is removed with the tick's other
+        // removals.
+        if (isUpdating_)
+        {
+            removalInstances_.Add(taskInstance);
+        }
+        else
+        {
+            playingInstances_.Remove(taskInstance);
+        }
     }
 
     private void FixedUpdate()
@@ -53,6 +63,7 @@ public sealed class BulletEngineRunner : MonoBehaviour
 
         /// update
 
+        isUpdating_ = true;
         for (int i = 0; i < playingInstances_.Count; i++)
         {
             TaskInstance instance = playingInstances_[i];
@@ -62,6 +73,7 @@ public sealed class BulletEngineRunner : MonoBehaviour
                 removalInstances_.Add(instance);
             }
         }
+        isUpdating_ = false;
 
         /// remove
 
@@ -69,7 +81,7 @@ public sealed class BulletEngineRunner : MonoBehaviour
         for (int i = 0; i < numRemovals; i++)
         {
             TaskInstance instance = removalInstances_[i];
-            // A task may already be gone if Stop removed it during this tick's updates.
+            // A task that Stop ended during this tick's updates may be listed twice.
             if (playingInstances_.Contains(instance))
             {
                 playingInstances_.Remove(instance);
