@@ -10,13 +10,19 @@ public sealed class BossStatus : UIPanel {
 
   /// /////////////////////////////////////////////////////
   private RoomManager roomManager_;
-  private bool hasShown_ = false;
+  private Enemy boss_ = null;
 
   ///-------------------------------------------------------------
   protected override void OnPanelAwake() {
     roomManager_ = Backpack.Locator.Resolve<RoomManager>();
     roomManager_.OnActiveRoomChanged += _WatchActiveRoom;
     _WatchActiveRoom();
+  }
+
+  ///-------------------------------------------------------------
+  protected override void OnPanelDestroy() {
+    roomManager_.OnActiveRoomChanged -= _WatchActiveRoom;
+    if (boss_ != null) boss_.HP.RemoveCallback_OnUpdate(_OnUpdateBossHP);
   }
 
   ///-------------------------------------------------------------
@@ -27,14 +33,14 @@ public sealed class BossStatus : UIPanel {
 
     bool hasActiveBoss = (activeRoom.Bosses.Count > 0);
     if (hasActiveBoss) {
-      // The name and panel are shown once, on the first room found to have a boss.
-      if (!hasShown_) {
-        _OnStatusShow(activeRoom);
-        hasShown_ = true;
-      }
       var boss = activeRoom.Bosses[0];
-      // A callback is added each time this runs while the room has a boss.
-      boss.HP.AddCallback_OnUpdate(_OnUpdateBossHP);
+      // The name and panel are shown, and the gauge follows the boss's HP, once for each boss
+      // found in a room.
+      if (boss_ != boss) {
+        _OnStatusShow(activeRoom);
+        boss_ = boss;
+        boss.HP.AddCallback_OnUpdate(_OnUpdateBossHP);
+      }
       _OnUpdateBossHP();
     }
   }
@@ -48,8 +54,7 @@ public sealed class BossStatus : UIPanel {
 
   ///--------------------------------------------------------
   private void _OnUpdateBossHP() {
-    var activeRoom = roomManager_.GetActiveRoom();
-    var bossEnemy = activeRoom.Bosses[0];
+    var bossEnemy = boss_;
     // Fill is current HP over max, so 50 of 200 fills a quarter.
     var ratio = bossEnemy.Health / bossEnemy.MaxHealth;
     _UpdateGauge(ratio);

@@ -33,9 +33,9 @@ public sealed class BulletSequencer : BulletSequencerBase
 
     /// <summary>
     /// Assumes exactly one bit is set in the mask, e.g. value 256 gives layer 8; with several bits
-    /// set the log is not a whole number and is truncated.
+    /// set the log is not a whole number and is truncated. An empty mask gives layer 0.
     /// </summary>
-    public int BulletLayerValue { get { return (int) Mathf.Log(bulletLayer.value, 2); } }
+    public int BulletLayerValue { get { return (bulletLayer.value == 0) ? 0 : (int) Mathf.Log(bulletLayer.value, 2); } }
 
     protected override void OnAwake()
     {

@@ -41,13 +41,13 @@ public sealed class CharacterEffects : MonoBehaviour
     public void PlayBlinkEffectWithDuration(float duration, float interval = 0.3f)
     {
         PlayBlinkEffect(interval);
-        // The delayed stop is not cancelled by a later PlayBlinkEffect, so it can end a newer
-        // blink early.
-        Co.Delay(StopBlinkEffect, duration);
+        blinkStopCoroutine_ = Co.Delay(StopBlinkEffect, duration);
     }
     public void PlayBlinkEffect(float interval = 0.3f)
     {
-        // Restarting kills the previous loop, so only one blink runs at a time.
+        // Restarting kills the previous loop and its pending timed stop, so only one blink runs at
+        // a time.
+        Co.Stop(blinkStopCoroutine_);
         blinkActionInstance_.Kill();
         // Loops forever, hidden for 60% of each interval and shown for 40%; with the default 0.3 s
         // that is 0.18 s off and 0.12 s on.
@@ -99,6 +99,7 @@ public sealed class CharacterEffects : MonoBehaviour
 
     private readonly ActionInstance actionInstance_ = new ActionInstance();
     private readonly ActionInstance blinkActionInstance_ = new ActionInstance();
+    private Coroutine blinkStopCoroutine_ = null;
 
 
     // -- Unity Callbacks

@@ -145,11 +145,11 @@ class CutsceneObjectLinker : MonoBehaviour
     		var group = this.cutscene.groups[ii];
     		if (group.actor == null)
     		{
-				// A group whose actor is unassigned keeps the path saved at that list index, so
+				// A group whose actor is unassigned keeps the path saved for that group, so
 				// saving while an actor is missing does not drop its link.
-				if(cutsceneGroupActorLinkers_.IsGoodIdx (ii))
+				var linkerTmp = cutsceneGroupActorLinkers_.Find (l => l.groupIdx == ii);
+				if(linkerTmp != null)
 				{
-    				var linkerTmp = cutsceneGroupActorLinkers_[ii];
     				cutsceneGroupActorLinkers.Add (new CutsceneGroupActorLinker (ii, linkerTmp.path));
 				}
     			continue;

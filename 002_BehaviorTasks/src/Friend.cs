@@ -45,6 +45,10 @@ public sealed class Friend : MonoBehaviour
         roomManager_.OnActiveRoomChanged += OnActiveRoomChanged;
         SelectSteering();
     }
+    void OnDestroy()
+    {
+        roomManager_.OnActiveRoomChanged -= OnActiveRoomChanged;
+    }
     public void Activate()
     {
         motor_.enabled = true;

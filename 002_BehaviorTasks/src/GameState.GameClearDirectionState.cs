@@ -48,8 +48,8 @@ public sealed class GameClearDirectionState : GameStateBase, IGameInputListener
                 // The boss turns to face where the last hit came from.
                 boss.transform.forward = -boss.LastDamageDir;
 
-                var effect = ObjectPool.ParticleUtility.Spawn("BombParticle", hero_.transform.position + Vector3.up * .15f);
-                effect.transform.parent = hero_.transform;
+                var effect = ObjectPool.ParticleUtility.Spawn("BombParticle", boss.transform.position + Vector3.up * .15f);
+                effect.transform.parent = boss.transform;
 
                 gameClearCutscene_.gameObject.SetActive(true);
                 gameClearCutscene_.Play();

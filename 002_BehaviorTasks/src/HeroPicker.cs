@@ -120,9 +120,6 @@ public sealed class HeroPicker : HeroComponentBase
             return;
 
         float currTime = Time.time;
-        // Computed once before the loop, so every obtainable in this step is measured against the
-        // time of the previous step's last pickup.
-        float timeDelta = currTime - lastObtainableTime_;
 
         for (int i = 0; i < colliderCount; ++i)
         {
@@ -131,6 +128,8 @@ public sealed class HeroPicker : HeroComponentBase
             if (obtainable == null)
                 continue;
 
+            // Measured against the last pickup, also one earlier in this step.
+            float timeDelta = currTime - lastObtainableTime_;
             // Skips an obtainable that was obtained within the last 0.1 seconds, so one object
             // touched by several colliders or over consecutive steps is not obtained repeatedly.
             if (lastObtainable_ == obtainable && timeDelta <= 0.1f)

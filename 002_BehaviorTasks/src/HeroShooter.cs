@@ -217,8 +217,9 @@ public sealed class HeroShooter : HeroComponentBase, IAimPointShooter
         // deactivate prev gun.
         if (currentGun_ != null)
         {
-            // The old gun is deactivated and unsubscribed before the swap, so only the equipped
-            // gun raises bullet updates.
+            // The old gun stops firing, and is deactivated and unsubscribed before the swap, so only
+            // the equipped gun fires and raises bullet updates.
+            StopFire();
             _DeactivateGun(currentGun_);
             currentGun_.OnBulletsUpdate -= NotifyGunBulletsUpdate;
         }

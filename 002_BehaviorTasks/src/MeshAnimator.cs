@@ -37,7 +37,7 @@ public sealed class MeshAnimator : UnityEngine.MonoBehaviour
 
   void UpdateFrame (float dt)
   {
-    if(timePerFrame <= 0) return;
+    if(timePerFrame <= 0 || meshes == null || meshes.Length <= 0) return;
 
     var frameCount = meshes.Length;
 

@@ -98,7 +98,7 @@ public sealed class MinimapRoomRenderer
       Vector3 localTilePos = roomEdit_.TilePosToPos(new Vector3(kv.x, 0.0f, kv.y));
       // Takes away the same offset as the image origin, so the lowest tile lands at pixel (MARGIN,
       // MARGIN).
-      IntVector2 pixelPos = IntVector2.FromVector3XZ(levelTr_.InverseTransformPoint(localTilePos) - offset3D);
+      IntVector2 pixelPos = IntVector2.FromVector3XZ(levelTr_.InverseTransformPoint(localTilePos) - levelTr_.InverseTransformPoint(offset3D));
       IntVector2 tilePos = pixelPos;
 
       // local to mini texture

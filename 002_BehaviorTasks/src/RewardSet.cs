@@ -62,7 +62,9 @@ public class RewardSet : ScriptableObject
         }
 
         // Reached when the roll passes every nonzero chance; then one zero-chance entry is chosen
-        // uniformly, so a table with none of them leaves this range empty.
+        // uniformly. A table with none of them (chances summing to one) takes its last entry.
+        if (zeroInfos.Count == 0)
+            return _GetTargetInfo(rewardInfos[rewardInfos.Count - 1]);
         int index = UnityEngine.Random.Range(0, zeroInfos.Count);
         return _GetTargetInfo(zeroInfos[index]);
     }

@@ -363,7 +363,7 @@ public sealed class Room : MonoBehaviour
 		for(int i=0; i<enemyParents_.Count; ++i) {
 			Transform enemyParent = enemyParents_[i];
 			var enemies = new List<Enemy>(10);
-			enemyParent.GetComponentsInChildren<Enemy>(enemies);
+			enemyParent.GetComponentsInChildren<Enemy>(true, enemies);
 			enemies_.Add(enemies);
 			
 			// awakeメソッドを呼ぶため一時的に有効化（ボスを検索するため）

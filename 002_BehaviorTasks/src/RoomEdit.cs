@@ -33,7 +33,8 @@ public class TilePatternInfo {
     /// equal.
     /// </summary>
     public override bool Equals(object obj) {
-        // The cast throws on an object of another type.
+        // The cast throws on an object of another type; null is never equal.
+        if (obj == null) return false;
         var target = (TilePatternInfo)obj; 
         return idx == target.idx && no == target.no && sourceIdx == target.sourceIdx && rotation == target.rotation && flip == target.flip;
     }

@@ -6,12 +6,16 @@ public sealed class SoundPlayer : UnityEngine.MonoBehaviour
   public static void Play2D (string name, float volume = 1)
   {
     var player = _Spawn (Vector3.zero);
+    // A pooled player may have played at a position before.
+    player.audioSource_.spatialBlend = 0f;
     player.Play (name, volume);
   }
 
   public static void Play3D(Vector3 position, string name, float volume = 1)
   {
     var player = _Spawn (position);
+    // Fully 3D, so the sound is heard from its position.
+    player.audioSource_.spatialBlend = 1f;
     player.Play (name, volume);
   }
 

@@ -164,12 +164,17 @@ public class EnemyTests : PlayedGame
         var bird = enemies_.enemies.First(e => e.name == "WhiteBird");
         var vehicle = bird.GetComponent<Pathfinding.Vehicle>();
         float fastest = 0f;
+        // The sides it circles the hero on, as its steering picks them anew.
+        var sides = new System.Collections.Generic.HashSet<float>();
         for (int i = 0; i < 100; ++i)
         {
             EngineLoop.Step();
             fastest = Math.Max(fastest, vehicle.Velocity.magnitude);
+            if (vehicle.Velocity.magnitude > 1f)
+                sides.Add(Mathf.Sign(Vector3.Cross(hero_.transform.position - bird.transform.position, vehicle.Velocity).y));
         }
         Assert.InRange(fastest, 1f, 2.01f);
+        Assert.Equal(2, sides.Count);
 
         // A hit mid-dodge.
         Assert.True(vehicle.enabled);
@@ -238,6 +243,9 @@ public class EnemyTests : PlayedGame
         Assert.Equal(0f, gauge.fillAmount);
         Assert.IsType<GameClearDirectionState>(game_.CurrentState);
         Assert.True(boss.dieCutscene.isActive);
+        // The explosion goes off on the dying boss.
+        Assert.Contains(boss.GetComponentsInChildren<Transform>(true), t => t.name.StartsWith("BombParticle"));
+        Assert.DoesNotContain(hero_.GetComponentsInChildren<Transform>(true), t => t.name.StartsWith("BombParticle"));
         // Skipped: its last 0.1 s play.
         Press(5);
         EngineLoop.Step(5);

@@ -33,9 +33,14 @@ public class PooledEffectsTests
         Assert.True(dust.GetComponent<ParticleSystem>().isPlaying);
         EngineLoop.Step(11);
         Assert.False(dust.activeSelf);
+        // Its rotation is local to a turned parent: pitched up, then turned with the muzzle.
+        muzzle.localRotation = Quaternion.Euler(0f, 90f, 0f);
+        task.rotation = new Vector3(-90f, 0f, 0f);
         task.OnUpdate();
         Assert.Same(dust, muzzle.GetChild(0).gameObject);
         Assert.True(dust.activeSelf);
+        Assert.True(Vector3.Distance(Vector3.up, dust.transform.forward) < 1e-4f);
+        Assert.True(Vector3.Distance(Vector3.left, dust.transform.rotation * Vector3.up) < 1e-4f);
     }
 
     [Fact]

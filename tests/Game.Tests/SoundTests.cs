@@ -38,4 +38,27 @@ public class SoundTests
         music.Stop();
         Assert.False(source.isPlaying);
     }
+
+    [Fact]
+    public void ASoundPlayedAtAPlaceIsHeardFromThereAndAFlatOneFromNowhere()
+    {
+        Resources.Register("Sound/Hit_0", AudioClip.Create("Hit_0", 4410, 1, 44100, false));
+        var sounds = new GameObject("Sounds").AddComponent<SoundResourceManager>();
+        sounds.Initialize();
+        TestScene.Register(sounds);
+        ObjectPool.Pool.Register("SoundPlayer", SceneObjects.Prefab("SoundPlayer", typeof(SoundPlayer)));
+
+        SoundPlayer.Play3D(new Vector3(3f, 0f, 4f), "Hit_0");
+        var player = Object.FindObjectOfType<SoundPlayer>();
+        var source = player.GetComponent<AudioSource>();
+        Assert.Equal(new Vector3(3f, 0f, 4f), player.transform.position);
+        Assert.Equal(1f, source.spatialBlend);
+        EngineLoop.Step(10);
+        Assert.False(player.gameObject.activeSelf);
+
+        // The pooled player again, now flat.
+        SoundPlayer.Play2D("Hit_0");
+        Assert.Same(player, Object.FindObjectOfType<SoundPlayer>());
+        Assert.Equal(0f, source.spatialBlend);
+    }
 }

@@ -43,10 +43,10 @@ namespace Pathfinding
         DecideDirection();
       }
 
-      // Sideways to the hero on the ground plane, so the unit circles and does not close in.
-      // direction_ is picked here but does not flip this vector, so the side never changes.
+      // Sideways to the hero on the ground plane, so the unit circles and does not close in;
+      // direction_ picks the side.
       Vector3 tangent = Vector3.Cross(vToHero.normalized, Vector3.up).normalized;
-      return tangent * speed;
+      return tangent * speed * direction_;
     }
 
   }

@@ -17,6 +17,7 @@ namespace UnityEngine
         public bool loop;
         public bool playOnAwake = true;
         public float volume = 1f;
+        public float spatialBlend;
         bool playing_;
         double playStart_;
         double oneShotsEnd_;

@@ -41,7 +41,7 @@ namespace BehaviorTasks.Actions {
             var dstForward = _GetDirectionTowardsHero();
             // Acos yields 0..pi, so the angle is unsigned and the cross product below supplies the
             // turn direction.
-            var angle = Mathf.Acos(Vector3.Dot(currForward, dstForward));
+            var angle = Mathf.Acos(Mathf.Clamp(Vector3.Dot(currForward, dstForward), -1f, 1f));
 
             // Snapping when the remaining angle is under one step avoids overshooting past the
             // target.

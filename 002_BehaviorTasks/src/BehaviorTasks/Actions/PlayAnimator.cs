@@ -43,6 +43,9 @@ public sealed class PlayAnimator: Action {
     }
 
     private void AwakeEventCallback(Action task) {
+        if(task == null) {
+            return;
+        }
         // Callback tasks are not in the tree, so they are bound to this owner and awakened by
         // hand.
         task.Owner = this.Owner;
@@ -164,6 +167,7 @@ public sealed class PlayAnimator: Action {
 
     void RegisterEvents() {
         for(int i=0;i<eventCallbacks.Length;++i) {
+            if(eventCallbacks[i] == null) continue;
             // Callbacks are keyed by each task's FriendlyName.
             Owner.RegisterEvent(eventCallbacks[i].FriendlyName, callbackWrappers_[i]);
         }
@@ -171,6 +175,7 @@ public sealed class PlayAnimator: Action {
 
     void UnregisterEvents() {
         for(int i=0;i<eventCallbacks.Length;++i) {
+            if(eventCallbacks[i] == null) continue;
             Owner.UnregisterEvent(eventCallbacks[i].FriendlyName, callbackWrappers_[i]);
         }
     }

@@ -15,15 +15,15 @@ namespace BehaviorTasks.Actions {
         public override void OnStart() {
             var t = gameObject;
             if (target != null && target.Value != null) {
-                t = GetDefaultGameObject(t);
+                t = GetDefaultGameObject(target.Value);
             }
             t.SetLayerRecursively(GetLayerNo());
         }
 
         int GetLayerNo() {
             // Converts a one-bit mask to its layer index, e.g. mask 256 gives layer 8; with
-            // several bits set, the integer part of the log is used.
-            return (int)Mathf.Log(layer.Value, 2);
+            // several bits set, the integer part of the log is used. An empty mask gives layer 0.
+            return (layer.Value.value == 0) ? 0 : (int)Mathf.Log(layer.Value, 2);
         }
 
         public override TaskStatus OnUpdate() {

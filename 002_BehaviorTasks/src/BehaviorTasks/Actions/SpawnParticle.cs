@@ -36,9 +36,8 @@ namespace BehaviorTasks.Actions {
 			 case CoordType.LOCAL:
 				if (parent != null) {
 					pos = parent.transform.TransformPoint (position.Value);
-					// The Euler angles are treated as a vector through the parent's transform
-					// rather than composed as a rotation.
-					rot = Quaternion.Euler (parent.TransformVector (rotation.Value));
+					// The Euler angles are a rotation local to the parent.
+					rot = parent.rotation * Quaternion.Euler (rotation.Value);
 				} else {
 					pos = transform.position + position.Value;
 					// The position offset is in world axes while the rotation is relative to this
