@@ -185,6 +185,9 @@ public sealed class HeroShooter : HeroComponentBase, IAimPointShooter
     /// <param name="delta">변경 순서 + : 다음 총, - : 이전 총</param>
     public void ChangeGun(int delta)
     {
+        if (acquiredGuns_.Count == 0)
+            return;
+
         int index = 0;
         if (currentGun_ != null)
         {
@@ -193,8 +196,7 @@ public sealed class HeroShooter : HeroComponentBase, IAimPointShooter
         }
 
         // Wraps the index in both directions. Adding 100 times the count keeps the dividend
-        // non-negative when delta is negative, e.g. index -1 with 3 guns gives 299 % 3 = 2. With
-        // no guns acquired this divides by zero and throws.
+        // non-negative when delta is negative, e.g. index -1 with 3 guns gives 299 % 3 = 2.
         index = (index + acquiredGuns_.Count * 100) % acquiredGuns_.Count;
 
         Equip(index);

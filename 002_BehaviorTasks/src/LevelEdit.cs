@@ -112,6 +112,7 @@ public class LevelEdit : MonoBehaviour
 		_RemoveChildren();
 		rooms_.Clear();
 		corridors_.Clear();
+		_ClearCorridorMap();
 	}
 
 	public void GenerateLevel(LevelData data)

@@ -22,6 +22,10 @@ public sealed class MinimapPanel : UIPanel
     // room would stay hidden otherwise.
     RevealActiveRoom();
   }
+  protected override void OnPanelDestroy()
+  {
+    if (roomManager_ != null) roomManager_.OnActiveRoomChanged -= RevealActiveRoom;
+  }
   void LateUpdate()
   {
     // minimap shows current level's local position.

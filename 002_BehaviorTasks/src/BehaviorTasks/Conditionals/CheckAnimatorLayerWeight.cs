@@ -17,7 +17,7 @@ public sealed class CheckAnimatorLayerWeight: Conditional {
 
     public override void OnAwake() {
         animator_ = gameObject.GetComponentInChildren<Animator>();
-        if (animator_.GetComponent<BehaviorAnimatorHelper>() == null) {
+        if (animator_ != null && animator_.GetComponent<BehaviorAnimatorHelper>() == null) {
             animator_.gameObject.AddComponent<BehaviorAnimatorHelper>();
         }
     }
