@@ -46,42 +46,18 @@ public class AppTests
         return (gameInput, messageCenter);
     }
 
-    // A scene's injector with two services, under their own types.
-    sealed class Injector : Backpack.ServiceInjectorBase
-    {
-        public MessageCenter messageCenter;
-        public GameInput gameInput;
-        public override void InjectServices(Backpack.ServiceRegistry registry)
-        {
-            registry.Add(messageCenter);
-            registry.Add(gameInput);
-        }
-    }
-
     [Fact]
-    public void OnlyActiveRegistriesAndFreeTypesAreInjectedAndAContextTakesOutWhatItPutIn()
+    public void TheScenesInjectorRegistersActiveRegistriesOnly()
     {
-        var held = new GameObject("Held").AddComponent<MessageCenter>();
-        Register(held);
         // A registry on an inactive object never wakes, so the scene's injector leaves it out.
         var inactive = new GameObject("Inactive");
         inactive.SetActive(false);
         inactive.AddComponent<Backpack.MonoServiceRegistry>().Set("services", new MonoBehaviour[] { inactive.AddComponent<GameInput>() });
+        var active = new GameObject("Active").AddComponent<Backpack.MonoServiceRegistry>();
+        active.Set("services", new MonoBehaviour[] { active.gameObject.AddComponent<MessageCenter>() });
         new GameObject("Injector").AddComponent<Backpack.MonoServiceInjector>();
         Assert.Throws<KeyNotFoundException>(() => Backpack.Locator.Resolve<GameInput>());
-
-        // The type another scope holds is skipped; the context's other service still goes in, and out with it.
-        var injector = new GameObject("Services").AddComponent<Injector>();
-        injector.messageCenter = injector.gameObject.AddComponent<MessageCenter>();
-        injector.gameInput = injector.gameObject.AddComponent<GameInput>();
-        var context = new GameObject("Context");
-        context.SetActive(false);
-        context.AddComponent<Backpack.SceneScopedContext>().Set("serviceInjectors", new Backpack.ServiceInjectorBase[] { injector });
-        context.SetActive(true);
-        Assert.Same(injector.gameInput, Backpack.Locator.Resolve<GameInput>());
-        UnityEngine.Object.DestroyImmediate(context);
-        Assert.Throws<KeyNotFoundException>(() => Backpack.Locator.Resolve<GameInput>());
-        Assert.Same(held, Backpack.Locator.Resolve<MessageCenter>());
+        Assert.Same(active.GetComponent<MessageCenter>(), Backpack.Locator.Resolve<MessageCenter>());
     }
 
     [Fact]

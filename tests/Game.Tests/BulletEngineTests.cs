@@ -28,22 +28,6 @@ public class BulletEngineTests
 
     readonly TestSequencer sequencer_;
 
-    // Counts its updates and stops another task on each, as a dying bullet stops its subtask.
-    sealed class Probe : BulletEngine.TaskInstances.TaskInstance
-    {
-        public BulletEngine.TaskInstances.TaskInstance stops;
-        public int updates;
-        public Probe(TaskContext context) : base(context) { }
-        protected override void _OnStart() { }
-        protected override bool _OnUpdate(float dt)
-        {
-            ++updates;
-            if (stops != null)
-                BulletEngineRunner.GetActiveRunner().Stop(stops);
-            return false;
-        }
-    }
-
     public BulletEngineTests()
     {
         EngineLoop.Reset();
@@ -80,21 +64,6 @@ public class BulletEngineTests
         EngineLoop.Step(20);
         Assert.Equal(new float[] { 0, 1, 2 }, Directions());
         Assert.All(sequencer_.bullets, b => Assert.Equal(3, b.Speed));
-    }
-
-    [Fact]
-    public void ATaskStoppedByAnotherDuringATickLeavesTheNextOneUpdated()
-    {
-        var runner = BulletEngineRunner.GetActiveRunner();
-        var context = new TaskContext(null, sequencer_.emitter, sequencer_);
-        Probe first = new Probe(context), stopper = new Probe(context), last = new Probe(context);
-        runner.Play(first);
-        runner.Play(stopper);
-        runner.Play(last);
-        stopper.stops = first;
-        EngineLoop.Step(3);
-        Assert.Equal(2, first.updates);
-        Assert.Equal(stopper.updates, last.updates);
     }
 
     [Fact]

@@ -49,8 +49,8 @@ public abstract class ScopedContextBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Records only the entries whose injection succeeded, so destroy uninjects exactly those; a type
-    /// another owner holds is skipped with a warning and the other entries and injectors still run.
+    /// Records only the entries that inject, so destroy uninjects exactly those; a type another owner
+    /// holds is skipped with a warning.
     /// </summary>
     private void InjectRegistry(ServiceRegistry registry)
     {
