@@ -114,8 +114,8 @@ public sealed class BulletSequencer : BulletSequencerBase
             return null;
         }
 
-        // An empty mask would make Log return negative infinity, so layer 0 is used instead.
-        var layer = (bulletLayer.value == 0) ? 0 : BulletLayerValue; // default: 0 (same with bullet spawner)
+        // An empty mask gives layer 0, as for the bullet spawner.
+        var layer = BulletLayerValue;
         bullet.gameObject.SetLayerRecursively(layer);
 
         bullet.ResetProjectile(gameObject, spawnPosition, direction);

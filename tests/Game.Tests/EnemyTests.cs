@@ -61,6 +61,16 @@ public class EnemyTests : PlayedGame
         Assert.Equal(health, hero_.Health);
     }
 
+    // The hero kept from harm until the moment comes (at most the frames).
+    void InvincibleUntil(Func<bool> moment, int frames)
+    {
+        var body = hero_.GetHeroComponent<HeroBody>();
+        body.invincible = true;
+        for (int i = 0; i < frames && !moment(); ++i)
+            EngineLoop.Step();
+        body.invincible = false;
+    }
+
     static bool Awake(Enemy enemy)
     {
         return enemy.gameObject.activeInHierarchy && enemy.BTree.enabled;
@@ -189,11 +199,7 @@ public class EnemyTests : PlayedGame
     {
         var boss = Assert.Single(WalkToTheBossRoom().Bosses);
         var animator = boss.GetComponentInChildren<Animator>();
-        var body = hero_.GetHeroComponent<HeroBody>();
-        body.invincible = true;
-        for (int i = 0; i < 600 && !(animator.GetCurrentAnimatorStateInfo(0).IsName("Attack") && animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.3f); ++i)
-            EngineLoop.Step();
-        body.invincible = false;
+        InvincibleUntil(() => animator.GetCurrentAnimatorStateInfo(0).IsName("Attack") && animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.3f, 600);
         var health = hero_.Health;
 
         // Before its attack's shot: the bullets alive are cleared as the win cutscene starts, and none come after.
@@ -208,13 +214,9 @@ public class EnemyTests : PlayedGame
     {
         var boss = Assert.Single(WalkToTheBossRoom().Bosses);
         var player = boss.GetComponentInChildren<BulletPatternPlayer>();
-        var body = hero_.GetHeroComponent<HeroBody>();
-        body.invincible = true;
         // Its first ring of seven.
-        for (int i = 0; i < 3000 && !(player.patternScript?.name == "SkeletonKing_BulletPattern_BigCircle" && EnemyBullets() > 0); ++i)
-            EngineLoop.Step();
+        InvincibleUntil(() => player.patternScript?.name == "SkeletonKing_BulletPattern_BigCircle" && EnemyBullets() > 0, 3000);
         Assert.Equal(24, EnemyBullets());
-        body.invincible = false;
 
         hero_.MakeDamage(boss.gameObject, hero_.Health, Vector3.forward);
         Assert.IsType<GameOverDirectionState>(game_.CurrentState);
