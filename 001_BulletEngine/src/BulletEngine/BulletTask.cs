@@ -181,23 +181,23 @@ namespace BulletEngine
             NumericValue direction
         ) {
             // Makes sure Direction is not null when built through the public constructor.
-            if (direction == null) direction = (NumericValue)0;
+            if (direction == null) direction = 0;
 
             DirectionType       = directionType;
             Direction           = direction;
             BulletType          = null;
             // Damage, speed and size start at 1. Acceleration, bounce and all orbital values start
             // at 0.
-            Damage              = (NumericValue)1;
-            Acceleration        = (NumericValue)0;
-            Speed               = (NumericValue)1;
-            Size                = (NumericValue)1;
-            Bounce              = (NumericValue)0;
+            Damage              = 1;
+            Acceleration        = 0;
+            Speed               = 1;
+            Size                = 1;
+            Bounce              = 0;
             Invincible          = false;
             Visible             = true;
-            OrbitalAngle        = (NumericValue)0;
-            OrbitalDistance     = (NumericValue)0;
-            OrbitalSpeed        = (NumericValue)0;
+            OrbitalAngle        = 0;
+            OrbitalDistance     = 0;
+            OrbitalSpeed        = 0;
             // Vector2.zero is assigned to a Vector2Value property, so this relies on a conversion
             // from Vector2.
             DeltaPosition       = Vector2.zero;

@@ -89,7 +89,7 @@ public sealed class TaskContext
             return false;
         }
 
-        varMap[name] = (NumericValue)value;
+        varMap[name] = value;
         return true;
     }
 
@@ -154,7 +154,7 @@ public sealed class TaskContext
             return false;
         }
 
-        contextAndVariableMapIdx.context.variableMapList_[contextAndVariableMapIdx.variableMapIdx][name] = (NumericValue)value;
+        contextAndVariableMapIdx.context.variableMapList_[contextAndVariableMapIdx.variableMapIdx][name] = value;
         return true;
     }
 
