@@ -1,4 +1,4 @@
-using UnityEngine;
+using BulletEngine.TaskInstances;
 
 namespace BulletEngine
 {
@@ -12,11 +12,11 @@ namespace BulletEngine
 			this.Duration = duration;
 		}
 
-		public override BulletEngine.TaskInstances.TaskInstance CreateTaskInstance(TaskContext context)
+		public override TaskInstance CreateTaskInstance(TaskContext context)
 		{
 			// Each run gets its own instance, so the task only holds the unevaluated direction and
 			// duration values and can be shared.
-			return new BulletEngine.TaskInstances.HomingTaskInstance(context, this);
+			return new HomingTaskInstance(context, this);
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using BulletEngine.TaskInstances;
 
 namespace BulletEngine
@@ -6,10 +5,6 @@ namespace BulletEngine
     // 一定時間待機する
     public sealed class WaitTask : Task
     {
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        NumericValue duration_;
-
-
         /// <summary>
         /// Duration is fixed at construction since the setter is private.
         /// </summary>
@@ -19,11 +14,7 @@ namespace BulletEngine
         }
 
 
-        public NumericValue Duration
-        {
-            get => duration_;
-            private set => duration_ = value;
-        }
+        public NumericValue Duration { get; private set; }
 
 
         /// <summary>
