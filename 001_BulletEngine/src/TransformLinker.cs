@@ -63,8 +63,7 @@ public class TransformLinker
     public Transform FindMissing()
     {
         //自分を基準として探します
-        Transform ret = FindTransform(self_, targetPath_);
-        return ret;
+        return FindTransform(self_, targetPath_);
     }
     public string RefreshPath()
     {
@@ -84,8 +83,7 @@ public class TransformLinker
             // For src X/A and dst X/B/C the shared ancestor is X and the path is "./../B/C"; for
             // dst Y/B/C under another root it is "/Y/B/C".
             TransformLinker.TransformPathInfo pathData = FindSameAncestor(src, dst);
-            string path = pathData.MakePathStringFromSrcToDst();
-            return path;
+            return pathData.MakePathStringFromSrcToDst();
         }
     }
     // 起点から指定のオブジェクトを探します
@@ -200,8 +198,7 @@ public class TransformLinker
         }
         public string MakePathStringFromSrcToDst()
         {
-            var result = _MakePathStringFromSrcToAncestor() + _MakePathStringFromAncestorToDst();
-            return result;
+            return _MakePathStringFromSrcToAncestor() + _MakePathStringFromAncestorToDst();
         }
         //========================================
         //src->共通の祖先へのパス

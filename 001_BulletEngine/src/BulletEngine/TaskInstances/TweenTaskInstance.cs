@@ -77,7 +77,6 @@ namespace BulletEngine.TaskInstances
 
 		protected override bool _OnUpdate(float dt)
 		{
-			float diff = duration_;
 			// A duration of zero or less jumps to the end value through the instant setter and
 			// finishes in one frame.
 			if(duration_ <= 0)
@@ -90,7 +89,7 @@ namespace BulletEngine.TaskInstances
 				elapsed_ += dt;
 				// Progress is eased, then clamped. With linear easing, elapsed 0.5 of duration 2
 				// gives 0.25. An eased value at or above 1 ends the tween.
-				float p = easingFunc_(elapsed_ / diff);
+				float p = easingFunc_(elapsed_ / duration_);
 				float t = UnityEngine.Mathf.Clamp01(p);
 				T value = Lerp(startValue_, endValue_, t);
 				setter_(Context, value);
