@@ -39,11 +39,11 @@ namespace BehaviorTasks.Actions {
             if (tweener_ == null) {
                 return TaskStatus.Failure;
             }
-            variable.SetValue(_GetVaule());
+            variable.SetValue(_GetValue());
             return TaskStatus.Success;
         }
 
-        float _GetVaule() {
+        float _GetValue() {
             switch (type) {
             case MemberType.VALUE:
                 return tweener_.value;

@@ -57,10 +57,10 @@ namespace BehaviorTasks.Conditionals
             
             // Exact float comparison; a value mid-tween will rarely equal the target, so DST_VALUE
             // or DURATION are the reliable checks.
-            return (checkValue.Value == _GetVaule()) ? TaskStatus.Success : TaskStatus.Failure;
+            return (checkValue.Value == _GetValue()) ? TaskStatus.Success : TaskStatus.Failure;
         }
 
-        float _GetVaule()
+        float _GetValue()
         {
             switch (type)
             {
