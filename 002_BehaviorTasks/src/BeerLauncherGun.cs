@@ -75,10 +75,10 @@ public sealed class BeerLauncherGun : GunBase {
         }
 
         // With a 0.01 s interval, at most one bullet per fixed step fires at usual physics rates.
-        float moveScaledFireInterval = 0.01f;
+        float fireInterval = 0.01f;
 
         float deltaTime = Time.time - lastFireTime_;
-        if (deltaTime <= moveScaledFireInterval) {
+        if (deltaTime <= fireInterval) {
             return;
         }
 

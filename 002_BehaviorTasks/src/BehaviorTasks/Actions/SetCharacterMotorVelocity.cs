@@ -26,9 +26,9 @@ namespace BehaviorTasks.Actions {
 
 			// A zero direction normalizes to zero, so the resulting velocity is zero whatever the
 			// speed.
-			var recoilVelocity = direction.Value.normalized * moveSpeed.Value;
+			var velocity = direction.Value.normalized * moveSpeed.Value;
 			// The 2D y component becomes world z, and vertical velocity is forced to zero.
-			motor_.fixedVelocity = new Vector3(recoilVelocity.x, 0, recoilVelocity.y);
+			motor_.fixedVelocity = new Vector3(velocity.x, 0, velocity.y);
 
 			return TaskStatus.Success;
 		}

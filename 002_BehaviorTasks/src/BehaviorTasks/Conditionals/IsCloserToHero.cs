@@ -25,15 +25,15 @@ public sealed class IsCloserToHero: Conditional {
 
     public override TaskStatus OnUpdate() {
         Vector3 enemyPos = transform.position;
-        Vector3 heroToEnemy = heroTr_.position - enemyPos;
-        heroToEnemy.y = 0f;
-        float distance = heroToEnemy.magnitude;
+        Vector3 enemyToHero = heroTr_.position - enemyPos;
+        enemyToHero.y = 0f;
+        float distance = enemyToHero.magnitude;
         if (distance > closeDistance.Value) {
             return TaskStatus.Failure;
         } else if (distance <= 2) {
             return TaskStatus.Success;
         } else if (checkSight.Value && enemySight_ != null) {
-            var dir = heroToEnemy.normalized;
+            var dir = enemyToHero.normalized;
             var successed = enemySight_.BoxCastNonAlloc(dir, distance);
             if (successed) return TaskStatus.Failure;
         }
