@@ -142,7 +142,6 @@ public sealed class ActionCamera : UnityEngine.MonoBehaviour
   // カメラの注視点の相対ポジションを計算する
   private Vector3 _ComputeFocusDelta() {
     // Maps the 2D offset onto the XZ plane: (2, 1) with a multiplier of 1.5 gives (3, 0, 1.5).
-    var delta = (new Vector3 (focusDelta.x, 0, focusDelta.y)) * focusDeltaMultiplier;
-    return delta;
+    return (new Vector3 (focusDelta.x, 0, focusDelta.y)) * focusDeltaMultiplier;
   }
 }

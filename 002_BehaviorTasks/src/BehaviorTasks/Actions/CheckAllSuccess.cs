@@ -18,8 +18,7 @@ public sealed class CheckAllSuccess: Conditional {
     /// </summary>
     public override void OnAwake() {
         for (int i = 0; i < conditionals.Length; ++i) {
-            var task = conditionals[i];
-            AwakeConditional(task);
+            AwakeConditional(conditionals[i]);
         }
     }
 

@@ -45,8 +45,7 @@ namespace BehaviorTasks.Actions {
 				distance = diff.magnitude;
 			}
 
-			var mySpeed = speed.Value;
-			motor_.fixedVelocity = diff.normalized * mySpeed;
+			motor_.fixedVelocity = diff.normalized * speed.Value;
 			// The handler must be removed in OnEnd, or repeated runs would stack subscriptions.
 			motor_.OnCollision += OnCollision;
 
