@@ -24,7 +24,6 @@ public sealed class BombUI : MonoBehaviour {
 
   ///--------------------------------------------------------
   private void _UpdateUI(bool tween) {
-    int rank = heroBag_.bombs.Value;
-    objectArray.Resize(rank, tween);
+    objectArray.Resize(heroBag_.bombs.Value, tween);
   }
 }

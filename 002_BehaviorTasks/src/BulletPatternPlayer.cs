@@ -52,8 +52,7 @@ public sealed class BulletPatternPlayer : MonoBehaviour
         }
 
         // The pattern type needs a public parameterless constructor for Activator to build it.
-        var result = (BulletPatternBase)Activator.CreateInstance(type);
-        return result;
+        return (BulletPatternBase)Activator.CreateInstance(type);
     }
 
     private static Dictionary<string, BulletPatternBase> cachedPatterns_ = new Dictionary<string, BulletPatternBase>(17);

@@ -261,9 +261,7 @@ class CutsceneObjectLinker : MonoBehaviour
 
 		if (!track.actions.IsGoodIdx (indexInfo.actionIdx)) 
 			return null;
-		var action = track.actions[indexInfo.actionIdx];
-			
-		return action;
+		return track.actions[indexInfo.actionIdx];
     }
 
     void _SaveLinkerInfo_Item<ACTION_CLIP, TARGET_CLASS> (List<ActionClipLinker> linkers, ActionClipIndexInfo indexInfo, ActionClip action, Func<ACTION_CLIP, TARGET_CLASS> targetGetter, Func<TARGET_CLASS, Transform> targetTransformGetter) where ACTION_CLIP : ActionClip

@@ -32,8 +32,7 @@ public sealed class EnemyGroupData : UnityEngine.ISerializationCallbackReceiver
 
     // Range's int overload excludes its upper bound, so the +1 makes gold[1] reachable. For
     // example, {5, 10} yields 5 to 10 inclusive. Both arrays need at least two entries.
-    var random = UnityEngine.Random.Range(gold[0], gold[1] + 1);
-    return random;
+    return UnityEngine.Random.Range(gold[0], gold[1] + 1);
   }
 
 

@@ -36,8 +36,7 @@ namespace BehaviorTasks.Conditionals
         public override TaskStatus OnUpdate()
         {
             // Ignored states are checked first so a hit during them reads as Failure.
-            var ignore = CanBeIgnored();
-            if (ignore) return TaskStatus.Failure;
+            if (CanBeIgnored()) return TaskStatus.Failure;
 
             return hp_.IsHit ? TaskStatus.Success : TaskStatus.Failure;
         }
@@ -46,8 +45,7 @@ namespace BehaviorTasks.Conditionals
         {
             // Only the base layer 0 state is tested; states on other Animator layers never
             // suppress a hit.
-            var index = 0;
-            var animatorState = animator_.GetCurrentAnimatorStateInfo(index);
+            var animatorState = animator_.GetCurrentAnimatorStateInfo(0);
 
             foreach (var state in ignoreAnimatorStates)
                 if (animatorState.IsName(state.Value)) return true;

@@ -21,8 +21,7 @@ public sealed class IsPrimaryFriend: Conditional {
     }
 
     public override TaskStatus OnUpdate() {
-        bool result = friendManager_.IsPrimary(friend_);
-        return result ? TaskStatus.Success : TaskStatus.Failure;
+        return friendManager_.IsPrimary(friend_) ? TaskStatus.Success : TaskStatus.Failure;
     }
 }
 
