@@ -33,9 +33,9 @@ public sealed class Chest : MonoBehaviour, IInteractable {
 	private OutlineObject[] outlineObjects_ = null;
 
 	private void Start() {
-		var hero_ = Locator.Resolve<Hero>();
+		var hero = Locator.Resolve<Hero>();
 
-		heroBag_        = hero_.GetHeroComponent<HeroBag>();
+		heroBag_        = hero.GetHeroComponent<HeroBag>();
 		itemManager_    = Locator.Resolve<ItemManager>();
 		roomManager_    = Locator.Resolve<RoomManager>();
 		outlineObjects_ = GetComponentsInChildren<OutlineObject>();
@@ -57,8 +57,7 @@ public sealed class Chest : MonoBehaviour, IInteractable {
 	}
 
 	private void SetOutlineVisible(bool visible) {
-		var ary = outlineObjects_;
-		foreach (var each in ary)
+		foreach (var each in outlineObjects_)
 			each.enabled = visible;
 	}
 
@@ -112,15 +111,15 @@ public sealed class Chest : MonoBehaviour, IInteractable {
 	}
 
 	private void _SpawnItem(string itemName) {
-		var itemObject_ = itemManager_.SpawnItemObject(itemName);
-		if (itemObject_ == null)
+		var itemObject = itemManager_.SpawnItemObject(itemName);
+		if (itemObject == null)
 			return;
 
 		// Parented to the active room's object root, so the item is tied to that room rather than
 		// to the chest, which gets deactivated.
 		var itemRoomTr = roomManager_.GetActiveRoom().GetObjectParent();
 
-		var itemObjTr = itemObject_.transform;
+		var itemObjTr = itemObject.transform;
 		itemObjTr.parent = itemRoomTr;
 		itemObjTr.position = viewCollider.bounds.center;
 		itemObjTr.localRotation = Quaternion.identity;
