@@ -118,7 +118,6 @@ public sealed class CharacterMotor : MonoBehaviour
                 var heightOfError = maxHeight + interval;
                 rayCastFixPos.y += heightOfError;
 
-                var rbBeforePos = rigidbody_.position;
                 // Lifts the body by one interval above the clear height and moves it forward one
                 // step, dropping this step's velocity.
                 rigidbody_.position = rayCastFixPos + velocity * dt;

@@ -39,7 +39,6 @@ public sealed class DefaultGun : GunBase {
 
         shotAudioSource.Play();
 
-        var changeSpeedTask = new ChangeSpeedTask(2f, 0.5f);
         Shoot(emitterName, CreateBullet());
         ConsumeLoadedBullets(1);
     }
