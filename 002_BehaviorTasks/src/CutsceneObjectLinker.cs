@@ -179,7 +179,7 @@ class CutsceneObjectLinker : MonoBehaviour
     			}
     		}
     	}
-    	// Assigned last for the same reason: _FindActionCipLinker reads the old list while the new
+    	// Assigned last for the same reason: _FindActionClipLinker reads the old list while the new
     	// one is built.
     	this.actionClipLinkers_ = actionClipLinkers;
     }
@@ -274,7 +274,7 @@ class CutsceneObjectLinker : MonoBehaviour
     	if (target == null)
     	{
     		// 이전 행위 보존
-    		var linkerA = this._FindActionCipLinker (indexInfo);
+    		var linkerA = this._FindActionClipLinker (indexInfo);
     		if (linkerA != null)
     		{
     			linkers.Add(new ActionClipLinker(typeof(ACTION_CLIP).FullName, indexInfo, linkerA.path));
@@ -287,7 +287,7 @@ class CutsceneObjectLinker : MonoBehaviour
 		linkers.Add(new ActionClipLinker(typeof(ACTION_CLIP).FullName, indexInfo, path));
     }
 
-    private ActionClipLinker _FindActionCipLinker (ActionClipIndexInfo indexInfo)
+    private ActionClipLinker _FindActionClipLinker (ActionClipIndexInfo indexInfo)
     {
     	foreach (var linker in this.actionClipLinkers_)
     	{
