@@ -26,8 +26,8 @@ public sealed class GameInput : MonoBehaviour
     }
     public bool IsJoystickActive()
     {
-        var joystick = player_.controllers.GetLastActiveController();
-        return joystick != null ? joystick.type == ControllerType.Joystick : false;
+        var controller = player_.controllers.GetLastActiveController();
+        return controller != null ? controller.type == ControllerType.Joystick : false;
     }
     void Update()
     {
