@@ -3,7 +3,7 @@ using UnityEngine;
 public class GameObjectUtil {
   public static GameObject InstantiatePrefab(GameObject prefab)
   {
-    return GameObject.Instantiate(prefab) as GameObject;
+    return GameObject.Instantiate(prefab);
   }
 
   public static Transform FindChild(Transform parent, string name)

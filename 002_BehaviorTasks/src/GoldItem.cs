@@ -61,7 +61,7 @@ public sealed class GoldItem : SpawnableBehaviour, IObtainbable {
 
 	private void UpdateMagneticMovement() {
 		var heroPos = heroTr_.position + new Vector3(0, 0.5f, 0);
-		var myPos   = base.transform.position;
+		var myPos   = transform.position;
 
 		var toHeroVec = heroPos - myPos;
 		var distance = toHeroVec.magnitude;

@@ -25,8 +25,7 @@ public class GoldSprinkler : MonoBehaviour
     {
         get
         {
-            float a = 5f;
-            return a;
+            return 5f;
         }
     }
     // Use this for initialization

@@ -126,8 +126,7 @@ public abstract class GunBase : MonoBehaviour {
             bulletTasks[i] = task;
         }
 
-        Task shootTask = new SequenceTask(bulletTasks);
-        return shootTask;
+        return new SequenceTask(bulletTasks);
     }
 
     /// <summary>

@@ -135,7 +135,7 @@ public sealed class HeroPicker : HeroComponentBase
             if (lastObtainable_ == obtainable && timeDelta <= 0.1f)
                 continue;
 
-            bool hasObtained = obtainable.Obtain();
+            obtainable.Obtain();
             lastObtainable_ = obtainable;
             lastObtainableTime_ = Time.time;
         }

@@ -97,10 +97,6 @@ public sealed class HeroPowerup : HeroComponentBase
 
     PowerupBase FindPowerup(string powerupName)
     {
-        var powerup = powerupsWithName_.GetInstanceValue(powerupName, null);
-        if (powerup == null)
-            return null;
-
-        return powerup;
+        return powerupsWithName_.GetInstanceValue(powerupName, null);
     }
 }

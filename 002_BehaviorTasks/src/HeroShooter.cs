@@ -267,8 +267,7 @@ public sealed class HeroShooter : HeroComponentBase, IAimPointShooter
 
     string _GetAimEmitterName(GunBase gun)
     {
-        string emitterName = "AIM_EMITTER_" + gun.name;
-        return emitterName;
+        return "AIM_EMITTER_" + gun.name;
     }
 
     void _DeactivateGun(GunBase gun)
