@@ -14,8 +14,8 @@ public class GoldSprinkler : MonoBehaviour
         {
             // Offsets stay within half a unit horizontally and lift half a unit so pieces do not
             // start inside the ground.
-            Vector3 vector = new Vector3(Random.Range(-.5f, .5f), .5f, Random.Range(-.5f, .5f));
-            var goldItem = objectSpawner_.Spawn("GoldItem", position + vector, Quaternion.identity, -1f, true) as GoldItem;
+            Vector3 offset = new Vector3(Random.Range(-.5f, .5f), .5f, Random.Range(-.5f, .5f));
+            var goldItem = objectSpawner_.Spawn("GoldItem", position + offset, Quaternion.identity, -1f, true) as GoldItem;
             goldItem.lifeTime_sec = lifeTime;
             goldItem.MakeExplosion(300f, position);
         }
@@ -39,6 +39,6 @@ public class GoldSprinkler : MonoBehaviour
     /// <summary>
     /// Resolved lazily on first use and cached for all sprinklers.
     /// </summary>
-    private static ObjectSpawner objectSpawner_ { get { if (objectSpawner___ == null) objectSpawner___ = Backpack.Locator.Resolve<ObjectSpawner>(); return objectSpawner___; } }
-    static ObjectSpawner objectSpawner___ = null;
+    private static ObjectSpawner objectSpawner_ { get { if (objectSpawnerCache_ == null) objectSpawnerCache_ = Backpack.Locator.Resolve<ObjectSpawner>(); return objectSpawnerCache_; } }
+    static ObjectSpawner objectSpawnerCache_ = null;
 }

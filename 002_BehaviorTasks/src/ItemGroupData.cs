@@ -53,8 +53,8 @@ public sealed class ItemGroupData : UnityEngine.ISerializationCallbackReceiver
   {
     itemsDict_.Clear ();
     
-    foreach (var sp in items) {
-      itemsDict_.Add (sp.name, sp);
+    foreach (var item in items) {
+      itemsDict_.Add (item.name, item);
     }
   }
   
