@@ -202,8 +202,8 @@ public class LevelEdit : MonoBehaviour
 				break;
 			}
 
-			Vector3 ffop = _GetFriendCagePlacableWorldPos(room);
-			bool besidePosPicked = !float.IsNaN(ffop.x);
+			Vector3 cagePos = _GetFriendCagePlacableWorldPos(room);
+			bool besidePosPicked = !float.IsNaN(cagePos.x);
 			if (!besidePosPicked)
 			{
 				ObjectPool.Pool.Despawn(go);
@@ -219,7 +219,7 @@ public class LevelEdit : MonoBehaviour
 			go.transform.localScale = Vector3.one;
 			// World position is set after parenting, so the local reset only fixes rotation and
 			// scale.
-			go.transform.position = ffop;
+			go.transform.position = cagePos;
 		}
 	}
 
@@ -289,20 +289,20 @@ public class LevelEdit : MonoBehaviour
 				float neededEnemyScore = roomEdit.ComputeNeededEnemyScore();
 				float rd = UnityEngine.Random.value;
 				// Gives 1 with 20% chance, 2 with 70% and 3 with 10%.
-				int nativeOnly = 2;
+				int phaseCount = 2;
 				if (rd < 0.2f)
 				{
-					nativeOnly = 1;
+					phaseCount = 1;
 				}
 				else if (rd < 0.9f)
 				{
-					nativeOnly = 2;
+					phaseCount = 2;
 				}
 				else
 				{
-					nativeOnly = 3;
+					phaseCount = 3;
 				}
-				roomEdit.CreateEnemiesByAuto(neededEnemyScore, nativeOnly);
+				roomEdit.CreateEnemiesByAuto(neededEnemyScore, phaseCount);
 			}
 		}
 	}
@@ -440,7 +440,7 @@ public class LevelEdit : MonoBehaviour
 				RoomGenerateInfo rgInfo = rdQueue.Dequeue();
 
 				Stopwatch sw2 = new Stopwatch();
-				var result = null as RoomAndDoorActiveList;
+				RoomAndDoorActiveList result = null;
 				sw2.Start();
 				if (rgInfo.type == RoomType.BOSS)
 				{
@@ -784,9 +784,9 @@ public class LevelEdit : MonoBehaviour
 		corridorMap_.Clear();
 		foreach (Room corridor in corridors_)
 		{
-			List<int> roomNames = _FetchRoomNoListFromCorridorName(corridor.name);
-			Room room0 = roomNameRoomMap[_MakeRoomName(roomNames[0])];
-			Room room1 = roomNameRoomMap[_MakeRoomName(roomNames[1])];
+			List<int> roomNos = _FetchRoomNoListFromCorridorName(corridor.name);
+			Room room0 = roomNameRoomMap[_MakeRoomName(roomNos[0])];
+			Room room1 = roomNameRoomMap[_MakeRoomName(roomNos[1])];
 			_AddToCorridorMap(room0, corridor);
 			_AddToCorridorMap(room1, corridor);
 		}
@@ -820,9 +820,9 @@ public class LevelEdit : MonoBehaviour
 		Vector3 newDoorOut = RoomEdit.GetRotatedTilePos(0, -1, newDoor.rotation).ToVector3XZ();
 		Vector3 newDoorOutNormal = RoomEdit.GetRotatedTilePos(1, 0, newDoor.rotation).ToVector3XZ();
 
-		Matrix4x4 wToNewRoomLMat = _MakeRoomLocalToLevelLocalMat(newRoom.transform);
+		Matrix4x4 newRoomLToWMat = _MakeRoomLocalToLevelLocalMat(newRoom.transform);
 		Vector3 newDoorPos = new Vector3(newDoorPosValue.x, 0, newDoorPosValue.y);
-		Vector3 newDoorConnectPosOnCorridor = wToNewRoomLMat.MultiplyPoint(newDoorPos);
+		Vector3 newDoorConnectPosOnCorridor = newRoomLToWMat.MultiplyPoint(newDoorPos);
 
 		// Adding 16 keeps the difference non-negative before % 4. Only opposing doors (difference
 		// 2) have a corridor shape. Any other difference throws.
