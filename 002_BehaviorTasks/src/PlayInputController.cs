@@ -139,14 +139,13 @@ public sealed class PlayInputController : MonoBehaviour, IGameInputListener {
     }
 
     /// <summary>
-    /// Both branches return a world aim point in XZ, not a direction, despite the mouse method's
-    /// name.
+    /// Both branches return a world aim point in XZ, not a direction.
     /// </summary>
     Vector2 ComputeAimPoint(Player player, Vector2 moveDirection) {
         if (gameInput_.IsJoystickActive()) {
             return ComputeAimPoint_Joystick(player, moveDirection);
         } else {
-            return ComputeLookDirection_Mouse();
+            return ComputeAimPoint_Mouse();
         }
     }
 
@@ -205,9 +204,9 @@ public sealed class PlayInputController : MonoBehaviour, IGameInputListener {
 
         // Cosine threshold: cos(15°) ≈ 0.966, so a dot product at or above this lies inside the
         // cone.
-        float thrush = Mathf.Cos(HALF_AIMABLE_ANGLE * Mathf.Deg2Rad);
+        float threshold = Mathf.Cos(HALF_AIMABLE_ANGLE * Mathf.Deg2Rad);
         // Starts at -1, the lowest dot product, so any enemy inside the cone replaces it.
-        float closestRadian = -1f;
+        float closestDot = -1f;
         Enemy closestEnemy = null;
 
         Vector3 aimVector = new Vector3(aim.x, 0, aim.y);
@@ -221,16 +220,16 @@ public sealed class PlayInputController : MonoBehaviour, IGameInputListener {
             // Height is dropped so enemies above or below the hero are judged only by ground-plane
             // angle.
             heroToEnemyVector.y = 0;
-            float radian = Vector3.Dot(aimVector, heroToEnemyVector.normalized);
-            if (radian >= thrush && radian > closestRadian) {
-                closestRadian = radian;
+            float dot = Vector3.Dot(aimVector, heroToEnemyVector.normalized);
+            if (dot >= threshold && dot > closestDot) {
+                closestDot = dot;
                 closestEnemy = enemy;
             }
         }
         return closestEnemy;
     }
 
-    Vector2 ComputeLookDirection_Mouse() {
+    Vector2 ComputeAimPoint_Mouse() {
         Vector2 mouseScreenPos = ReInput.controllers.Mouse.screenPosition;
         Ray ray = actionCamera_.ViewCamera.ScreenPointToRay(mouseScreenPos);
 
