@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public sealed class MessageCenter : UnityEngine.MonoBehaviour
 {
-  private readonly Dictionary<Message, List<System.Action>> receiversByAction_ = new Dictionary<Message,List<System.Action>>();
+  private readonly Dictionary<Message, List<System.Action>> receiversByMessage_ = new Dictionary<Message,List<System.Action>>();
   private readonly List<System.Action> tempReceivers_ = new List<System.Action>(10);
   
   
@@ -43,10 +43,10 @@ public sealed class MessageCenter : UnityEngine.MonoBehaviour
 
   private List<System.Action> _GetOrCreateReceivers(Message msg)
   {
-    var actions = receiversByAction_.GetInstanceValue (msg);
+    var actions = receiversByMessage_.GetInstanceValue (msg);
     if (actions == null) {
       actions = new List<System.Action>();
-      receiversByAction_.Add(msg, actions);
+      receiversByMessage_.Add(msg, actions);
     }
     return actions;
   }

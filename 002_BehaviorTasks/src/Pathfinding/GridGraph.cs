@@ -299,9 +299,9 @@ namespace Pathfinding {
             }
         
             // The parent always has a gScore because it was scored when added to the open set.
-            var tentativeGScore = gScore_[parentPos];
+            var parentGScore = gScore_[parentPos];
             var isNotOpenSet = !openSet_.Contains(nextPos);
-            var newGScore = tentativeGScore + distance;
+            var newGScore = parentGScore + distance;
             if (isNotOpenSet)
             {
                 openSet_.Add(nextPos);
