@@ -31,8 +31,7 @@ public sealed class LocalizedStrings : UnityEngine.MonoBehaviour
   {
     // Needs Initialize to have run on some instance. The most recently initialized instance
     // answers every call.
-    string str = activeInstance_._Get (key);
-    return str;
+    return activeInstance_._Get (key);
   }
 
   // ===============================================================

@@ -116,8 +116,7 @@ public sealed class Minimap : MonoBehaviour
       maxPos.y = Mathf.Max(maxPos.y, room_maxAnchoredPosition.y);
     }
 
-    Rect rect = Rect.MinMaxRect(minPos.x, minPos.y, maxPos.x, maxPos.y);
-    return rect;
+    return Rect.MinMaxRect(minPos.x, minPos.y, maxPos.x, maxPos.y);
   }
 
   void RenderRoom(Room room)

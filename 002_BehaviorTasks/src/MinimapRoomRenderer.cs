@@ -99,18 +99,17 @@ public sealed class MinimapRoomRenderer
       // Takes away the same offset as the image origin, so the lowest tile lands at pixel (MARGIN,
       // MARGIN).
       IntVector2 pixelPos = IntVector2.FromVector3XZ(levelTr_.InverseTransformPoint(localTilePos) - levelTr_.InverseTransformPoint(offset3D));
-      IntVector2 tilePos = pixelPos;
 
       // local to mini texture
       MapTile tile = kv.v;
       // Walls with pattern number 0 are left transparent, and every other tile type is skipped.
       bool isWall = tile != null && tile.tileInfo.type == MapTileInfo.Type.WALL && tile.tileInfo.pattern.no != 0;
       if (isWall) {
-        outTexture.SetPixel(tilePos.x, tilePos.y, Color.white);
+        outTexture.SetPixel(pixelPos.x, pixelPos.y, Color.white);
       } else {
         bool isFloor = tile != null && tile.tileInfo.type == MapTileInfo.Type.FLOOR;
         if (isFloor) {
-          outTexture.SetPixel(tilePos.x, tilePos.y, Color.blue);
+          outTexture.SetPixel(pixelPos.x, pixelPos.y, Color.blue);
         }
       }
     }

@@ -134,8 +134,7 @@ public sealed class PlayInputController : MonoBehaviour, IGameInputListener {
     /// zero.
     /// </summary>
     Vector2 ComputeAimDirection(Vector2 aimPoint) {
-        Vector2 dir = (aimPoint - new Vector2(heroTr_.position.x, heroTr_.position.z)).normalized;
-        return dir;
+        return (aimPoint - new Vector2(heroTr_.position.x, heroTr_.position.z)).normalized;
     }
 
     /// <summary>
