@@ -285,19 +285,18 @@ public sealed class Room : MonoBehaviour
 			Quaternion rotation = trans.rotation;
 			Quaternion invRotation = Quaternion.Inverse(rotation);
 			
-			// The name is kept as it stands: true here means the X scale is not negative. A
-			// negative X scale flips the sign of the X offset below.
-			bool isInversed = trans.lossyScale.x >= 0;
+			// A negative X scale flips the sign of the X offset below.
+			bool isNotMirrored = trans.lossyScale.x >= 0;
 			
 			float height = boxCol.size.y;
-			Vector3 tV = rotation * boxCol.size;
-			float railing = Mathf.Abs(tV.z);
+			Vector3 rotatedSize = rotation * boxCol.size;
+			float railing = Mathf.Abs(rotatedSize.z);
 			// The collider is stretched to its height minus 16 and shifted so its near face stays
 			// put. For example, height 48 and railing 16 give length 32 and a center shift of (32
 			// - 16) / 2 = 8.
 			float rangeToGo = height - 16f;
 			
-			Vector3 newColSize = tV;
+			Vector3 newColSize = rotatedSize;
 			newColSize.x = Mathf.Abs(newColSize.x);
 			newColSize.z = rangeToGo;
 			newColSize = invRotation * newColSize;
@@ -306,7 +305,7 @@ public sealed class Room : MonoBehaviour
 			float moveZ = rangeToGo - railing;
 			Vector3 moveToCenter = new Vector3(0, 0, moveZ * 0.5f);
 			Vector3 addDir = invRotation * moveToCenter;
-			if(!isInversed)
+			if(!isNotMirrored)
 				addDir.x *= -1;
 			boxCol.center += addDir;
 		}
@@ -520,9 +519,9 @@ public sealed class Room : MonoBehaviour
 	{
 		for(int i=0; i<doors_.Count; ++i) {
 			Door door = doors_[i];
-			Transform rotatoinTrans = roomEdit_.GetPlacableRotationParent(door.transform);
+			Transform rotationTrans = roomEdit_.GetPlacableRotationParent(door.transform);
 			var gateLocker = ObjectPool.Pool.Spawn("GateLocker", true);
-			gateLocker.transform.parent = rotatoinTrans;
+			gateLocker.transform.parent = rotationTrans;
 			// Each locker spawns 64 units (16 × 4) above its door and drops to the door in 0.5
 			// seconds; OpenDoors raises it by the same amount.
 			gateLocker.transform.localPosition = Vector3.zero + Vector3.up*(16f*4f);
