@@ -45,14 +45,12 @@ public sealed class ResourceAlloc : UnityEngine.MonoBehaviour
   // ============================
   public Texture2D Texture2D(int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipmap = true)
   {
-    var tex = this.Register (new Texture2D (width, height, format, mipmap));
-    return tex;
+    return this.Register (new Texture2D (width, height, format, mipmap));
   }
 
   public Mesh Mesh()
   {
-    var mesh = this.Register (new Mesh ());
-    return mesh;
+    return this.Register (new Mesh ());
   }
 
   // ============================

@@ -101,8 +101,7 @@ public class PosValueDict<T> : IEnumerable, ISerializationCallbackReceiver
     }
 
     IEnumerator IEnumerable.GetEnumerator() {
-        var enumerator = new Enumerator(map_);
-        return enumerator;
+        return new Enumerator(map_);
     }
 
     public class Iter {
@@ -173,8 +172,7 @@ public class PosValueDict<T> : IEnumerable, ISerializationCallbackReceiver
 
         // Bounds are cell coordinates, so cells at x 2 and 5 give width 3, not the 4 cells they
         // cover.
-        var rect = new Rect{min = min, max = max};
-        return rect;
+        return new Rect{min = min, max = max};
     }
 }
 
@@ -241,8 +239,7 @@ public class RoomData : ScriptableObject {
         return roomEdit;
     }
     public Rect ComputeRange() {
-        var rect = placableMapSet.ComputeRange();
-        return rect;
+        return placableMapSet.ComputeRange();
     }
 }
 

@@ -11,7 +11,7 @@ public sealed class Sight : MonoBehaviour
     public LayerMask mask;
     public bool BoxCastNonAlloc(Vector3 direction, float distance)
     {
-        var bHit = Physics.BoxCastNonAlloc(
+        return Physics.BoxCastNonAlloc(
             transform.position + origin,
             extents * .5f,
             direction,
@@ -20,7 +20,6 @@ public sealed class Sight : MonoBehaviour
             distance,
             mask.value
         ) > 0;
-        return bHit;
     }
     public bool BoxCastNonAlloc(Vector3 direction, float distance, out RaycastHit result)
     {

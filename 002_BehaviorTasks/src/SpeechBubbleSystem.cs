@@ -27,7 +27,6 @@ public sealed class SpeechBubbleSystem : MonoBehaviour
   /// </summary>
   public void Kill(SpeechBubble bubble)
   {
-    GameObject go = bubble.gameObject;
-    ObjectPool.Pool.Despawn(go);
+    ObjectPool.Pool.Despawn(bubble.gameObject);
   }
 }

@@ -22,8 +22,7 @@ public abstract class UIPanel : MonoBehaviour
   public static void HideAll()
   {
     foreach (var kv in panels_) {
-      UIPanel uiPanel = kv.Value;
-      uiPanel.Hide();
+      kv.Value.Hide();
     }
   }
 
