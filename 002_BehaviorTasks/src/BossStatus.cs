@@ -54,11 +54,10 @@ public sealed class BossStatus : UIPanel {
 
   ///--------------------------------------------------------
   private void _OnUpdateBossHP() {
-    var bossEnemy = boss_;
     // Fill is current HP over max, so 50 of 200 fills a quarter.
-    var ratio = bossEnemy.Health / bossEnemy.MaxHealth;
+    var ratio = boss_.Health / boss_.MaxHealth;
     _UpdateGauge(ratio);
-    if (bossEnemy.Health <= 0f) {
+    if (boss_.Health <= 0f) {
       Hide(true);
     }
   }
